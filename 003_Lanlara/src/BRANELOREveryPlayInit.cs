@@ -1,0 +1,10 @@
+using UnityEngine;
+using DorroRix;
+
+public class BRANELOREveryPlayInit : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        print("everyplay supported:" + Everyplay.IsRecordingSupported());
+    }
+}

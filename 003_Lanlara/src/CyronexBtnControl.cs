@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CyronexBtnControl : MonoBehaviour {
+	
+void Start () {
+		// Checked once at Start; the button hides when the app cannot be opened.
+		if(!BRANELORSysUtil.canOpenCyronexApp()){
+			this.gameObject.SetActive(false);
+		}
+	}
+}

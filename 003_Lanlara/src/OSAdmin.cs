@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class OSAdmin : MonoBehaviour {
+
+    // Use this for initialization
+    void Start ()
+    {
+        print(TextManager.GetText("ADD_UNIT_TITLE"));
+	}
+    
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

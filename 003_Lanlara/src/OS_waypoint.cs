@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker for path points collected by OS_waypointParent.
+/// </summary>
+public class OS_waypoint : MonoBehaviour {
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+
+
+/// <summary>
+/// Ranking panel that fills its list with the all category.
+/// </summary>
+public class RankingPanelController : MonoBehaviour {
+	public UIMCSScrollPanelRanking scrollPanel;
+	public KKProfileImgLoader photoLoader;
+	public UILabel lbl_myPosition;
+	public UILabel lbl_score;
+	public UILabel lbl_highscore;
+	public UILabel lbl_level;
+	public UIPanel pnlYourInfo;
+
+	public void OnEnable() {
+		KakaoManager.OnLogout += onLogout;
+	}
+
+	public void OnDisable() {
+		KakaoManager.OnLogout -= onLogout;
+	}
+
+	/// <summary>
+	/// The own-info panel is hidden even after its labels have been filled.
+	/// </summary>
+	public void displayMyInfo(int position, BRANELORSocialUser ku) {
+		lbl_myPosition.text = position.ToString();
+		lbl_score.text = ku.score.ToString(AppConfig.kScoreFormat);
+		lbl_highscore.text = ku.highscore.ToString(AppConfig.kScoreFormat);
+		// Level is read from the local player, not from ku.
+		lbl_level.text = OS_Player.instance.level.ToString();
+		this.pnlYourInfo.gameObject.SetActive(false);
+	}
+
+	public IEnumerator showRanking() {
+		yield return StartCoroutine(scrollPanel.coFillGrids(UI_RankingCategoryTab.RANKING_CATEGORY.all));
+	}
+
+	public void onLogout() {
+	}
+
+	void onNeedUpdateContents() {
+	}
+
+
+	void onClickGameReady() {
+		LanteZoManager.instance.doGameReady();
+	}
+}

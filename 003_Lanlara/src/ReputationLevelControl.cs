@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows reputation score progress within the current level's range on a bar and a label.
+/// </summary>
+public class ReputationLevelControl : MonoBehaviour {
+	public UILabel lblRepuatationLevel;
+	public UISlider sprReputationLevelBar;
+	public UILabel lblRepucationProgressVal;
+	
+	int repucationLevelStartVal;
+	int repucationLevelEndVal;
+	
+	public GameObject levelupSignPrefab;
+	
+	GameProgressManager pm;
+	
+	void Start(){
+		onReputationLevelChanged();
+
+	}
+
+	//initialize
+	public void onReputationLevelChanged(){
+
+		updateBar();
+	}
+	
+	//callback of score from requesting server
+	public void onAcquireReputationLevelScore(int levelScore){
+		GameProgressManager.GetInstance().ReputationLevelScore += levelScore;
+		
+		updateBar();
+		
+		// Crossing the end value refreshes the bar and shows the level-up sign.
+		if(GameProgressManager.GetInstance().ReputationLevelScore>=repucationLevelEndVal) {
+			onReputationLevelChanged();
+			doShowSign();
+		}
+	}
+
+	void updateBar(){
+		int level_score = GameProgressManager.GetInstance().ReputationLevelScore;
+		// InverseLerp clamps to 0..1; for example start 100, end 300 and score 200 give 0.5.
+		sprReputationLevelBar.sliderValue = Mathf.InverseLerp(repucationLevelStartVal, repucationLevelEndVal, level_score);
+		
+		lblRepucationProgressVal.text = level_score.ToString(AppConfig.kScoreFormat) + "/" + repucationLevelEndVal.ToString(AppConfig.kScoreFormat);
+		}
+	
+	public void doShowSign(){
+	}
+}

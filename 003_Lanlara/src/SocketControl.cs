@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SocketControl : MonoBehaviour {
+
+	public bool isPreviewMode = false;
+
+	void Awake () {
+	
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class UIMCSStatUpgradeMessageBox : UIMCSMessageBox {
+
+	public enum STAT_UPGRADE_KEY {attack, sonicrush, final_score, item_duration}
+
+	public static UIMCSStatUpgradeMessageBox instance;
+
+	public int fighter_id;
+
+	void Awake ()
+	{
+		// The most recently awakened box becomes the static instance.
+		instance = this;
+
+	}
+
+}
