@@ -1,0 +1,89 @@
+// Stand-in for the Facebook SDK's FB (pre-7 API): signs in the one local user from StandInSettings (fails when none is set) and answers the Graph calls "me" and "me/friends" (no friends).
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+
+public static class FB
+{
+    static bool s_LoggedIn;
+    static string s_AccessToken;
+
+    public static bool IsLoggedIn
+    {
+        get { return s_LoggedIn; }
+    }
+
+    public static string AccessToken
+    {
+        get { return s_AccessToken; }
+    }
+
+    public static void Init(Action onInitComplete, Action<bool> onHideUnity)
+    {
+        Console.WriteLine("[Facebook] FB.Init()");
+        StandInUpdater.NextFrame(() =>
+        {
+            if (onInitComplete != null)
+                onInitComplete();
+        });
+    }
+
+    public static void Login(string scope, Action<FBResult> callback)
+    {
+        Console.WriteLine("[Facebook] FB.Login(" + scope + ")");
+        StandInUpdater.NextFrame(() =>
+        {
+            FBResult result;
+            if (StandInSettings.HasSignInUser)
+            {
+                s_LoggedIn = true;
+                s_AccessToken = "standin-fb-token-" + StandInSettings.SignInUserId;
+                result = new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "access_token", s_AccessToken } }), null);
+            }
+            else
+            {
+                s_LoggedIn = false;
+                s_AccessToken = null;
+                result = new FBResult(string.Empty, "No user to sign in (GAME_SIGNIN_USER_ID is not set)");
+            }
+            if (callback != null)
+                callback(result);
+        });
+    }
+
+    public static void Logout()
+    {
+        Console.WriteLine("[Facebook] FB.Logout()");
+        s_LoggedIn = false;
+        s_AccessToken = null;
+    }
+
+    public static void API(string query, Facebook.HttpMethod method, Action<FBResult> callback)
+    {
+        Console.WriteLine("[Facebook] FB.API(" + query + ", " + method + ")");
+        StandInUpdater.NextFrame(() =>
+        {
+            if (callback != null)
+                callback(answer(query));
+        });
+    }
+
+    static FBResult answer(string query)
+    {
+        if (!s_LoggedIn)
+            return new FBResult(string.Empty, "Not logged in");
+        string path = (query ?? string.Empty).Split('?')[0].Trim('/');
+        if (path == "me")
+        {
+            Dictionary<string, string> me = new Dictionary<string, string>
+            {
+                { "id", StandInSettings.SignInUserId },
+                { "name", StandInSettings.SignInDisplayName }
+            };
+            return new FBResult(JsonSerializer.Serialize(me), null);
+        }
+        if (path == "me/friends")
+            return new FBResult("{\"data\":[]}", null);
+        return new FBResult(string.Empty, "Unsupported Graph API query: " + query);
+    }
+}
