@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using DorroRix;
 using System;
 using System.IO;

@@ -1,5 +1,4 @@
 using Facebook;
-using Facebook.SimpleJSON;
 using DorroRix;
 using Prime31;
 using System;

@@ -1,5 +1,3 @@
-using elreNorSDK;
-using BRANELOR.Rest.Social;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 
 using DorroRix;
 
-using I2.TextLocalizer;
 
 
 

@@ -3,8 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleJSON;
-using UICMS_Button;
 
 public class KakaoLBManager : MonoBehaviour {
 

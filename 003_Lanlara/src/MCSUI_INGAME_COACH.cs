@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HighlightingSystem;
 
 /// <summary>
 /// Base for tip popups. A subclass decides in isMatch when the tip applies and in onDismiss what

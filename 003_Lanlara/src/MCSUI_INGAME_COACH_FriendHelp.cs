@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HighlightingSystem;
 
 public class MCSUI_INGAME_COACH_FriendHelp : MCSUI_INGAME_COACH
 {

@@ -1,4 +1,3 @@
-using elreNorSDK;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

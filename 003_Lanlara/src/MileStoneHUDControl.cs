@@ -1,4 +1,3 @@
-using BehaviorDesigner;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DorroRix;
-using DKUtils;
-using SecuredPlayerPrefs;
 using GameAnalyticsSDK;
 
 public class OS_GameController : UIMCSBaseWin

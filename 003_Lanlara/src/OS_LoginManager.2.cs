@@ -1,11 +1,5 @@
-using LoginFB;
 using UnityEngine;
-using GooglePlayGames;
-using P31RestKit;
-using MotionFramework.Flow;
 using System;
-using MotionFramework;
-using SimpleJSON;
 
 /// <summary>
 /// Plain serializable holder for a signed-in native game service user; an empty uid with loginType

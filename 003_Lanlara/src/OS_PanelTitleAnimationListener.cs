@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 /// <summary>
 /// Title screen animation events: play sounds and shake the root panel.

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Owl.Converter;
-using Owl.Converter.Json;
 using System;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Owl.Converter;
-using Owl.Converter.Json;
 using System;
 
 

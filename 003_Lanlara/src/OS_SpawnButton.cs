@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Deploy button for one unit type: fills as the commander gains cp and spawns when clicked once

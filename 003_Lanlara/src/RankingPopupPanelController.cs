@@ -3,11 +3,8 @@ using System.Collections;
 
 using DorroRix;
 using System.Collections.Generic;
-using Facebook.Unity;
-using com.kakao;
 using GameAnalyticsSDK;
 
-using I2.TextLocalizer;
 
 
 /// <summary>

@@ -3,9 +3,7 @@ using System.Collections;
 
 using DorroRix;
 using System.Collections.Generic;
-using Facebook.Unity;
 
-using I2.TextLocalizer;
 
 /// <summary>
 /// Notice popup that shows a page in an inline web view above the dialog, with one OK button.

@@ -3,10 +3,7 @@ using System.Collections;
 
 using DorroRix;
 using System.Collections.Generic;
-using Facebook.Unity;
-using com.kakao;
 
-using I2.TextLocalizer;
 
 
 /// <summary>

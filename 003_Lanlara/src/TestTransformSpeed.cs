@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Times 10000 reads of world versus local position and logs each total.

@@ -9,12 +9,10 @@ using Lanlara;
 using Lanlara.Util;
 using Facebook.MiniJSON;
 using System;
-using KKDefine;
 #if UNITY_IPHONE
 using UnityEngine.SocialPlatforms;
 #else
 #endif
-using uREPLICA;
 public class TitleSceneController : IXVOVANLoggable
 {
 	public UIPanel pnlBtnsLogin;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tapjoy;
 
 public class UIMCSTestGUIMenu : MonoBehaviour
 {

@@ -95,9 +95,17 @@ namespace UnityEngine
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
 
+        static Material s_DefaultMaterial;
+
+        // Unity's shared sprite material, used until another is set.
         internal override Material DefaultMaterial()
         {
-            return new Material(Shader.Find("Sprites/Default"));
+            if (s_DefaultMaterial == null)
+            {
+                s_DefaultMaterial = new Material(Shader.Find("Sprites/Default"));
+                s_DefaultMaterial.name = "Sprites-Default";
+            }
+            return s_DefaultMaterial;
         }
 
         internal override Bounds LocalBounds()

@@ -1,14 +1,7 @@
-// Stand-in for Unity's uGUI Image and its base UIBehaviour: a UI graphic that keeps its material.
-namespace UnityEngine.EventSystems
-{
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-    }
-}
-
+// Stand-in for Unity's uGUI Image: a UI graphic that keeps its material.
 namespace UnityEngine.UI
 {
-    public class Image : UnityEngine.EventSystems.UIBehaviour
+    public class Image : MonoBehaviour
     {
         public Material material { get; set; }
     }

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using Security;
 using Lanlara.Util;
 using Newtonsoft.Json;
 using DorroRix;
 using System.Collections.Generic;
-using SimpleJSON;
 
 namespace Lanlara.Util
 {
