@@ -1,4 +1,5 @@
 using UnityEngine;
+using DorroRix;
 
 /// <summary>
 /// product_index is one-based. Data lookups use product_index-1, while the sprite name uses it as

@@ -5,7 +5,7 @@ public class ShopTabControl : MonoBehaviour {
 	public UIMCSCheckbox[]	tabs;
 	public Color			selectedTitleColor;
 	
-	public EventRibbon[] 	ribbons;
+	public UIMCS_Ribbon_img[] 	ribbons;
 
 	/// <summary>
 	/// Closing the shop clears every tab so it reopens with none selected.
@@ -21,7 +21,7 @@ public class ShopTabControl : MonoBehaviour {
 			_tab.Set(false);
 			_tab.highlight(false);
 		}
-		foreach(EventRibbon _ribbon in ribbons){
+		foreach(UIMCS_Ribbon_img _ribbon in ribbons){
 		}
 	}
 	public void selectTab(int n){

@@ -1,6 +1,9 @@
-// Stand-in for Unity's Resources: loads <EngineLoop.ResourcesFolder>/<path>.<extension> as a TextAsset.
+// Stand-in for Unity's Resources: loads <EngineLoop.ResourcesFolder>/<path>.<extension>: a .asset file (JSON: type and fields) as
+// that ScriptableObject, any other file as a TextAsset.
 using System;
 using System.IO;
+using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -19,9 +22,34 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             string file = FindFile(path);
-            if (file == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            if (file == null)
                 return null;
-            return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+            Object asset = Path.GetExtension(file) == ".asset" ? LoadAsset(file)
+                : new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+            return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        // {"type": "<ScriptableObject class>", "fields": {"<field>": <value>, ...}}
+        static Object LoadAsset(string file)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                string typeName = doc.RootElement.GetProperty("type").GetString();
+                Type type = null;
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    type = type ?? a.GetType(typeName);
+                ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type);
+                asset.name = Path.GetFileNameWithoutExtension(file);
+                if (doc.RootElement.TryGetProperty("fields", out JsonElement fields))
+                {
+                    foreach (JsonProperty f in fields.EnumerateObject())
+                    {
+                        FieldInfo field = type.GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        field.SetValue(asset, JsonSerializer.Deserialize(f.Value.GetRawText(), field.FieldType));
+                    }
+                }
+                return asset;
+            }
         }
 
         // Nothing is cached here, so there is nothing to unload.
