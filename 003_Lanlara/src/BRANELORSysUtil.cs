@@ -130,6 +130,16 @@ public static class BRANELORSysUtil
 		return n;
 	}
 
+	/// <summary>
+	/// A money type name sent by the server ("coins", "bills"); any other name is invalid.
+	/// </summary>
+	public static GameProgressManager.PRICE_TYPE ToPriceType(string moneyType)
+	{
+		if (moneyType == null || !Enum.IsDefined(typeof(GameProgressManager.PRICE_TYPE), moneyType))
+			return GameProgressManager.PRICE_TYPE.invalid;
+		return (GameProgressManager.PRICE_TYPE)Enum.Parse(typeof(GameProgressManager.PRICE_TYPE), moneyType);
+	}
+
 	public static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
 	{
 		return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(unixTimeStamp);

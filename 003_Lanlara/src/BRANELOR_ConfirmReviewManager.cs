@@ -99,7 +99,7 @@ public class BRANELOR_ConfirmReviewManager : MonoBehaviour
                 this.confirmReview.setText(TextManager.GetText("CONFIRM_REVIEW_NO_REWARD_TITLE"), TextManager.GetText("CONFIRM_REVIEW_NO_REWARD_BODY"), TextManager.GetText("CONFIRM_REVIEW_NO_REWARD_BTN_POSITIVE_TITLE"), TextManager.GetText("CONFIRM_REVIEW_BTN_NEGATIVE_TITLE"));
             }
 			yield return StartCoroutine(this.confirmReview.show());
-			if (this.confirmReview.dialogResult == UIMCSMessageBox.BRANELOR_MSGBOX_RESULT.POSITIVE)
+			if (this.confirmReview.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
 			{
                 // Makes the reward claimable 60 seconds after the player agrees to review.
                 setRewardTimer(BRANELOR_ConfirmReviewManager.KDF_REVIEW_REWARD, 60);

@@ -190,9 +190,9 @@ public class Cell_BattleRanking : UIMCSCell
                 if (panelMessageOffOnly) panelMessageOffOnly.gameObject.SetActive(!allowTicket);
             }
         }
-        else if (rankingCategory == UI_RankingCategoryTab.RANKING_CATEGORY.local)
+        else if (rankingCategory == UI_RankingCategoryTab.RANKING_CATEGORY.all)
         {
-            // The local tab uses these three panels without null checks, so they must be assigned
+            // The all tab uses these three panels without null checks, so they must be assigned
             // there.
             panelMeOnly.gameObject.SetActive(false);
             panelMessageOnOnly.gameObject.SetActive(false);
@@ -342,7 +342,7 @@ public class Cell_BattleRanking : UIMCSCell
                     // close.
                     box.close();
                 
-                    if (r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.OK)
+                    if (r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
                     {
                         MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_send_ticket(socialUser.id));
 

@@ -182,9 +182,9 @@ public class Cell_BattleRankingPvp : UIMCSCell
                 if (panelMessageOffOnly) panelMessageOffOnly.gameObject.SetActive(!allowTicket);
             }
         }
-        else if (rankingCategory == UI_RankingCategoryTab.RANKING_CATEGORY.local)
+        else if (rankingCategory == UI_RankingCategoryTab.RANKING_CATEGORY.all)
         {
-            // On the local tab these panels are used without null checks.
+            // On the all tab these panels are used without null checks.
             panelMeOnly.gameObject.SetActive(false);
             panelMessageOnOnly.gameObject.SetActive(false);
             panelMessageOffOnly.gameObject.SetActive(false);
@@ -319,7 +319,7 @@ public class Cell_BattleRankingPvp : UIMCSCell
                     UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT r = box.dialogResult;
                     box.close();
                 
-                    if (r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.OK)
+                    if (r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
                     {
                         MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_send_ticket(socialUser.id));
 

@@ -322,7 +322,7 @@ public class Cell_BattleRankingRun : UIMCSCell
 					yield return StartCoroutine (box.show ());
 					UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT dialogResult = box.dialogResult;
 					box.close ();
-					if (UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes == dialogResult) {
+					if (UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive == dialogResult) {
 						MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_send_ticket(socialUser.id));
 						LanteZoTools.setLoading (true);
 						yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW (www));

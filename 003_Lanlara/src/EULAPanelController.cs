@@ -64,7 +64,7 @@ public class EULAPanelController : UIMCSMessageBox {
 
 				BRANELORSysUtil.hideInlineWebView();
 				btnPressed =false;
-				UIMCSMessageBox box = GameUtil.createMessageBox(TextManager.GetText("EULA_AGREE_TITLE"), TextManager.GetText("EULA_AGREE_BODY"),"OK");
+				UIMCSMessageBox box = GameUtil.createMessageBox(TextManager.GetText("EULA_AGREE_TITLE"), TextManager.GetText("EULA_AGREE_BODY"),"OK", string.Empty, 0f);
 				yield return StartCoroutine(box.show());
 				box.close();
 				BRANELORSysUtil.restoreInlineWebView((int)lt.x, (int)lt.y, (int)(rb.x - lt.x), (int)(rb.y - lt.y));

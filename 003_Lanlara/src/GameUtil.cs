@@ -535,12 +535,12 @@ public class GameUtil : MonoBehaviour {
 	{		
 		// An enemy-side mover searches enemyContainer, any other side searches alliesContainer.
 		// getAllies searches the other container.
-		Transform opponentContainer = (mover.forceSide == OS_GameRule.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		// Only active children are found. The distance test is strict and in 3D.
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
-			if(m.forceType == OS_GameRule.FORCE_TYPE.unit)
+			if(m.forceType == OS_LifeMover.FORCE_TYPE.unit)
 			{
 				if(m.damagable_type == OS_LifeMover.DAMAGABLE_TYPE.ground_mechanic || m.damagable_type == OS_LifeMover.DAMAGABLE_TYPE.air_mechanic)
 				{
@@ -555,11 +555,11 @@ public class GameUtil : MonoBehaviour {
 	
 	public static List<OS_LifeMover> getOpponentBionic(OS_LifeMover mover, float radius)
 	{		
-		Transform opponentContainer = (mover.forceSide == OS_GameRule.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
-			if(m.forceType == OS_GameRule.FORCE_TYPE.unit)
+			if(m.forceType == OS_LifeMover.FORCE_TYPE.unit)
 			{
 				if(m.damagable_type == OS_LifeMover.DAMAGABLE_TYPE.ground_bionic || m.damagable_type == OS_LifeMover.DAMAGABLE_TYPE.air_bionic)
 				{
@@ -574,11 +574,11 @@ public class GameUtil : MonoBehaviour {
 	
 	public static List<OS_LifeMover> getAllies(OS_LifeMover mover, float radius)
 	{		
-		Transform allyContainer = (mover.forceSide == OS_GameRule.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
+		Transform allyContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in allyContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
-			if(m.forceType == OS_GameRule.FORCE_TYPE.unit)
+			if(m.forceType == OS_LifeMover.FORCE_TYPE.unit)
 			{
 				if(Vector3.Distance(mover.transform.position, m.transform.position) < radius)
 					lvM.Add(m);
@@ -591,11 +591,11 @@ public class GameUtil : MonoBehaviour {
 
 	public static List<OS_LifeMover> getOpponent(OS_LifeMover mover, float radius)
 	{		
-		Transform opponentContainer = (mover.forceSide == OS_GameRule.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
-			if(m.forceType == OS_GameRule.FORCE_TYPE.unit)
+			if(m.forceType == OS_LifeMover.FORCE_TYPE.unit)
 			{
 				if(Vector3.Distance(mover.transform.position, m.transform.position) < radius)
 					lvM.Add(m);

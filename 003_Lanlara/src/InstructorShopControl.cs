@@ -73,10 +73,10 @@ public class InstructorShopControl : MonoBehaviour {
 			msgbox.close();
 			// Any result other than YES leaves the shop closed.
 			switch (result) {
-			case UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.YES:
+			case UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive:
 				LanteZoManager.instance.openBudgetShop(BRANELORSysUtil.ToPriceType(product.buy_money_type));
 				break;
-			case UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.NO:
+			case UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.negative:
 				break;
 			}
 		}

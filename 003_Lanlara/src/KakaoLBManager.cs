@@ -177,7 +177,7 @@ public class KakaoLBManager : MonoBehaviour {
 
         UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
         box.close();
-        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
         {
             OS_GameUtil.setShouldStartTutorial();
 
@@ -230,7 +230,7 @@ public class KakaoLBManager : MonoBehaviour {
 
                 UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
                 box.close();
-                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
                 {
                     // A fresh purchase always buys level 1 of the prop.
                     string item_id = BRANELORServerUtil.instance.getPlayerPropCode(prop, index, 1);
@@ -269,7 +269,7 @@ public class KakaoLBManager : MonoBehaviour {
                 yield return StartCoroutine(box.show());
                 UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
                 box.close();
-                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
                 {
                     LanteZoManager.instance.openBudgetShop(prty);
                 }
@@ -303,7 +303,7 @@ public class KakaoLBManager : MonoBehaviour {
                 box.close();
                 // nextLevel is checked against AppConfig.MAX_PET_WEAPON_LEVEL only after the user
                 // confirms. A level above the cap closes the dialog and buys nothing.
-                if ((result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes) && nextLevel <= AppConfig.MAX_PET_WEAPON_LEVEL)
+                if ((result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) && nextLevel <= AppConfig.MAX_PET_WEAPON_LEVEL)
                 {
                     string item_id = BRANELORServerUtil.instance.getPlayerPropCode(prop, index, nextLevel);
 
@@ -333,7 +333,7 @@ public class KakaoLBManager : MonoBehaviour {
                 yield return StartCoroutine( box.show());
                 UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
                 box.close();
-                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+                if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
                 {
                     LanteZoManager.instance.openBudgetShop(prty);
                 }
@@ -355,7 +355,7 @@ public class KakaoLBManager : MonoBehaviour {
         yield return StartCoroutine(box.show());
         UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
         box.close();
-        if (result== UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes) {
+        if (result== UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
             MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_delete_account());
 
             LanteZoTools.setLoading(true);
@@ -505,7 +505,7 @@ public class KakaoLBManager : MonoBehaviour {
         messageBox.gameObject.SetActive(true);
         yield return StartCoroutine(messageBox.show());
 
-        if (messageBox.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+        if (messageBox.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
         {
             MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_accept_all_mails());
 
@@ -1092,7 +1092,7 @@ public class KakaoLBManager : MonoBehaviour {
     {
         UIMCSMessageSchoolSelectBox box = (Instantiate(Resources.Load("UI/panel school select")) as GameObject).GetComponent<UIMCSMessageSchoolSelectBox>();
         yield return StartCoroutine(box.show());
-        if(box.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+        if(box.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
         {
             print("school selected = refresh");
 
@@ -1109,7 +1109,7 @@ public class KakaoLBManager : MonoBehaviour {
         yield return StartCoroutine(box.show());
         UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
         box.close();
-        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
         {
             yield return StartCoroutine(coSelectSchool());
         }
@@ -1839,7 +1839,7 @@ public class KakaoLBManager : MonoBehaviour {
         UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT result = box.dialogResult;
         box.close();
 
-        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes)
+        if (result == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
         {
             // Newlines in the body are replaced with <BR> before it is passed to the email
             // composer, and the user id is put in both the subject and the body.

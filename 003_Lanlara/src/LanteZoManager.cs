@@ -173,7 +173,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 			box.close();
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				
 				
 				MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_exchange(GameProgressManager.PRICE_TYPE.bills,GameProgressManager.PRICE_TYPE.coins,price,qtyToCharge));
@@ -197,7 +197,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 			box.close();
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				
 				if(shopCoin != null) {
 					shopCoin.cancelDialog();
@@ -228,7 +228,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 			box.close();
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				int goldbarcnt = GameProgressManager.GetInstance().getGoldBarProductCnt();
 				for(int i =0;i<goldbarcnt; ++i) {
 					string prdId = GameProgressManager.GetInstance().getGoldBar_ProductKey(i);
@@ -322,7 +322,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 		box.close();
 		
-		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			onOK();
 		}
 		else {
@@ -336,7 +336,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 		box.close ();
 		
-		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			onOK();
 		}
 		
@@ -812,7 +812,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			box.close();
 			
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				
 				
 				MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_exchange_to_tickets(GameProgressManager.PRICE_TYPE.bills,price,qtyToCharge));
@@ -839,7 +839,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 			box.close();
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				
 				
 				
@@ -877,7 +877,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 		box.close();
 		
-		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			openBudgetShop(prty);
 		}	
 		
@@ -889,7 +889,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 		box.close();
 		
-		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			openCommanderCouponShop();
 		}	
 		
@@ -1109,7 +1109,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		box.close();
 		
 		
-		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			
 			
 			
@@ -1227,7 +1227,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 				UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 				box.close();
 				
-				if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+				if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 					
 					
 					
@@ -1285,7 +1285,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 				UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 				box.close();
 				
-				if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+				if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 					
 					
 					instance.openBudgetShop(prty);
@@ -1396,7 +1396,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			yield return StartCoroutine(suggest.show());
 			
 			bool isPositiveClicked = false;
-			if(suggest.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE ) {
+			if(suggest.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive ) {
 				
 				isPositiveClicked = true;
 				
@@ -1448,7 +1448,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		
 		yield return StartCoroutine(infoPositionChanged.show());
 		
-		if(infoPositionChanged.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+		if(infoPositionChanged.dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 			
 			
 			string pickedMessage = TextManager.GetText("MSG_POSITION_CHANGED");
@@ -1473,7 +1473,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			box.close();
 			
 			
-			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.BN_POSITIVE) {
+			if(b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				KakaoManager.instance.sendMsg(
 					ku.id,
 					TextManager.GetText("__POSITION_CHANGED_PUSH_TITLE"),
@@ -1596,6 +1596,24 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 	public void retrieveInvitationsInfo() {
 		StartCoroutine(coRetrieveInvitationsInfo());
 	}
+
+	/// <summary>
+	/// Asks the server for the invitations this player has sent and keeps their receivers' ids in
+	/// InvitedAlready. A failed request leaves InvitedAlready as it was.
+	/// </summary>
+	IEnumerator coRetrieveInvitationsInfo() {
+		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_get_sent_invitations());
+		yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
+		if(www.wwwStatus == MCSWWW.WWW_STATUS.ok) {
+			Hashtable r = (Hashtable)MiniJSON.jsonDecode(www.www.text);
+			InvitedAlready = new List<string>();
+			if(r["invitations"] != null) {
+				foreach(Hashtable invitation in r["invitations"] as ArrayList) {
+					InvitedAlready.Add(invitation["uid"].ToString());
+				}
+			}
+		}
+	}
 	
 	
 	/// <summary>
@@ -1678,5 +1696,5 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		win.close();
 	}
 
-	public enum KK_MESSAGE_TYPE {ticket, invitation,message}
+	public enum KK_MESSAGE_TYPE {likes, invitation,message}
 }

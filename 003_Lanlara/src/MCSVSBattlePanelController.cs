@@ -111,11 +111,11 @@ public class MCSVSBattlePanelController : MonoBehaviour
     {
 		yield return null;
 		this.gridTeam.reset();
-		foreach (OS_TeamMemberCommander memc in OS_TeamManager.instance.team_commanders)
+		foreach (OS_TeamMemberCommander memc in OS_TeamManager.instance.my_team.commanders)
 		{
 			this.gridTeam.addCell(memc);
 		}
-		foreach (OS_TeamMemberUnit memu in OS_TeamManager.instance.team_allys)
+		foreach (OS_TeamMemberUnit memu in OS_TeamManager.instance.my_team.units)
 		{
 			this.gridTeam.addCell(memu);
 		}

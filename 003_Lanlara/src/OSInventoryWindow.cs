@@ -33,7 +33,7 @@ public class OSInventoryWindow : MonoBehaviour {
 	/// </summary>
 	IEnumerator coFillGrid()
 	{
-		foreach( KeyValuePair<string, OS_InvetoryItemInfo> entry in OS_PlayerData.instance.inventory )
+		foreach( KeyValuePair<string, OS_InvetoryItemInfo> entry in OS_PlayerData.instance.items )
 		{
 			OS_InvetoryItemInfo itemInfo = entry.Value;
 

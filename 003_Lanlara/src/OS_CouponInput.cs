@@ -52,7 +52,7 @@ public class OS_CouponInput : MonoBehaviour {
 			msgbox.close();
 			// OK clears the field so another code can be entered; any other result closes this
 			// panel's own message box.
-			if(r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.OK) {
+			if(r == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 				input.value = string.Empty;
 			} else {
 				GetComponent<UIMCSMessageBox>().close();

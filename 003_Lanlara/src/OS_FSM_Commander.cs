@@ -52,7 +52,7 @@ public class OS_FSM_Commander : OS_StackFSM
 	private void onControlAttackTargetUpdated(Transform target)
 	{
 		// Only player-side units obey attack orders; enemy leaders ignore them.
-		if (mover.forceSide == OS_Forces.FORCE.player)
+		if (mover.forceSide == OS_LifeMover.FORCE_SIDE.ally)
 		{
 			HuntingTarget = target;
 			forceTageted = true;
@@ -63,7 +63,7 @@ public class OS_FSM_Commander : OS_StackFSM
 	{
 		// A move order cancels any forced target, so the unit walks to the new position instead of
 		// resuming the chase.
-		if (mover.forceSide == OS_Forces.FORCE.player || OS_ForcesController.instance.commander == mover)
+		if (mover.forceSide == OS_LifeMover.FORCE_SIDE.ally || OS_ForcesController.instance.commander == mover)
 		{
 			HuntingTarget = null;
 			forceTageted = false;
@@ -74,7 +74,7 @@ public class OS_FSM_Commander : OS_StackFSM
 	{
 		// Player units look for enemies among the enemy container; every other side uses the
 		// allies container.
-		opponentContainer = ((mover.forceSide != OS_Forces.FORCE.player) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
+		opponentContainer = ((mover.forceSide != OS_LifeMover.FORCE_SIDE.ally) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
 		// Every state pops back to State_Moving, so it must stay the bottom of the stack.
 		StartCoroutine(StartFSM(State_Moving));
 	}
@@ -214,7 +214,7 @@ public class OS_FSM_Commander : OS_StackFSM
 			}
 			// Only a player-side AI leader goes for pickups, and only when nothing is being
 			// hunted.
-			if (mover.forceSide == OS_Forces.FORCE.player && mover.control_mode == OS_Commander.CONTROL_MODE.ai_leader && collectingTarget == null)
+			if (mover.forceSide == OS_LifeMover.FORCE_SIDE.ally && mover.control_mode == OS_Commander.CONTROL_MODE.ai_leader && collectingTarget == null)
 			{
 				collectingTarget = getNearestPickup();
 			}

@@ -40,7 +40,7 @@ public class OS_FSM_EnemyAir : OS_StackFSM
 
 	private void onControlAttackTargetUpdated(Transform target)
 	{
-		if (follower.forceSide == OS_Forces.FORCE.player)
+		if (follower.forceSide == OS_LifeMover.FORCE_SIDE.ally)
 		{
 			HuntingTarget = target;
 		}
@@ -53,7 +53,7 @@ public class OS_FSM_EnemyAir : OS_StackFSM
 	private void Start()
 	{
 		// Opponents are the enemy container for player units and the allies container otherwise.
-		opponentContainer = ((follower.forceSide != OS_Forces.FORCE.player) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
+		opponentContainer = ((follower.forceSide != OS_LifeMover.FORCE_SIDE.ally) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
 		StartCoroutine(StartFSM(State_Follow));
 	}
 

@@ -46,7 +46,7 @@ public class OS_FSM_Marine : OS_StackFSM
 
 	private void onControlAttackTargetUpdated(Transform target)
 	{
-		if (follower.forceSide == OS_Forces.FORCE.player)
+		if (follower.forceSide == OS_LifeMover.FORCE_SIDE.ally)
 		{
 			// An ordered target that is airborne is ignored by units that cannot attack air;
 			// targets without an OS_LifeMover are always accepted.
@@ -66,7 +66,7 @@ public class OS_FSM_Marine : OS_StackFSM
 
 	private void Start()
 	{
-		opponentContainer = ((follower.forceSide != OS_Forces.FORCE.player) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
+		opponentContainer = ((follower.forceSide != OS_LifeMover.FORCE_SIDE.ally) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
 		StartCoroutine(StartFSM(State_Follow));
 	}
 

@@ -32,7 +32,7 @@ public class OS_FSM_Medic : OS_StackFSM
 	private void Start()
 	{
 		// Here the container is the unit's own side, since the medic seeks allies, not opponents.
-		alliesContainer = ((follower.forceSide == OS_Forces.FORCE.player) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
+		alliesContainer = ((follower.forceSide == OS_LifeMover.FORCE_SIDE.ally) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
 		StartCoroutine(StartFSM(State_Follow));
 	}
 

@@ -44,7 +44,7 @@ public class OS_FSM_SkillBomber : OS_StackFSM
 	/// </summary>
 	private void onControlAttackTargetUpdated(Transform target)
 	{
-		if (follower.forceSide == OS_Forces.FORCE.player)
+		if (follower.forceSide == OS_LifeMover.FORCE_SIDE.ally)
 		{
 			OS_LifeMover component = target.GetComponent<OS_LifeMover>();
 			if (!(component != null) || follower.canAttackAir || component.height_level != OS_LifeMover.HEIGHT_LEVEL.air)
@@ -62,7 +62,7 @@ public class OS_FSM_SkillBomber : OS_StackFSM
 
 	private void Start()
 	{
-		opponentContainer = ((follower.forceSide != OS_Forces.FORCE.player) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
+		opponentContainer = ((follower.forceSide != OS_LifeMover.FORCE_SIDE.ally) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer);
 		StartCoroutine(StartFSM(State_Follow));
 	}
 

@@ -7,6 +7,13 @@ public class OS_Follower : OS_LifeMover {
 	public enum FOLLOWER_MODE{ unit, commander};
 	public OS_UA_Unit ua;
 	public OS_Mover leader;
+	/// <summary>
+	/// In a VS battle: the commander whose team spawned this unit, that commander's db, and whether
+	/// the unit is a police army (elite) unit.
+	/// </summary>
+	public OS_Commander creator;
+	public OS_DB_Commander db_comander_defail;
+	public bool elite;
     public float behindDistance;
     public float aheadDisatance;
     public float leaderSightRadius;

@@ -253,7 +253,8 @@ public class OS_GameController : UIMCSBaseWin
 	IEnumerator coCreateMyTeam()
 	{
 		// Each member becomes a leader; commander_leader_1p ends up holding the last one spawned.
-		foreach(OS_TeamMemberCommander com1 in OS_TeamManager.instance.members){
+		foreach(OS_TeamMemberCommander com1 in OS_TeamManager.instance.my_team.commanders){
+			if(!com1.leader) continue;
 			print("com1:"+com1.commander_id);
 
 			OS_Commander leader_com = createCommanderVSLeader(com1.inventory_id, com1.exp, com1.special_level);
@@ -267,23 +268,23 @@ public class OS_GameController : UIMCSBaseWin
 				print("vs support system disabled for boss battle");
 			}else{
 
-				foreach(OS_TeamMemberCommander com2 in com1.subCommanders){
+				foreach(OS_TeamMemberCommander com2 in OS_TeamManager.instance.my_team.commanders){
+					if(com2.leader) continue;
 					print("com2:"+com2.commander_id);
 
 					createCommanderVSMember(com2.commander_id, com2.exp, com2.special_level, leader_com);
 					yield return null;
 
 				}
-								foreach(OS_TeamMemberUnit com3 in com1.units){
-					// unit_type_id is a numeric string, and int.Parse throws if it is not numeric.
-					OS_UA_Unit unit = (OS_UA_Unit)OS_UnitAbilityManager.instance.UnitLibrary.getAbilityByIndex( int.Parse(com3.unit_type_id) );
+								foreach(OS_TeamMemberUnit com3 in OS_TeamManager.instance.my_team.units){
+					OS_UA_Unit unit = OS_UnitAbilityManager.instance.getUnit(com3.unit_id);
 					
-					for(int i=0; i<com3.unit_num; i++)
+					for(int i=0; i<com3.count; i++)
 					{
 						GameObject allie = (GameObject)Instantiate(Resources.Load(unit.path_unit), OS_SpawnLocations.instance.commanderSpawnLocation.position, OS_SpawnLocations.instance.commanderSpawnLocation.rotation) as GameObject;
 						OS_Follower energy_unit = (OS_Follower)allie.GetComponent<OS_Follower>();
-						energy_unit.db_comander_defail = com1.db;
-						energy_unit.autoSetRelatedCommANI(leader_com.battlePoint);
+						energy_unit.db_comander_defail = leader_com.db;
+						energy_unit.setUnitLevel(com3.level);
 						
 						
 						// The units form a chain: each one follows the previously spawned unit,
@@ -306,7 +307,8 @@ public class OS_GameController : UIMCSBaseWin
 
 	IEnumerator coCreate2PTeam()
 	{
-		foreach(OS_TeamMemberCommander com1 in OS_TeamManager.instance.other.members){
+		foreach(OS_TeamMemberCommander com1 in OS_TeamManager.instance.other.other_team.commanders){
+			if(!com1.leader) continue;
 			print("com1:"+com1.commander_id);
 
 			OS_Commander leader_com = createCommander2PVSLeader(com1.commander_id, com1.exp, com1.special_level);
@@ -315,23 +317,24 @@ public class OS_GameController : UIMCSBaseWin
 			OS_LifeMover last_lm = leader_com;
 			yield return null;
 			
-			foreach(OS_TeamMemberCommander com2 in com1.subCommanders){
+			foreach(OS_TeamMemberCommander com2 in OS_TeamManager.instance.other.other_team.commanders){
+				if(com2.leader) continue;
 				print("com2:"+com2.commander_id);
 
 				createCommander2PVSMember(com2.commander_id, com2.exp, com2.special_level, leader_com);
 				yield return null;
 			}
 
-			foreach(OS_TeamMemberUnit com3 in com1.units){
-				print("com3:"+com3.unit_type_id);
-				OS_UA_Unit unit = (OS_UA_Unit)OS_UnitAbilityManager.instance.UnitLibrary.getAbilityByIndex( int.Parse(com3.unit_type_id) );
+			foreach(OS_TeamMemberUnit com3 in OS_TeamManager.instance.other.other_team.units){
+				print("com3:"+com3.unit_id);
+				OS_UA_Unit unit = OS_UnitAbilityManager.instance.getUnit(com3.unit_id);
 				
-				for(int i=0; i<com3.unit_num; i++)
+				for(int i=0; i<com3.count; i++)
 				{
 					GameObject allie = (GameObject)Instantiate(Resources.Load(unit.path_unit), OS_SpawnLocations.instance.commanderSpawnLocation.position, OS_SpawnLocations.instance.commanderSpawnLocation.rotation) as GameObject;
 					OS_Follower energy_unit = (OS_Follower)allie.GetComponent<OS_Follower>();
-					energy_unit.db_comander_defail = com1.db;
-					energy_unit.autoSetRelatedCommANI(leader_com.battlePoint);
+					energy_unit.db_comander_defail = leader_com.db;
+					energy_unit.setUnitLevel(com3.level);
 					// Opponent units are switched to the enemy side. Their commanders get the
 					// ENEMY_FORCES layer in createCommander2PVSLeader.
 					energy_unit.forceSide = OS_LifeMover.FORCE_SIDE.enemy;
@@ -869,7 +872,7 @@ public class OS_GameController : UIMCSBaseWin
 		bool _is_game_cleared = false;
 
 		// The cleared flag is sent as true only in request commander mode.
-		if(OS_RequestCommander.instance.isInRequestCommanderMode)
+		if(requestCommanderSpawned)
 		{
 			_is_game_cleared = true;
 		}
@@ -1093,7 +1096,7 @@ public class OS_GameController : UIMCSBaseWin
 
 
 		bool _is_game_cleared = false;
-		if(OS_RequestCommander.instance.isInRequestCommanderMode)
+		if(requestCommanderSpawned)
 		{
 			_is_game_cleared = true;
 		}

@@ -25,7 +25,7 @@ public class OS_LifeMover : OS_Mover , ILife {
 	
 	//	/* Unit force type , regular or special skill . */
 	public enum FORCE_TYPE{
-		regular,
+		unit,
 		skill
 	};
 	public FORCE_TYPE forceType;
@@ -150,7 +150,7 @@ public class OS_LifeMover : OS_Mover , ILife {
 	private bool isDead; 
 	
 	public enum FORCE_SIDE{
-		alley,
+		ally,
 		enemy
 	}
 	public FORCE_SIDE forceSide;
@@ -323,7 +323,7 @@ public class OS_LifeMover : OS_Mover , ILife {
 	}
 	
 	private void setupSide(){
-		if(forceSide == FORCE_SIDE.alley){
+		if(forceSide == FORCE_SIDE.ally){
 			bulletsContainer = GameObject.FindGameObjectWithTag("TAG_ENEMY_BULLETS_CONTAINER").transform;	
 			
 		}else if(forceSide == FORCE_SIDE.enemy){
@@ -358,7 +358,7 @@ public class OS_LifeMover : OS_Mover , ILife {
 					}
 				}
 			}		
-			else if(forceSide == FORCE_SIDE.alley){
+			else if(forceSide == FORCE_SIDE.ally){
 				if(other.gameObject.CompareTag("TAG_BULLET")){
 					OS_Bullet bullet = other.gameObject.GetComponent<OS_Bullet>();
 					if(bullet.targetHeightLevel == height_level){

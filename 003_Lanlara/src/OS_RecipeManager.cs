@@ -84,7 +84,7 @@ public class OS_RecipeManager : DorroRix.MonoSingletonBase<OS_RecipeManager>, IM
 		OS_PD_CommanderInfo commander = OS_PlayerData.instance.getCommander( inventory_id );
 		// Clamps to the last recipe, e.g. level 5 with 3 recipes gives index 2. The commander
 		// needs at least one recipe.
-		int recipe_idx = Mathf.Min( commander.SpecialLevelEffective, commander.recipes.Count-1);
+		int recipe_idx = (int)Mathf.Min( commander.SpecialLevelEffective, commander.recipes.Count-1);
 		return getRecipe( commander.recipes[ recipe_idx ] );
 	}
 

@@ -33,7 +33,7 @@ public class OS_RotationalWeapon : OS_Weapon {
 				
 				elapsed = 0;
 				
-				if( weaponType == WEAPON_TYPE.feed )
+				if( weaponType == WEAPON_TYPE.forward )
 				{
 					
 					Transform bulletTransform = ObjectPoolController.Instantiate(bulletPrefab, transform.position, transform.rotation ).transform;

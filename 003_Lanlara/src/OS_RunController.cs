@@ -158,12 +158,9 @@ public class OS_RunController : MonoBehaviour
         {
             for (int i = 0; i < squad.members.Count; i++)
             {
-                OS_DummyEnemy e = squad.members[i];
-                foreach (OS_LifeMover.ENEMY_UNIT_TYPE unitType in e.soldiers)
-                {
-                    GameObject _go = OS_StageModeController.instance.spawnEnemy(unitType.ToString(), group.transform.position + new Vector3(UnityEngine.Random.Range(-1f, 1f) * 2f, UnityEngine.Random.Range(-1f, 1f), 0));
-                    group.addEnemy(_go.GetComponent<OS_Follower>());
-                }
+                OS_LifeMover.ENEMY_UNIT_TYPE unitType = squad.members[i];
+                GameObject _go = OS_StageModeController.instance.spawnEnemy(unitType.ToString(), group.transform.position + new Vector3(UnityEngine.Random.Range(-1f, 1f) * 2f, UnityEngine.Random.Range(-1f, 1f), 0));
+                group.addEnemy(_go.GetComponent<OS_Follower>());
                 yield return null;
             }
         }

@@ -129,13 +129,11 @@ public class OS_SurvivalController : MonoBehaviour {
 					OS_DummyEnemy dmy = spawnDummies [random_pos];
 					// Five per-stat levels drawn in [level - random, level + random) and clamped
 					// to 0..10000; level 5 with random 2 gives values 3 to 6.
-					dmy.unitLevel.specificLevel = new int[]{
-						Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000),
-						Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000),
-						Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000),
-						Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000),
-						Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000)
-					};
+					dmy.unitLevel.aAttackPowerLevel = Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000);
+					dmy.unitLevel.aMovingSpeedLevel = Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000);
+					dmy.unitLevel.aDeffenseLevel = Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000);
+					dmy.unitLevel.aAttackRangeLevel = Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000);
+					dmy.unitLevel.aFireSpeedLevel = Mathf.Clamp (Random.Range (unitLevel - level_random, unitLevel + level_random), 0, 10000);
 
 					int squadIndex = getSquadIndex();
 					foreach(OS_LifeMover.ENEMY_UNIT_TYPE u in squads[squadIndex].members) {

@@ -251,7 +251,7 @@ public class OS_TeamManager : MonoBehaviour
 				yield return StartCoroutine(box.show());
 				UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT res = box.dialogResult;
 				box.close();
-				if((int)res == (int)UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.MESSEGEBOX_YES)
+				if((int)res == (int)UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
 				{
 					yield return StartCoroutine(LanteZoManager.instance.coOnClickAddTeamSlots());
 				}
@@ -322,7 +322,7 @@ public class OS_TeamManager : MonoBehaviour
 				yield return StartCoroutine(box.show());
 				UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT res = box.dialogResult;
 				box.close();
-				if((int)res == (int)UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.MESSEGEBOX_YES)
+				if((int)res == (int)UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
 				{
 					yield return StartCoroutine(LanteZoManager.instance.coOnClickAddTeamSlots());
 				}

@@ -55,7 +55,7 @@ public class OS_Turret : OS_Follower
 			if(fsm.HuntingTarget != null)
 			{
 				if(fsm.huntingTargetLifeMover == null || 
-				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.common ||
+				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.ground ||
 				   (fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.air && canAttackAir))
 				{
 					Fire();
@@ -81,7 +81,7 @@ public class OS_Turret : OS_Follower
 			if(!canFireWhileMoving)
 			{
 				if((fsm.huntingTargetLifeMover == null || 
-				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.common ||
+				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.ground ||
 				   (fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.air && canAttackAir)) &&
 				   distance < weapon.fireRange * weapon.fireRange)
 				{
@@ -99,7 +99,7 @@ public class OS_Turret : OS_Follower
 			{
 				StandStill = false;
 				if(fsm.huntingTargetLifeMover == null || 
-				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.common ||
+				   fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.ground ||
 				   (fsm.huntingTargetLifeMover.height_level == OS_LifeMover.HEIGHT_LEVEL.air && canAttackAir))
 				{		
 					if(distance < weapon.fireRange * weapon.fireRange)

@@ -150,7 +150,7 @@ public class OS_VSOpponentPanel : MonoBehaviour {
 				yield return StartCoroutine (box.show ());
 				UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT b = box.dialogResult;
 				box.close ();
-				if (b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.yes) {
+				if (b == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive) {
 					LanteZoManager.instance.openBudgetShop (BRANELORSysUtil.ToPriceType(searchPrice.buy_money_type));
 				}
 			}				

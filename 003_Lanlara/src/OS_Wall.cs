@@ -8,7 +8,7 @@ public class OS_Wall : MonoBehaviour {
 			if(b!=null) {
 				// Only ground-to-ground bullets are stopped; anything fired from or at another
 				// height level passes the wall.
-				if(b.fromHeightLevel == OS_LifeMover.HEIGHT_LEVEL.GROUND && b.targetHeightLevel == OS_LifeMover.HEIGHT_LEVEL.GROUND) {
+				if(b.fromHeightLevel == OS_LifeMover.HEIGHT_LEVEL.ground && b.targetHeightLevel == OS_LifeMover.HEIGHT_LEVEL.ground) {
 					// Returned through the object pool, not destroyed, so the bullet can be
 					// reused.
 					ObjectPoolController.Destroy (other.gameObject);

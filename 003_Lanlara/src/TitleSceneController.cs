@@ -566,7 +566,7 @@ public class TitleSceneController : IXVOVANLoggable
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT dialogResult = box.dialogResult;
 		box.close ();
 		
-		if (dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.RESULT_YES)
+		if (dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
 		{
 			// discard guest
 			RemoteLevelLoadManager.instance.clearLogin();
@@ -686,9 +686,9 @@ public class TitleSceneController : IXVOVANLoggable
 		UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT dialogResult = box.dialogResult;
 		box.close ();
 		
-		if(dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.RESULT_YES)
+		if(dialogResult == UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.positive)
 		{
-			UIMCSMessageBox box2 = LanteZoTools.createMsgBox(btnTitle,guestBody_migration_info,TextManager.GetText("YES"));
+			UIMCSMessageBox box2 = LanteZoTools.createMsgBox(btnTitle,guestBody_migration_info,TextManager.GetText("YES"),string.Empty);
 			yield return StartCoroutine(box2.show ());
 			box2.close ();			
 			
@@ -863,7 +863,7 @@ public class TitleSceneController : IXVOVANLoggable
 			box.setText(
 				TextManager.GetText("CANT_CONNECT_TO_SERVER_TITLE")
 				,TextManager.GetText("CANT_CONNECT_TO_SERVER_BODY")
-				,TextManager.GetText("OK"));
+				,TextManager.GetText("OK"), string.Empty);
 			
 			yield return StartCoroutine(box.show ());
 			box.close ();
@@ -880,7 +880,7 @@ public class TitleSceneController : IXVOVANLoggable
 			box.setText(
 				TextManager.GetText("SERVER_ERROR_TITLE")
 				,TextManager.GetText("NO_INTERNET_BODY")
-				,TextManager.GetText("OK"));
+				,TextManager.GetText("OK"), string.Empty);
 			
 			yield return StartCoroutine(box.show ());
 			box.close ();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UIMCSStatUpgradeMessageBox : UIMCSMessageBox {
 
-	public enum STAT_UPGRADE_KEY {attack, sonicrush, final_score, item_duration}
+	public enum STAT_UPGRADE_KEY {attack, speed, crit, cd}
 
 	public static UIMCSStatUpgradeMessageBox instance;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UIMCS_CellShopItem : MonoBehaviour {
 
-	public enum SHOP_ITEM_TYPE {skills, items};
+	public enum SHOP_ITEM_TYPE {skills, items, shopitems};
 
 	public SHOP_ITEM_TYPE shopItemType;
 	public int itemIndex;

@@ -156,7 +156,7 @@ public class UIMCS_CellTemStock : MonoBehaviour
 					// Available stock is the effective count minus the copies already assigned to
 					// the team. For example, 5 owned with 2 assigned gives 3, and the add button
 					// stays enabled only while this is above 0.
-					stockCntAvailable = pd_unit.UnitCountEffective - OS_TeamManager.instance.getUnitCntAssigned(db.unit_id);
+					stockCntAvailable = (int)pd_unit.UnitCountEffective - OS_TeamManager.instance.getUnitCntAssigned(db.unit_id);
 					lblUnitCnt.text = stockCntAvailable.ToString();
 					btnAdd.isEnabled = (stockCntAvailable > 0);
 				}
