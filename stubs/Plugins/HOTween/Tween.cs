@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Holoville.HOTween.Core;
 using UnityEngine;
 
 namespace Holoville.HOTween

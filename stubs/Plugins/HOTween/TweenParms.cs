@@ -1,5 +1,6 @@
 // Stand-in for HOTween's TweenParms: the chainable settings of one tween (properties, ease, delay, update type, end callback).
 using System.Collections.Generic;
+using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
 {
