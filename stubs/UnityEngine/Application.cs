@@ -39,7 +39,8 @@ namespace UnityEngine
             get { return s_LoadedLevelName; }
         }
 
-        // Done at the start of the next frame: every root object not kept by DontDestroyOnLoad is destroyed.
+        // Done at the start of the next frame: every root object not kept by DontDestroyOnLoad is destroyed, then
+        // <EngineLoop.ScenesFolder>/<name>.json is built (additive: nothing is destroyed).
         public static void LoadLevel(string name)
         {
             EngineLoop.QueueLoad(name, false);

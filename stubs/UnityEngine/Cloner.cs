@@ -80,7 +80,7 @@ namespace UnityEngine
         }
 
         // A fresh instance: the constructor runs (field initializers) where there is a parameterless one.
-        static object Create(Type type)
+        internal static object Create(Type type)
         {
             try
             {

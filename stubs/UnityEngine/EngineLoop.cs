@@ -49,6 +49,7 @@ namespace UnityEngine
         internal static bool s_InStep;
         internal static bool s_InEndOfFrame;
         static string s_ResourcesFolder;
+        static string s_ScenesFolder;
 
         // Set by Application.Quit; RunFor and RunUntil stop when it is set.
         public static bool quitRequested { get; internal set; }
@@ -64,6 +65,32 @@ namespace UnityEngine
                 return s_ResourcesFolder;
             }
             set { s_ResourcesFolder = value; }
+        }
+
+        // The folder Application.LoadLevel reads <name>.json from: by default the Scenes folder beside ResourcesFolder.
+        public static string ScenesFolder
+        {
+            get
+            {
+                if (s_ScenesFolder == null && ResourcesFolder != null)
+                    return Path.GetFullPath(Path.Combine(ResourcesFolder, "..", "Scenes"));
+                return s_ScenesFolder;
+            }
+            set { s_ScenesFolder = value; }
+        }
+
+        // The world's root objects that are not destroyed (active or not), in creation order.
+        public static IEnumerable<GameObject> RootObjects()
+        {
+            foreach (GameObject go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed && go.transform.m_Parent == null)
+                    yield return go;
+        }
+
+        // The device key goes down for the next frame run by Step (Input.GetKeyDown is true during it), then up.
+        public static void PressKey(KeyCode key)
+        {
+            Input.s_Pressed.Add(key);
         }
 
         static string FindUp(string dir)
@@ -83,6 +110,7 @@ namespace UnityEngine
         {
             WaitForRequests();
             Time.Advance(deltaTime);
+            Input.BeginFrame();
             s_InStep = true;
             try
             {
@@ -103,6 +131,7 @@ namespace UnityEngine
             {
                 s_InStep = false;
                 s_InEndOfFrame = false;
+                Input.s_Down.Clear();
             }
         }
 
@@ -160,6 +189,9 @@ namespace UnityEngine
             s_InStep = false;
             s_InEndOfFrame = false;
             quitRequested = false;
+            Input.s_Pressed.Clear();
+            Input.s_Down.Clear();
+            PrefabLoader.Clear();
             Time.Reset();
             Application.Reset();
             PlayerPrefs.Forget();
@@ -347,7 +379,7 @@ namespace UnityEngine
             s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, mb));
         }
 
-        // Application.LoadLevel*: done at the start of the next frame.
+        // Application.LoadLevel*: done at the start of the next frame; the scene is built from its file (PrefabLoader).
         internal static AsyncOperation QueueLoad(string levelName, bool additive)
         {
             AsyncOperation op = new AsyncOperation();
@@ -368,6 +400,7 @@ namespace UnityEngine
                             DestroyNow(go);
                     Application.s_LoadedLevelName = load.levelName;
                 }
+                PrefabLoader.LoadScene(load.levelName);
                 load.operation.m_IsDone = true;
             }
         }

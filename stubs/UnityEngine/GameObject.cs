@@ -11,6 +11,8 @@ namespace UnityEngine
         internal Transform m_Transform;
         bool m_ActiveSelf = true;
         string m_Tag = "Untagged";
+        // A prefab asset's object (built by PrefabLoader): never live, whatever its activeSelf.
+        internal bool m_IsAsset;
 
         public GameObject()
             : this("New Game Object")
@@ -75,7 +77,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Destroyed || !m_ActiveSelf)
+                if (m_Destroyed || !m_ActiveSelf || m_IsAsset)
                     return false;
                 Transform parent = m_Transform.parent;
                 return parent == null || parent.gameObject.activeInHierarchy;
@@ -121,6 +123,12 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            return AddComponent(componentType, true);
+        }
+
+        // live false: the component is only attached (PrefabLoader registers and activates later, if ever).
+        internal Component AddComponent(Type componentType, bool live)
+        {
             if (!typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
             {
                 Debug.LogError("AddComponent: " + componentType + " is not a component type");
@@ -134,13 +142,13 @@ namespace UnityEngine
                 {
                     Type required = f.FieldType == typeof(Type) ? (Type)f.GetValue(a) : null;
                     if (required != null && GetComponent(required) == null)
-                        AddComponent(required);
+                        AddComponent(required, live);
                 }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null)
+            if (mb != null && live)
             {
                 EngineLoop.Register(mb);
                 mb.RefreshLifecycle();

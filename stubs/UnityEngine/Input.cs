@@ -1,4 +1,6 @@
-// Stand-in for Unity's Input and KeyCode: this machine has no device keys, so no key is ever pressed.
+// Stand-in for Unity's Input and KeyCode: a device key (the back key) goes down when the start program calls EngineLoop.PressKey.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum KeyCode
@@ -8,10 +10,21 @@ namespace UnityEngine
 
     public class Input
     {
-        // True during the frame a key goes down; with no keys there is no such frame.
+        internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+
+        // Keys pressed since the last frame are down during this one.
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            s_Down.UnionWith(s_Pressed);
+            s_Pressed.Clear();
+        }
+
+        // True during the frame a key goes down.
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return s_Down.Contains(key);
         }
     }
 }

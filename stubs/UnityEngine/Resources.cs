@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources: loads <EngineLoop.ResourcesFolder>/<path>.<extension>: a .asset file (JSON: type and fields) as
-// that ScriptableObject, any other file as a TextAsset.
+// that ScriptableObject, a .prefab file (JSON, see PrefabLoader) as its cached asset root GameObject, any other file as a TextAsset.
 using System;
 using System.IO;
 using System.Reflection;
@@ -24,8 +24,11 @@ namespace UnityEngine
             string file = FindFile(path);
             if (file == null)
                 return null;
-            Object asset = Path.GetExtension(file) == ".asset" ? LoadAsset(file)
+            string extension = Path.GetExtension(file);
+            Object asset = extension == ".asset" ? LoadAsset(file) : extension == ".prefab" ? PrefabLoader.LoadPrefab(file)
                 : new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+            if (asset is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
+                return ((GameObject)asset).GetComponent(systemTypeInstance);
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
 
@@ -52,7 +55,7 @@ namespace UnityEngine
             }
         }
 
-        // Nothing is cached here, so there is nothing to unload.
+        // Prefabs stay cached (they may be in use), so there is nothing to unload.
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
