@@ -51,6 +51,12 @@ namespace UnityEngine
         static string s_ResourcesFolder;
         static string s_ScenesFolder;
 
+        // True while a WWW request is still on its way (the start program waits for none to be pending).
+        public static bool HasPendingRequests
+        {
+            get { return s_Requests.Exists(w => !w.isDone); }
+        }
+
         // Set by Application.Quit; RunFor and RunUntil stop when it is set.
         public static bool quitRequested { get; internal set; }
 
