@@ -1,0 +1,205 @@
+// Stands in for the game's own server: listens on the config's address and answers the game's API paths.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+/// <summary>
+/// The game's server, in memory: players are created at their first login from seed.json's
+/// new_player record and every request is applied to that record. Requests are answered one at a
+/// time on a background thread. Signatures (sig, cks, chk, checksum) are not verified.
+/// </summary>
+public sealed partial class GameServer : IDisposable
+{
+    static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+    readonly HttpListener listener = new HttpListener();
+    readonly Thread thread;
+    readonly object sync = new object();
+    readonly Dictionary<string, Func<NameValueCollection, string>> apis;
+    readonly Dictionary<string, JsonObject> players = new Dictionary<string, JsonObject>();
+    readonly JsonObject seed;
+    readonly JsonObject settings;
+    readonly string levelText;
+    readonly string levelVer;
+    readonly byte[] encryptKey;
+    readonly byte[] encryptIv;
+
+    /// <summary>
+    /// While set, get_datafile.php answers an error, so the game falls back to its cached or
+    /// built-in level.
+    /// </summary>
+    public bool LevelUnavailable { get; set; }
+
+    /// <summary>
+    /// The live record of a player (sections user, money, inventories, my_team, ...), or null
+    /// before that player's first login.
+    /// </summary>
+    public JsonObject Player(string uid)
+    {
+        lock (sync)
+            return players.TryGetValue(uid, out JsonObject record) ? record : null;
+    }
+
+    /// <summary>
+    /// Reads the address from DorroRixConfig_live.asset and the level from DefaultLevel/level.txt
+    /// in resourcesFolder, then starts listening.
+    /// </summary>
+    public static GameServer Start(string resourcesFolder)
+    {
+        JsonNode config = JsonNode.Parse(File.ReadAllText(Path.Combine(resourcesFolder, "DorroRixConfig_live.asset")))["fields"];
+        string level = File.ReadAllText(Path.Combine(resourcesFolder, "DefaultLevel", "level.txt"));
+        return new GameServer(config, level);
+    }
+
+    GameServer(JsonNode config, string level)
+    {
+        using (Stream stream = typeof(GameServer).Assembly.GetManifestResourceStream("seed.json"))
+            seed = JsonNode.Parse(stream).AsObject();
+        settings = seed["settings"].AsObject();
+        levelText = level;
+        levelVer = JsonNode.Parse(level)["level"]["ver"].ToString();
+        encryptKey = Encoding.UTF8.GetBytes((string)config["encrypt_key"]);
+        encryptIv = Encoding.UTF8.GetBytes((string)config["encrypt_iv"]);
+        apis = Apis();
+
+        long now = Now();
+        foreach (JsonNode other in seed["players"].AsArray())
+        {
+            JsonObject record = NewRecord(now);
+            Merge(record, other.AsObject());
+            JsonObject user = record["user"].AsObject();
+            // Names are kept as the game sends them, encrypted with the config's key.
+            user["nick_name"] = Encrypt((string)user["nick_name"]);
+            user["thumb_url"] = Encrypt((string)user["thumb_url"]);
+            players[(string)user["uid"]] = record;
+        }
+
+        listener.Prefixes.Add("http://" + (string)config["live_server"] + "/");
+        listener.Start();
+        thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
+        thread.Start();
+    }
+
+    public void Stop()
+    {
+        if (!listener.IsListening)
+            return;
+        listener.Stop();
+        listener.Close();
+        thread.Join();
+    }
+
+    public void Dispose()
+    {
+        Stop();
+    }
+
+    void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = listener.GetContext();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                return;
+            }
+            Answer(context);
+        }
+    }
+
+    void Answer(HttpListenerContext context)
+    {
+        string name = context.Request.Url.AbsolutePath.TrimStart('/');
+        string body;
+        lock (sync)
+        {
+            try
+            {
+                body = apis.TryGetValue(name, out Func<NameValueCollection, string> api)
+                    ? api(context.Request.QueryString)
+                    : Error("404", "unknown api " + name);
+            }
+            catch (Exception e)
+            {
+                body = Error("500", name + ": " + e.Message);
+            }
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(body);
+        try
+        {
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+        catch (HttpListenerException)
+        {
+            // The game gave up on the request.
+        }
+    }
+
+    static string Json(JsonNode node)
+    {
+        return node.ToJsonString(jsonOptions);
+    }
+
+    static string Error(string code, string message)
+    {
+        return Json(new JsonObject { ["err_code"] = code, ["err_msg"] = message });
+    }
+
+    static long Now()
+    {
+        return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+
+    /// <summary>
+    /// A copy of the seed's new_player record, its clock starting now.
+    /// </summary>
+    JsonObject NewRecord(long now)
+    {
+        JsonObject record = seed["new_player"].DeepClone().AsObject();
+        record["state"]["ticket_charged_at"] = now.ToString();
+        return record;
+    }
+
+    /// <summary>
+    /// Copies each value of from into to; objects are merged key by key, anything else replaced.
+    /// </summary>
+    static void Merge(JsonObject to, JsonObject from)
+    {
+        foreach (KeyValuePair<string, JsonNode> pair in from)
+        {
+            if (pair.Value is JsonObject part && to[pair.Key] is JsonObject target)
+                Merge(target, part);
+            else
+                to[pair.Key] = pair.Value?.DeepClone();
+        }
+    }
+
+    /// <summary>
+    /// The game's own cipher for names (BRANELORCryptography.Encrypt): AES-CBC with the config's
+    /// key and IV, Base64 with '+' written as '!'.
+    /// </summary>
+    string Encrypt(string text)
+    {
+        using (Aes aes = Aes.Create())
+        {
+            aes.Key = encryptKey;
+            byte[] encrypted = aes.EncryptCbc(Encoding.UTF8.GetBytes(text ?? string.Empty), encryptIv);
+            return Convert.ToBase64String(encrypted).Replace("+", "!");
+        }
+    }
+}
