@@ -1,5 +1,7 @@
-// Stand-in for Unity's Java bridge (AndroidJavaObject/Class/Proxy): no Java here, so each call is logged and answers the default value.
+// Stand-in for Unity's Java bridge (AndroidJavaObject/Class/Proxy): no Java here, so each call is logged and answers the default value, or the answer of the Java class's stand-in.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -11,47 +13,50 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         readonly string m_Description;
+        readonly JavaClassStandIn m_StandIn;
 
         public AndroidJavaObject(string className, params object[] args)
         {
             m_Description = className;
+            m_StandIn = JavaClassStandIn.Find(className);
             Log("new " + className + Arguments(args));
         }
 
         internal AndroidJavaObject(string description, bool quiet)
         {
             m_Description = description;
+            m_StandIn = JavaClassStandIn.Find(description);
         }
 
         public void Call(string methodName, params object[] args)
         {
             Log(m_Description + "." + methodName + Arguments(args));
+            if (m_StandIn != null)
+                m_StandIn.Call(methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args)
         {
             string call = m_Description + "." + methodName + Arguments(args);
             Log(call);
-            return Answer<T>(call);
+            return Answer<T>(call, m_StandIn != null ? m_StandIn.Call(methodName, args) : null);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            Log(m_Description + "." + methodName + Arguments(args) + " [static]");
+            Call(methodName, args);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            string call = m_Description + "." + methodName + Arguments(args);
-            Log(call + " [static]");
-            return Answer<T>(call);
+            return Call<T>(methodName, args);
         }
 
         public T GetStatic<T>(string fieldName)
         {
             string field = m_Description + "." + fieldName;
             Log("get " + field + " [static]");
-            return Answer<T>(field);
+            return Answer<T>(field, null);
         }
 
         public void Set<T>(string fieldName, T val)
@@ -68,8 +73,14 @@ namespace UnityEngine
             return m_Description;
         }
 
-        static T Answer<T>(string description)
+        // The stand-in's answer (a stand-in itself answers as the Java object it is), else the default.
+        T Answer<T>(string description, object answer)
         {
+            JavaClassStandIn standIn = answer as JavaClassStandIn;
+            if (standIn != null)
+                return (T)(object)new AndroidJavaObject(standIn.ClassName, true);
+            if (answer is T)
+                return (T)answer;
             if (typeof(T) == typeof(AndroidJavaObject))
                 return (T)(object)new AndroidJavaObject("(" + description + ")", true);
             return default(T);
@@ -106,6 +117,44 @@ namespace UnityEngine
             if (value is IFormattable)
                 return ((IFormattable)value).ToString(null, System.Globalization.CultureInfo.InvariantCulture);
             return value.ToString();
+        }
+    }
+
+    // Not Unity API: the C# stand-in (in stubs/) for a Java class of a device plugin, one per class name. The
+    // AndroidJavaObjects and AndroidJavaClasses of that name pass their calls, static or not, to it.
+    public abstract class JavaClassStandIn
+    {
+        static Dictionary<string, JavaClassStandIn> s_ByName;
+
+        public abstract string ClassName { get; }
+
+        // The answer of a call: a value, a JavaClassStandIn for a Java object, or null.
+        public abstract object Call(string methodName, object[] args);
+
+        // The stand-in for a class name: the subclasses found in the loaded assemblies and those they reference.
+        internal static JavaClassStandIn Find(string className)
+        {
+            if (s_ByName == null)
+            {
+                s_ByName = new Dictionary<string, JavaClassStandIn>();
+                List<Assembly> assemblies = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                foreach (Assembly a in assemblies.ToArray())
+                    foreach (AssemblyName r in a.GetReferencedAssemblies())
+                        try { assemblies.Add(Assembly.Load(r)); } catch (Exception) { }
+                foreach (Assembly a in assemblies)
+                {
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException) { continue; }
+                    foreach (Type t in types)
+                        if (typeof(JavaClassStandIn).IsAssignableFrom(t) && !t.IsAbstract)
+                        {
+                            JavaClassStandIn standIn = (JavaClassStandIn)Activator.CreateInstance(t, true);
+                            s_ByName[standIn.ClassName] = standIn;
+                        }
+                }
+            }
+            JavaClassStandIn found;
+            return s_ByName.TryGetValue(className, out found) ? found : null;
         }
     }
 
