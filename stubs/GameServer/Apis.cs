@@ -30,6 +30,8 @@ public sealed partial class GameServer
             ["set_user_eula_agree.php"] = SetEulaAgree,
             ["home.php"] = Home,
             ["click.php"] = Click,
+            ["get_mailbox.php"] = Mailbox,
+            ["get_sent_invitations.php"] = SentInvitations,
         };
     }
 
@@ -135,6 +137,22 @@ public sealed partial class GameServer
             user["login_continued"] = continued.ToString(CultureInfo.InvariantCulture);
             state["last_login_day"] = day.ToString(CultureInfo.InvariantCulture);
         }
+    }
+
+    // The inbox as the home screen polls it: the mails still in the record.
+    string Mailbox(NameValueCollection q)
+    {
+        if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
+            return NotLoggedIn(q);
+        return Json(new JsonObject { ["mail_box"] = record["mailbox"].DeepClone() });
+    }
+
+    // The players this one has invited, each as its uid.
+    string SentInvitations(NameValueCollection q)
+    {
+        if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
+            return NotLoggedIn(q);
+        return Json(new JsonObject { ["invitations"] = (record["sent_invitations"] ?? new JsonArray()).DeepClone() });
     }
 
     string Home(NameValueCollection q)

@@ -1,7 +1,9 @@
-// Stand-in for the Facebook SDK's FB (pre-7 API): signs in the one local user from StandInSettings (fails when none is set) and answers the Graph calls "me" and "me/friends" (no friends).
+// Stand-in for the Facebook SDK's FB (pre-7 API): signs in the one local user from StandInSettings (fails when none is set), keeps the session on the device as the SDK does, and answers the Graph calls "me" and "me/friends" (no friends).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
+using UnityEngine;
 
 public static class FB
 {
@@ -23,6 +25,10 @@ public static class FB
         Console.WriteLine("[Facebook] FB.Init()");
         StandInUpdater.NextFrame(() =>
         {
+            // The session of the last login comes back while the same user is set.
+            string token = StandInSettings.HasSignInUser ? "standin-fb-token-" + StandInSettings.SignInUserId : null;
+            s_LoggedIn = token != null && File.Exists(SessionFile()) && File.ReadAllText(SessionFile()) == token;
+            s_AccessToken = s_LoggedIn ? token : null;
             if (onInitComplete != null)
                 onInitComplete();
         });
@@ -38,6 +44,7 @@ public static class FB
             {
                 s_LoggedIn = true;
                 s_AccessToken = "standin-fb-token-" + StandInSettings.SignInUserId;
+                File.WriteAllText(SessionFile(), s_AccessToken);
                 result = new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "access_token", s_AccessToken } }), null);
             }
             else
@@ -56,6 +63,13 @@ public static class FB
         Console.WriteLine("[Facebook] FB.Logout()");
         s_LoggedIn = false;
         s_AccessToken = null;
+        File.Delete(SessionFile());
+    }
+
+    // Where the SDK keeps its session on the device.
+    static string SessionFile()
+    {
+        return Path.Combine(Application.persistentDataPath, "facebook-session");
     }
 
     public static void API(string query, Facebook.HttpMethod method, Action<FBResult> callback)
