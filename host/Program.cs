@@ -2,6 +2,7 @@
 // then plays the device's touch screen and back key from typed commands (see ../shared/DESIGN.md).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -16,8 +17,7 @@ public static class Program
             : Path.Combine(Path.GetTempPath(), "game-data");
         using (GameServer server = GameServer.Start(EngineLoop.ResourcesFolder))
         {
-            Application.LoadLevel(GameUtil.getSplashSceneName());
-            Settle();
+            Launch();
             string line;
             while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
             {
@@ -27,23 +27,30 @@ public static class Program
                 Console.WriteLine("> " + line);
                 if (!Run(line))
                     break;
-                Settle();
             }
             Application.Quit();
         }
         return 0;
     }
 
-    // One command; false for quit.
-    static bool Run(string line)
+    // What the device does at launch: the first scene, then frames until it settles.
+    public static void Launch()
+    {
+        Application.LoadLevel(GameUtil.getSplashSceneName());
+        Settle();
+    }
+
+    // One command, then frames until it settles; false for quit.
+    public static bool Run(string line)
     {
         string[] parts = line.Split(new[] { ' ' }, 2);
         string arg = parts.Length > 1 ? parts[1].Trim() : "";
         switch (parts[0])
         {
             case "screen":
-                Screen();
-                break;
+                foreach (string shown in Screen())
+                    Console.WriteLine(shown);
+                return true;
             case "click":
                 GameObject target = Find(arg);
                 if (target != null)
@@ -66,15 +73,16 @@ public static class Program
                 break;
             case "wait":
                 float seconds;
-                if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                     EngineLoop.RunFor(seconds, FrameTime);
                 break;
             case "quit":
                 return false;
             default:
                 Console.WriteLine("! commands: screen, click PATH, type PATH TEXT, back, wait SECONDS, quit");
-                break;
+                return true;
         }
+        Settle();
         return true;
     }
 
@@ -89,25 +97,46 @@ public static class Program
         }
     }
 
-    static void Screen()
+    // The scene's name, then each active label's text and each active clickable object's path, in tree order.
+    public static List<string> Screen()
     {
-        Console.WriteLine("scene: " + Application.loadedLevelName);
+        List<string> lines = new List<string> { "scene: " + Application.loadedLevelName };
         foreach (GameObject root in EngineLoop.RootObjects())
-            Print(root.transform, root.name);
+            Print(root.transform, Named(root.transform), lines);
+        return lines;
     }
 
-    static void Print(Transform t, string path)
+    static void Print(Transform t, string path, List<string> lines)
     {
         GameObject go = t.gameObject;
         if (!go.activeInHierarchy)
             return;
         UILabel label = go.GetComponent<UILabel>();
         if (label != null && label.enabled && label.text.Length > 0)
-            Console.WriteLine("  label: " + label.text.Replace("\n", " / "));
+            lines.Add("  label: " + label.text.Replace("\n", " / "));
         if (Clickable(go))
-            Console.WriteLine("  click: " + path);
+            lines.Add("  click: " + path);
         for (int i = 0; i < t.childCount; i++)
-            Print(t.GetChild(i), path + "/" + t.GetChild(i).name);
+            Print(t.GetChild(i), path + "/" + Named(t.GetChild(i)), lines);
+    }
+
+    // An object's name, with its place among the active siblings of the same name where there are several: "cell[2]".
+    static string Named(Transform t)
+    {
+        List<Transform> same = new List<Transform>();
+        if (t.parent == null)
+        {
+            foreach (GameObject root in EngineLoop.RootObjects())
+                if (root.name == t.name && root.activeInHierarchy)
+                    same.Add(root.transform);
+        }
+        else
+        {
+            for (int i = 0; i < t.parent.childCount; i++)
+                if (t.parent.GetChild(i).name == t.name && t.parent.GetChild(i).gameObject.activeInHierarchy)
+                    same.Add(t.parent.GetChild(i));
+        }
+        return same.Count > 1 ? t.name + "[" + (same.IndexOf(t) + 1) + "]" : t.name;
     }
 
     // Anything that takes OnClick: a button, a toggle, a UIButtonMessage or a script of the game.
@@ -120,37 +149,26 @@ public static class Program
         return false;
     }
 
-    // The active object at a path from its root, or the one active object of that name.
+    // The active object at a path as the screen shows it, or the one active object of that name.
     static GameObject Find(string path)
     {
         List<GameObject> named = new List<GameObject>();
         foreach (GameObject root in EngineLoop.RootObjects())
-        {
-            GameObject found = path == root.name ? root : path.StartsWith(root.name + "/") ? Walk(root.transform, path.Substring(root.name.Length + 1)) : null;
-            if (found != null && found.activeInHierarchy)
-                return found;
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
+            {
+                if (PathOf(t) == path)
+                    return t.gameObject;
                 if (t.name == path)
                     named.Add(t.gameObject);
-        }
+            }
         if (named.Count == 1)
             return named[0];
         Console.WriteLine(named.Count == 0 ? "! nothing active at " + path : "! " + named.Count + " active objects are named " + path);
         return null;
     }
 
-    static GameObject Walk(Transform t, string rest)
+    static string PathOf(Transform t)
     {
-        foreach (string part in rest.Split('/'))
-        {
-            Transform next = null;
-            for (int i = 0; i < t.childCount && next == null; i++)
-                if (t.GetChild(i).name == part && t.GetChild(i).gameObject.activeInHierarchy)
-                    next = t.GetChild(i);
-            if (next == null)
-                return null;
-            t = next;
-        }
-        return t.gameObject;
+        return t.parent == null ? Named(t) : PathOf(t.parent) + "/" + Named(t);
     }
 }

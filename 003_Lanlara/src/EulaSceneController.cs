@@ -34,6 +34,7 @@ public class EulaSceneController : IXVOVANLoggable
 		base.OnEnable ();
 		// Every handler added here is removed in OnDisable; the lists must stay paired or a
 		// disabled controller keeps receiving sign-in events.
+		KakaoManager.OnLoadLocalUser += onLoadLocalUser;
 		KakaoManager.OnLoadLocalUserFailed += onLoadLocalUserFailed;
 		KakaoManager.OnLoadAppFrends += onLoadAppFriends;
 		KakaoManager.OnLoadFriends += onLoadFriends;
@@ -54,6 +55,7 @@ public class EulaSceneController : IXVOVANLoggable
 	private void OnDisable()
 	{
 		base.OnDisable ();
+		KakaoManager.OnLoadLocalUser -= onLoadLocalUser;
 		KakaoManager.OnLoadLocalUserFailed -= onLoadLocalUserFailed;
 		KakaoManager.OnLoadAppFrends -= onLoadAppFriends;
 		KakaoManager.OnLoadFriends -= onLoadFriends;

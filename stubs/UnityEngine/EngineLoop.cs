@@ -168,7 +168,7 @@ namespace UnityEngine
             return false;
         }
 
-        // An empty world: every object destroyed (OnDestroy sent), Time and the quit flag reset.
+        // An empty world: every object destroyed (OnDisable and OnDestroy sent), Time and the quit flag reset.
         public static void Reset()
         {
             // Coroutines end without resuming whoever waits on them.
@@ -178,6 +178,8 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components.ToArray())
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
+                    if (mb != null)
+                        SendDisable(mb);
                     if (mb != null && mb.m_Awoken && !mb.m_Destroyed)
                         mb.CallMessage("OnDestroy");
                 }

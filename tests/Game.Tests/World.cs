@@ -20,7 +20,7 @@ namespace Game.Tests
             EngineLoop.Reset();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             EngineLoop.Reset();
         }
