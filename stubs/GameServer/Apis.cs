@@ -32,6 +32,13 @@ public sealed partial class GameServer
             ["click.php"] = Click,
             ["get_mailbox.php"] = Mailbox,
             ["get_sent_invitations.php"] = SentInvitations,
+
+            // inbox, notices and events
+
+            // settings
+
+            // tickets, spin wheel and coupon
+
         };
     }
 
