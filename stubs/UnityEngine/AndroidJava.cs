@@ -56,7 +56,7 @@ namespace UnityEngine
         {
             string field = m_Description + "." + fieldName;
             Log("get " + field + " [static]");
-            return Answer<T>(field, null);
+            return Answer<T>(field, m_StandIn != null ? m_StandIn.Call(fieldName, null) : null);
         }
 
         public void Set<T>(string fieldName, T val)
@@ -128,11 +128,11 @@ namespace UnityEngine
 
         public abstract string ClassName { get; }
 
-        // The answer of a call: a value, a JavaClassStandIn for a Java object, or null.
+        // The answer of a call (or of reading a static field): a value, a JavaClassStandIn for a Java object, or null.
         public abstract object Call(string methodName, object[] args);
 
         // The stand-in for a class name: the subclasses found in the loaded assemblies and those they reference.
-        internal static JavaClassStandIn Find(string className)
+        protected internal static JavaClassStandIn Find(string className)
         {
             if (s_ByName == null)
             {

@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs of the home hub: what it shows of the player from the server, its web pages and the
+    /// back key that asks to quit.
+    /// </summary>
+    public class HomeHubTests : Play
+    {
+        /// <summary>A guest at home on its second start, with the first-open boxes already seen.</summary>
+        string GuestAtHome()
+        {
+            PastTheTutorial();
+            Program.Launch();
+            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
+            for (int i = 0; i < 4; i++)
+                Type("click btnNegative");
+            return OS_LoginManager.instance.activeSession.uid;
+        }
+
+        [Fact]
+        public void TheHubShowsTheCommanderAndTheLastStagePlayedThatTheServerHolds()
+        {
+            string uid = GuestAtHome();
+            Assert.True(Shows("Murdoch"));
+            Assert.False(Shows("Stage 1-2"));
+
+            server.Player(uid)["user_extra"]["recently_played_level_id"] = "level_02";
+            Restart();
+            Type("wait 5");
+            Assert.True(Shows("Area 1"));
+            Assert.True(Shows("Stage 1-2"));
+        }
+
+        [Fact]
+        public void TheBackKeyAsksToQuitAndYesEndsTheProgram()
+        {
+            GuestAtHome();
+            Type("back");
+            Assert.True(Shows("Quit"));
+
+            Type("click btnNegative");
+            Assert.False(EngineLoop.quitRequested);
+
+            Type("back", "click btnPositive");
+            Assert.True(EngineLoop.quitRequested);
+        }
+    }
+}
