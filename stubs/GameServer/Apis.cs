@@ -39,6 +39,14 @@ public sealed partial class GameServer
 
             // tickets, spin wheel and coupon
 
+            // shops and the item shop
+
+            // upgrades, unlocks and gacha
+
+            // team setup
+
+            // story stage and battle
+
         };
     }
 
