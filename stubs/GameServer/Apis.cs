@@ -47,6 +47,8 @@ public sealed partial class GameServer
 
             // story stage and battle
 
+            // ads, sharing, push, analytics, cross-promotion and review
+
         };
     }
 
