@@ -15,6 +15,9 @@ public static class Program
     {
         Application.persistentDataPath = args.Length > 0 ? Path.GetFullPath(args[0])
             : Path.Combine(Path.GetTempPath(), "game-data");
+        // The server's clock runs with the frames, as the game's clock does, so `wait` moves both.
+        long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        GameServer.Clock = () => start + (long)Time.realtimeSinceStartup;
         using (GameServer server = GameServer.Start(EngineLoop.ResourcesFolder))
         {
             Launch();

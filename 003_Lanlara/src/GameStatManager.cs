@@ -424,6 +424,8 @@ public class GameStatManager : MonoBehaviour {
 		// Stored in the same ToBinary string format that initNextSpinChargeCount reads back.
 		SecuredPlayerPrefs.SetString(kDF_spin_charge_next_time , aaa.ToBinary().ToString());
 		SecuredPlayerPrefs.Save();
+		if (instance != null)
+			instance._new_spin_next_time = aaa;
 	}
 	
 	public void onSpinResultArrived(System.Collections.Hashtable money) {

@@ -4,15 +4,22 @@ using System.Collections;
 using System.Globalization;
 
 /// <summary>
-/// The game's clock: UTC on the server's time. The device clock is used, shifted by the gap to
-/// the server time found at the last syncTime; before the first sync the gap is zero.
+/// The game's clock: UTC on the server's time. It runs on from the server time found at the last
+/// syncTime (before the first sync, from the device clock at start) by Time.realtimeSinceStartup,
+/// so it keeps pace with the frames and a change of the device clock does not move it.
 /// </summary>
 public class OSTimeManager : DorroRix.MonoSingletonBase<OSTimeManager> {
 
-	TimeSpan serverOffset = TimeSpan.Zero;
+	DateTime syncedNow = DateTime.UtcNow;
+	float syncedRealtime;
+
+	public override void Awake() {
+		base.Awake();
+		syncedRealtime = Time.realtimeSinceStartup;
+	}
 
 	public DateTime UTCNow {
-		get { return DateTime.UtcNow + serverOffset; }
+		get { return syncedNow.AddSeconds(Time.realtimeSinceStartup - syncedRealtime); }
 	}
 
 	/// <summary>
@@ -26,8 +33,8 @@ public class OSTimeManager : DorroRix.MonoSingletonBase<OSTimeManager> {
 	/// world["current_time"] is the server's time as a Unix timestamp in seconds.
 	/// </summary>
 	public void syncTime(Hashtable world) {
-		DateTime serverNow = BRANELORSysUtil.UnixTimeStampToDateTime(Convert.ToDouble(world["current_time"], CultureInfo.InvariantCulture));
-		serverOffset = serverNow - DateTime.UtcNow;
-		print("syncTime: server " + serverNow + ", offset " + serverOffset);
+		syncedNow = BRANELORSysUtil.UnixTimeStampToDateTime(Convert.ToDouble(world["current_time"], CultureInfo.InvariantCulture));
+		syncedRealtime = Time.realtimeSinceStartup;
+		print("syncTime: server " + syncedNow);
 	}
 }

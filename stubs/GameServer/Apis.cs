@@ -38,6 +38,8 @@ public sealed partial class GameServer
             // settings
 
             // tickets, spin wheel and coupon
+            ["spin_wheel.php"] = SpinWheel,
+            ["coupon_input.php"] = CouponInput,
 
         };
     }

@@ -160,9 +160,15 @@ public sealed partial class GameServer : IDisposable
         return Json(new JsonObject { ["err_code"] = code, ["err_msg"] = message });
     }
 
+    /// <summary>
+    /// The server's clock in Unix seconds: the wall clock, unless the start program or a test
+    /// sets one that follows the game's frames.
+    /// </summary>
+    public static Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
     static long Now()
     {
-        return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return Clock();
     }
 
     /// <summary>
