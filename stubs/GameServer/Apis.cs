@@ -44,6 +44,12 @@ public sealed partial class GameServer
             // upgrades, unlocks and gacha
 
             // team setup
+            ["change_team_member_commander.php"] = ChangeTeamMemberCommander,
+            ["select_commander.php"] = SelectCommanderById,
+            ["change_team_member_units.php"] = ChangeTeamMemberUnits,
+            ["change_team_member_active_team.php"] = ChangeTeamMemberActiveTeam,
+            ["delete_team.php"] = DeleteTeam,
+            ["sync_team.php"] = SyncTeam,
 
             // story stage and battle
 
