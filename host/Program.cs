@@ -18,7 +18,8 @@ public static class Program
         // The server's clock runs with the frames, as the game's clock does, so `wait` moves both.
         long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         GameServer.Clock = () => start + (long)Time.realtimeSinceStartup;
-        using (GameServer server = GameServer.Start(EngineLoop.ResourcesFolder))
+        // One server for every device of this machine: its players outlive the program.
+        using (GameServer server = GameServer.Start(EngineLoop.ResourcesFolder, Path.Combine(Path.GetTempPath(), "game-server", "players.json")))
         {
             Launch();
             string line;

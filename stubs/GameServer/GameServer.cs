@@ -31,6 +31,7 @@ public sealed partial class GameServer : IDisposable
     readonly string levelVer;
     readonly byte[] encryptKey;
     readonly byte[] encryptIv;
+    readonly string playersFile;
 
     /// <summary>
     /// While set, get_datafile.php answers an error, so the game falls back to its cached or
@@ -50,17 +51,19 @@ public sealed partial class GameServer : IDisposable
 
     /// <summary>
     /// Reads the address from DorroRixConfig_live.asset and the level from DefaultLevel/level.txt
-    /// in resourcesFolder, then starts listening.
+    /// in resourcesFolder, then starts listening. With a playersFile, the players are read from it
+    /// and written back after each request, so they outlive the program as a server's would.
     /// </summary>
-    public static GameServer Start(string resourcesFolder)
+    public static GameServer Start(string resourcesFolder, string playersFile = null)
     {
         JsonNode config = JsonNode.Parse(File.ReadAllText(Path.Combine(resourcesFolder, "DorroRixConfig_live.asset")))["fields"];
         string level = File.ReadAllText(Path.Combine(resourcesFolder, "DefaultLevel", "level.txt"));
-        return new GameServer(config, level);
+        return new GameServer(config, level, playersFile);
     }
 
-    GameServer(JsonNode config, string level)
+    GameServer(JsonNode config, string level, string playersFile)
     {
+        this.playersFile = playersFile;
         using (Stream stream = typeof(GameServer).Assembly.GetManifestResourceStream("seed.json"))
             seed = JsonNode.Parse(stream).AsObject();
         settings = seed["settings"].AsObject();
@@ -81,6 +84,9 @@ public sealed partial class GameServer : IDisposable
             user["thumb_url"] = Encrypt((string)user["thumb_url"]);
             players[(string)user["uid"]] = record;
         }
+        if (playersFile != null && File.Exists(playersFile))
+            foreach (KeyValuePair<string, JsonNode> kept in JsonNode.Parse(File.ReadAllText(playersFile)).AsObject())
+                players[kept.Key] = kept.Value.DeepClone().AsObject();
 
         listener.Prefixes.Add("http://" + (string)config["live_server"] + "/");
         listener.Start();
@@ -134,6 +140,14 @@ public sealed partial class GameServer : IDisposable
             catch (Exception e)
             {
                 body = Error("500", name + ": " + e.Message);
+            }
+            if (playersFile != null)
+            {
+                JsonObject all = new JsonObject();
+                foreach (KeyValuePair<string, JsonObject> p in players)
+                    all[p.Key] = p.Value.DeepClone();
+                Directory.CreateDirectory(Path.GetDirectoryName(playersFile));
+                File.WriteAllText(playersFile, all.ToJsonString());
             }
         }
         byte[] bytes = Encoding.UTF8.GetBytes(body);
