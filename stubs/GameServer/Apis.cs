@@ -34,6 +34,8 @@ public sealed partial class GameServer
             ["get_sent_invitations.php"] = SentInvitations,
 
             // inbox, notices and events
+            ["accept_mail.php"] = AcceptMail,
+            ["accept_all_mails.php"] = AcceptAllMails,
 
             // settings
 
@@ -68,7 +70,8 @@ public sealed partial class GameServer
         if (q["thumb_url"] != null)
             user["thumb_url"] = q["thumb_url"];
         user["is_guest"] = isGuest ? "1" : "0";
-        CountLoginDays(record, now);
+        if (CountLoginDays(record, now))
+            GiveDailyReward(record, now);
 
         JsonObject answer = Sync(record, now);
         answer["server"] = settings["server_hash"].DeepClone();
@@ -129,8 +132,9 @@ public sealed partial class GameServer
     /// <summary>
     /// login_continued counts the UTC days logged in a row; login_contined_last (the game's
     /// spelling) is its value before this login, so the two differ on the first login of a day.
+    /// True on the first login of a day.
     /// </summary>
-    static void CountLoginDays(JsonObject record, long now)
+    static bool CountLoginDays(JsonObject record, long now)
     {
         JsonObject user = record["user"].AsObject();
         JsonObject state = record["state"].AsObject();
@@ -143,7 +147,9 @@ public sealed partial class GameServer
             continued = last == day - 1 ? continued + 1 : 1;
             user["login_continued"] = continued.ToString(CultureInfo.InvariantCulture);
             state["last_login_day"] = day.ToString(CultureInfo.InvariantCulture);
+            return true;
         }
+        return false;
     }
 
     // The inbox as the home screen polls it: the mails still in the record.

@@ -41,7 +41,7 @@ namespace Game.Tests
             string uid = OS_LoginManager.instance.activeSession.uid;
             Assert.StartsWith("guest_", uid);
             Assert.NotNull(server.Player(uid));
-            Assert.True(Shows("1,000"));
+            Assert.True(Shows("1,100")); // 1,000 and the first day's stamp reward
         }
     
         [Fact]
