@@ -9,17 +9,6 @@ namespace Game.Tests
     /// </summary>
     public class HomeHubTests : Play
     {
-        /// <summary>A guest at home on its second start, with the first-open boxes already seen.</summary>
-        string GuestAtHome()
-        {
-            PastTheTutorial();
-            Program.Launch();
-            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
-            for (int i = 0; i < 4; i++)
-                Type("click btnNegative");
-            return OS_LoginManager.instance.activeSession.uid;
-        }
-
         [Fact]
         public void TheHubShowsTheCommanderAndTheLastStagePlayedThatTheServerHolds()
         {

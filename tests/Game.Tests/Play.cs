@@ -31,6 +31,27 @@ namespace Game.Tests
             PlayerPrefs.Save();
         }
 
+        /// <summary>A guest who plays from the title to home and closes the boxes of home's first open; its uid.</summary>
+        protected static string GuestAtHome()
+        {
+            PastTheTutorial();
+            Program.Launch();
+            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
+            CloseHomeBoxes();
+            return OS_LoginManager.instance.activeSession.uid;
+        }
+
+        /// <summary>Closes the boxes that home opens by itself (school, notices, stamp, coach), each with its shown button.</summary>
+        protected static void CloseHomeBoxes()
+        {
+            for (UIMCSMessageBox box = Object.FindObjectOfType<UIMCSMessageBox>(); box != null; box = Object.FindObjectOfType<UIMCSMessageBox>())
+            {
+                UIButton button = box.btnNegative != null && box.btnNegative.gameObject.activeInHierarchy ? box.btnNegative : box.btnPositive;
+                button.gameObject.SendMessage("OnClick");
+                Type("wait 1");
+            }
+        }
+
         /// <summary>The device is started again on the same data: a new world, then the first scene.</summary>
         protected static void Restart()
         {

@@ -13,17 +13,6 @@ namespace Game.Tests
     {
         const string Window = "UI Root/Anchor/panel mission teams change members(Clone)/pnlMessageBox/";
 
-        /// <summary>A guest at home on its second start, with the first-open boxes already seen.</summary>
-        string GuestAtHome()
-        {
-            PastTheTutorial();
-            Program.Launch();
-            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
-            for (int i = 0; i < 4; i++)
-                Type("click btnNegative");
-            return OS_LoginManager.instance.activeSession.uid;
-        }
-
         static OS_MissionTeamInfo ActiveTeam()
         {
             return OS_PlayerData.instance.mission_team.getActiveTeam();

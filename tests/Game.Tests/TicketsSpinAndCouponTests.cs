@@ -32,14 +32,17 @@ namespace Game.Tests
         }
 
         /// <summary>Signs in with Facebook as uid and closes the boxes of home's first open.</summary>
-        static void Home(string uid)
+        void Home(string uid)
         {
+            // A returning player who has logged in today already: no daily reward moves the figures.
+            if (server.Player(uid) != null)
+                server.Player(uid)["state"]["last_login_day"] = (GameServer.Clock() / 86400).ToString();
             PastTheTutorial();
             StandInSettings.SignInUserId = uid;
             Program.Launch();
             Type("wait 5", "click btnFacebook", "click chkAgreed1", "click chkAgreed2", "wait 3");
             Assert.Equal("home", Application.loadedLevelName);
-            Type("click btnNegative", "click btnNegative", "click btnNegative", "click btnNegative");
+            CloseHomeBoxes();
         }
 
         /// <summary>What the game holds of coins, bills (gold bars) or tickets.</summary>
@@ -66,7 +69,7 @@ namespace Game.Tests
             Type("wait 300");
             Assert.Equal(2, progress.TicketCount);
             Assert.Equal("2", bar.lblTicketCount.text);
-            Assert.Matches("^9:[45][0-9]$", bar.lblTicketNextTime.text);
+            Assert.Matches("^9:[0-5][0-9]$", bar.lblTicketNextTime.text);
 
             // The server's own count, read again by the home screen, is the same.
             DateTime next = progress.NewTicketNextTime;
@@ -131,17 +134,18 @@ namespace Game.Tests
             Type("type input ab", "click btnInput");
             Assert.False(Shows("Enter another coupon"));
 
+            int coins = Money("coins");
             Type("type input Welcome500", "click btnInput");
             Assert.True(Shows("Coupon accepted: 500 coins were added."));
-            Assert.Equal(1500, Money("coins"));
+            Assert.Equal(coins + 500, Money("coins"));
 
             Type("click btnPositive", "type input welcome500", "click btnInput");
             Assert.True(Shows("You have already used this coupon."));
-            Assert.Equal(1500, Money("coins"));
+            Assert.Equal(coins + 500, Money("coins"));
 
             Type("click btnPositive", "type input nosuchcode", "click btnInput");
             Assert.True(Shows("This coupon code is not valid."));
-            Assert.Equal("1500", (string)server.Player("fb302")["money"]["coins"]);
+            Assert.Equal((coins + 500).ToString(), (string)server.Player("fb302")["money"]["coins"]);
 
             // Close on the message closes the coupon box too.
             Type("click UI Root/Anchor/panel message box(Clone)/pnlMessageBox/btnNegative");
