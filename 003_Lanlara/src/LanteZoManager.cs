@@ -1205,6 +1205,9 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 					
 					
 					GameProgressManager.GetInstance().syncResult(r);
+					for(int i = 0; i < instance.getPurchaseQty(); ++i) {
+						GameStatManager.instance.onBuy_Stockable((EquipTag.ITEM_TAG)System.Enum.Parse(typeof(EquipTag.ITEM_TAG), BRANELORServerUtil.instance.getItemCode(item_index)));
+					}
 					
 					toast(TextManager.GetText("PURCHASE_COMPLETE"),TextManager.GetText("PURCHASE_COMPLETE_ITEM").Replace("##",TextManager.GetText("ITEM_TITLE_"+BRANELORServerUtil.instance.getItemCode(item_index))));
 					

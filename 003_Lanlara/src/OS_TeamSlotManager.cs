@@ -67,6 +67,9 @@ public class OS_TeamSlotManager : MonoBehaviour {
     #region privates
     void onUpdateData()
     {
+        System.Collections.Hashtable user = GameProgressManager.GetInstance().User;
+        if (user["team_slot_cnt"] != null)
+            maxCount = float.Parse(user["team_slot_cnt"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     #endregion

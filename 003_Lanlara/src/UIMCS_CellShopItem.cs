@@ -51,7 +51,7 @@ public class UIMCS_CellShopItem : MonoBehaviour {
 			// unlike in the skills branch.
 			sldLevel.gameObject.SetActive(false);
 			lblCount.gameObject.SetActive(true);
-			lblCount.text = "TODO";
+			lblCount.text = GameStatManager.get_item_inStockCount(BRANELORServerUtil.instance.getItemCode(itemIndex)).ToString();
 		}
 	}
 	

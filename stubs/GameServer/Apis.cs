@@ -40,6 +40,15 @@ public sealed partial class GameServer
             // tickets, spin wheel and coupon
 
             // shops and the item shop
+            ["exchange.php"] = Exchange,
+            ["buy.php"] = Buy,
+            ["select_item.php"] = SelectItem,
+            ["try_to_purchase.php"] = TryToPurchase,
+            ["refund.php"] = Refund,
+            ["verify_purchase.php"] = VerifyPurchase,
+            ["buy_commander_coupon.php"] = BuyCommanderCoupon,
+            ["buy_instructor.php"] = BuyInstructor,
+            ["buy_team_slot.php"] = BuyTeamSlot,
 
             // upgrades, unlocks and gacha
 

@@ -1,5 +1,6 @@
-// Stand-in for the Android in-app billing bridge IABAndroidManager: billing is supported and products query at once, but a purchase fails (onPurchaseFailed) unless StandInSettings.ApproveNextPurchase was called, in which case it succeeds.
+// Stand-in for the Android in-app billing bridge IABAndroidManager: billing is supported and products query at once, but a purchase goes unpaid (the store's order is cancelled: onPurchaseRefunded) unless StandInSettings.ApproveNextPurchase was called, in which case it succeeds.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
@@ -57,7 +58,7 @@ public class IABAndroidManager
             }
             else
             {
-                sendToReceivers("onPurchaseFailed");
+                sendToReceivers("onPurchaseRefunded", productId);
             }
         });
     }
@@ -68,7 +69,7 @@ public class IABAndroidManager
     }
 
     // The billing plug-in answers by message, as the native side does: every live script that has
-    // a method of that name taking these arguments gets the call.
+    // a method of that name taking these arguments gets the call (a coroutine runs as one).
     static void sendToReceivers(string methodName, params object[] args)
     {
         foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -78,7 +79,8 @@ public class IABAndroidManager
                 MethodInfo method = findMethod(t, methodName, args.Length);
                 if (method != null)
                 {
-                    method.Invoke(script, args);
+                    if (method.Invoke(script, args) is IEnumerator routine)
+                        script.StartCoroutine(routine);
                     break;
                 }
             }

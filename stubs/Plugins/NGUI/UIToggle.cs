@@ -15,6 +15,10 @@ public class UIToggle : UIWidgetContainer
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    // The older way to listen (UICheckbox's): functionName is sent to eventReceiver with the new value.
+    public GameObject eventReceiver;
+    public string functionName;
+
     [SerializeField] bool mIsActive;
 
     public bool value
@@ -64,6 +68,8 @@ public class UIToggle : UIWidgetContainer
             try
             {
                 EventDelegate.Execute(onChange);
+                if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+                    eventReceiver.SendMessage(functionName, mIsActive, SendMessageOptions.DontRequireReceiver);
             }
             finally
             {
