@@ -15,17 +15,6 @@ namespace Game.Tests
         const string GoldBarShop = "UI Root/Anchor/panel shop goldbar(Clone)/pnlMessageBox/";
         const string ItemShop = "UI Root/Anchor/panel upgrade shop(Clone)/pnlMessageBox/";
 
-        /// <summary>A guest at home on its second start, with the first-open boxes closed.</summary>
-        string GuestAtHome()
-        {
-            PastTheTutorial();
-            Program.Launch();
-            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
-            for (int i = 0; i < 4; i++)
-                Type("click btnNegative");
-            return OS_LoginManager.instance.activeSession.uid;
-        }
-
         static string TopBar(string name)
         {
             return GameObject.Find("UI Root/Anchor/TopBar/" + name).GetComponent<UILabel>().text;
@@ -36,11 +25,12 @@ namespace Game.Tests
         {
             string uid = GuestAtHome();
             JsonNode money = server.Player(uid)["money"];
+            int coins = int.Parse((string)money["coins"]) + 1000;
             LanteZoManager.instance.openBudgetShop(GameProgressManager.PRICE_TYPE.coins);
             Type("wait 1", "click " + CoinShop + "coin 01/btnBuy", "click btnPositive", "click btnPositive");
-            Assert.Equal("2000", (string)money["coins"]);
+            Assert.Equal(coins.ToString(), (string)money["coins"]);
             Assert.Equal("0", (string)money["bills"]);
-            Assert.Equal("2,000", TopBar("Coins"));
+            Assert.Equal(coins.ToString(AppConfig.kScoreFormat), TopBar("Coins"));
             Assert.Equal("0", TopBar("GoldBars"));
 
             Type("click " + CoinShop + "coin 01/btnBuy");
@@ -61,8 +51,9 @@ namespace Game.Tests
         public void AnItemBoughtIsInStockAndEquippedForTheNextGameAfterARestart()
         {
             string uid = GuestAtHome();
+            int coins = int.Parse((string)server.Player(uid)["money"]["coins"]) - 300;
             Type("click btnItemShop", "click " + ItemShop + "items/item 02", "click " + ItemShop + "detail/btnBuy");
-            Assert.Equal("700", (string)server.Player(uid)["money"]["coins"]);
+            Assert.Equal(coins.ToString(), (string)server.Player(uid)["money"]["coins"]);
             Assert.Equal("1", GameObject.Find(ItemShop + "items/item 02/stock").GetComponent<UILabel>().text);
 
             Type("click " + ItemShop + "items/item 02/chkEquip", "click btnPositive");
