@@ -28,7 +28,21 @@ public class BRANELORServerRewardRequestManager : DorroRix.MonoSingletonBase<BRA
     {
 		// Counts every completed upload, including ones made when no reward was available.
 		totalShareCnt.val++;
+		if (canReceiveReward())
+			StartCoroutine(coRequestShareReward());
     }
+
+	IEnumerator coRequestShareReward()
+	{
+		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_receive_reward(key));
+		yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
+		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok)
+		{
+			Hashtable r = (Hashtable)DorroRix.MiniJSON.jsonDecode(www.www.text);
+			GameProgressManager.GetInstance().syncResult(r);
+			syncData(r);
+		}
+	}
 
 	void OnDisable()
 	{

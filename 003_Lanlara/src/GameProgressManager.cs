@@ -166,7 +166,7 @@ public class GameProgressManager : MonoBehaviour
 	/// <summary>
 	/// Applies a server answer. Each part is optional and goes to its holder: user, user_extra,
 	/// money, world, items, inventory_items, inventories, my_team, stage_clear_log,
-	/// player_prop_prices, invitations and is_boss.
+	/// player_prop_prices, invitations, is_boss, free_gift and free_goldbar.
 	/// </summary>
 	public void syncResult(Hashtable r)
 	{
@@ -216,6 +216,11 @@ public class GameProgressManager : MonoBehaviour
 
 		if (r["is_boss"] != null)
 			isBoss = r["is_boss"].ToString().Equals("1");
+
+		if (r["free_gift"] is Hashtable && OSPlayerFreeGift.instance != null)
+			OSPlayerFreeGift.instance.syncData(r);
+		if (r["free_goldbar"] is Hashtable && OSPlayerVideoAdsBillsAvailable.instance != null)
+			OSPlayerVideoAdsBillsAvailable.instance.syncData(r);
 	}
 
 	/// <summary>
@@ -684,13 +689,13 @@ public class GameProgressManager : MonoBehaviour
 	public void onGameDidFinish()
 	{
 		int seconds = (int)(DorroRix.MonoSingletonBase<OSTimeManager>.instance.UTCNow - gameStartTime).TotalSeconds;
-		PlayerPrefs.SetInt(kTotalRoundCnt, TotalRoundCnt + 1);
-		PlayerPrefs.SetInt(kTotalPlayTime, getTotalPlayTime() + Mathf.Max(0, seconds));
-		PlayerPrefs.Save();
+		SecuredPlayerPrefs.SetInt(kTotalRoundCnt, TotalRoundCnt + 1);
+		SecuredPlayerPrefs.SetInt(kTotalPlayTime, getTotalPlayTime() + Mathf.Max(0, seconds));
+		SecuredPlayerPrefs.Save();
 	}
 
 	public int TotalRoundCnt {
-		get { return PlayerPrefs.GetInt(kTotalRoundCnt, 0); }
+		get { return SecuredPlayerPrefs.GetInt(kTotalRoundCnt, 0); }
 	}
 
 	/// <summary>
@@ -698,12 +703,12 @@ public class GameProgressManager : MonoBehaviour
 	/// </summary>
 	public int getTotalPlayTime()
 	{
-		return PlayerPrefs.GetInt(kTotalPlayTime, 0);
+		return SecuredPlayerPrefs.GetInt(kTotalPlayTime, 0);
 	}
 
 	public int getHiScore()
 	{
-		return PlayerPrefs.GetInt(kHiScore, 0);
+		return SecuredPlayerPrefs.GetInt(kHiScore, 0);
 	}
 
 	/// <summary>
@@ -723,8 +728,8 @@ public class GameProgressManager : MonoBehaviour
 		score = gameScore;
 		if (gameScore <= getHiScore())
 			return false;
-		PlayerPrefs.SetInt(kHiScore, gameScore);
-		PlayerPrefs.Save();
+		SecuredPlayerPrefs.SetInt(kHiScore, gameScore);
+		SecuredPlayerPrefs.Save();
 		rankingPositionAfterGame = getRankingPosition(gameScore);
 		return true;
 	}

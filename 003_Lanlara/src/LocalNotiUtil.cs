@@ -22,7 +22,7 @@ public class LocalNotiUtil : MonoBehaviour
 
     static void setAlarm(int reqCode, DateTime when, string title, string message)
     {
-        SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(reqCode, title, message, (int)(when - DorroRix.MonoSingletonBase<OSTimeManager>.instance.UTCNow).TotalSeconds);
+        SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(reqCode, title, message, (int)(when.ToUniversalTime() - DorroRix.MonoSingletonBase<OSTimeManager>.instance.UTCNow).TotalSeconds);
     }
 
     void onAlarmDidAdd(string param)

@@ -48,6 +48,10 @@ public sealed partial class GameServer
             // story stage and battle
 
             // ads, sharing, push, analytics, cross-promotion and review
+            ["receive_reward.php"] = ReceiveReward,
+            ["check_crossshock_reward.php"] = CheckCrossShockReward,
+            ["send_push.php"] = SendPush,
+            ["gs_log.php"] = PlayLog,
 
         };
     }
@@ -78,6 +82,7 @@ public sealed partial class GameServer
         if (q["thumb_url"] != null)
             user["thumb_url"] = q["thumb_url"];
         user["is_guest"] = isGuest ? "1" : "0";
+        KeepPushToken(record, q["token"]);
         CountLoginDays(record, now);
 
         JsonObject answer = Sync(record, now);
@@ -87,6 +92,7 @@ public sealed partial class GameServer
         answer["alarms"] = record["alarms"].DeepClone();
         answer["mailbox"] = record["mailbox"].DeepClone();
         answer["reviewed_version"] = user["reviewed_version"].DeepClone();
+        AddFreeGifts(record, answer, now);
         // An alarm is shown once.
         record["alarms"] = new JsonArray();
         return Json(answer);
@@ -189,8 +195,9 @@ public sealed partial class GameServer
 
     /// <summary>
     /// Counts the click_code; a click with reward_type (coins, bills or tickets) and reward_value
-    /// adds that reward, once per click_id. The free supply box also gets supply_box: the box won
-    /// first, then the seed's other boxes.
+    /// adds that reward, once per click_id (the free gold bar video and the free supply box only when
+    /// their timer is due). A granted free supply box also gets supply_box: the box won first, then
+    /// the seed's other boxes.
     /// </summary>
     string Click(NameValueCollection q)
     {
@@ -205,7 +212,8 @@ public sealed partial class GameServer
         string clickId = q["click_id"];
         bool hasValue = int.TryParse(q["reward_value"], out int value);
         JsonArray clickIds = record["state"]["click_ids"].AsArray();
-        if (type != null && hasValue && !clickIds.Any(id => (string)id == clickId))
+        bool granted = type != null && hasValue && !clickIds.Any(id => (string)id == clickId) && FreeGiftDue(record, code, now);
+        if (granted)
         {
             if (clickId != null)
                 clickIds.Add(clickId);
@@ -213,10 +221,12 @@ public sealed partial class GameServer
             JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
             if (wallet[type] != null)
                 wallet[type] = (Int(wallet[type]) + value).ToString(CultureInfo.InvariantCulture);
+            StartFreeGiftTimer(record, code, now);
         }
 
         JsonObject answer = new JsonObject { ["user"] = User(record, now), ["money"] = Money(record, now) };
-        if (code == "free_supply_box")
+        AddFreeGifts(record, answer, now);
+        if (code == "free_supply_box" && granted)
         {
             JsonArray boxes = settings["supply_box_others"].DeepClone().AsArray();
             boxes.Insert(0, new JsonArray(new JsonObject

@@ -28,6 +28,13 @@ namespace UnityEngine
             m_StandIn = JavaClassStandIn.Find(description);
         }
 
+        // A Java object that a stand-in answered: calls go to that stand-in itself.
+        internal AndroidJavaObject(JavaClassStandIn standIn)
+        {
+            m_Description = standIn.ClassName;
+            m_StandIn = standIn;
+        }
+
         public void Call(string methodName, params object[] args)
         {
             Log(m_Description + "." + methodName + Arguments(args));
@@ -78,7 +85,7 @@ namespace UnityEngine
         {
             JavaClassStandIn standIn = answer as JavaClassStandIn;
             if (standIn != null)
-                return (T)(object)new AndroidJavaObject(standIn.ClassName, true);
+                return (T)(object)new AndroidJavaObject(standIn);
             if (answer is T)
                 return (T)answer;
             if (typeof(T) == typeof(AndroidJavaObject))
@@ -131,6 +138,12 @@ namespace UnityEngine
         // The answer of a call (or of reading a static field): a value, a JavaClassStandIn for a Java object, or null.
         public abstract object Call(string methodName, object[] args);
 
+        // A stand-in as the Java object that Java hands to C#, e.g. as the argument of a proxy's method.
+        protected static AndroidJavaObject JavaObject(JavaClassStandIn standIn)
+        {
+            return new AndroidJavaObject(standIn);
+        }
+
         // The stand-in for a class name: the subclasses found in the loaded assemblies and those they reference.
         protected internal static JavaClassStandIn Find(string className)
         {
@@ -166,7 +179,8 @@ namespace UnityEngine
         }
     }
 
-    // A C# object that stands for an implementation of a Java interface; Java never calls it here.
+    // A C# object that stands for an implementation of a Java interface; a Java class's stand-in calls it
+    // through Invoke, as Java calls the interface.
     public class AndroidJavaProxy
     {
         readonly string m_JavaInterface;
@@ -174,6 +188,17 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface)
         {
             m_JavaInterface = javaInterface;
+        }
+
+        // As Unity does for a call from Java: the proxy's public method of that name and argument count is run.
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            int count = args != null ? args.Length : 0;
+            foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+                if (method.Name == methodName && method.GetParameters().Length == count)
+                    return method.Invoke(this, args) as AndroidJavaObject;
+            Console.WriteLine("[AndroidJava] " + m_JavaInterface + " has no method " + methodName);
+            return null;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay SDK's Everyplay class: nothing records here (recording and face cam unsupported); calls and metadata are logged.
+// Stand-in for the Everyplay SDK's Everyplay class: recording starts and stops one frame after it is asked, the sharing modal uploads the last recording one frame later; face cam is unsupported; calls and metadata are logged.
 using System;
 
 public static class Everyplay
@@ -18,24 +18,43 @@ public static class Everyplay
 
     public static event Action<int> UploadDidComplete;
 
+    static bool s_Recording;
+    static bool s_HasRecording;
+    static int s_LastVideoId;
+
     public static bool IsRecordingSupported()
     {
-        return false;
+        return true;
     }
 
     public static void StartRecording()
     {
-        Console.WriteLine("[Everyplay] StartRecording(): recording is not supported");
+        Console.WriteLine("[Everyplay] StartRecording()");
+        s_Recording = true;
+        StandInUpdater.NextFrame(() =>
+        {
+            if (RecordingStarted != null)
+                RecordingStarted();
+        });
     }
 
     public static void StopRecording()
     {
         Console.WriteLine("[Everyplay] StopRecording()");
+        if (!s_Recording)
+            return;
+        s_Recording = false;
+        s_HasRecording = true;
+        StandInUpdater.NextFrame(() =>
+        {
+            if (RecordingStopped != null)
+                RecordingStopped();
+        });
     }
 
     public static void PlayLastRecording()
     {
-        Console.WriteLine("[Everyplay] PlayLastRecording(): no recording");
+        Console.WriteLine("[Everyplay] PlayLastRecording()" + (s_HasRecording ? "" : ": no recording"));
     }
 
     public static void Show()
@@ -43,9 +62,19 @@ public static class Everyplay
         Console.WriteLine("[Everyplay] Show()");
     }
 
+    // The player shares the last recording: it is uploaded as a new video.
     public static void ShowSharingModal()
     {
-        Console.WriteLine("[Everyplay] ShowSharingModal()");
+        Console.WriteLine("[Everyplay] ShowSharingModal()" + (s_HasRecording ? "" : ": no recording"));
+        if (!s_HasRecording)
+            return;
+        int videoId = ++s_LastVideoId;
+        StandInUpdater.NextFrame(() =>
+        {
+            Console.WriteLine("[Everyplay] UploadDidComplete(" + videoId + ")");
+            if (UploadDidComplete != null)
+                UploadDidComplete(videoId);
+        });
     }
 
     public static void SetMetadata(string key, string value)

@@ -1,4 +1,4 @@
-// Stand-in for the Java side of the game's Kakao sign-in plugin (com.dorrorix.KakaoManager): signs in the one local user from StandInSettings and answers as the device does, by messages to the "Kakao Manager" object one frame later.
+// Stand-in for the Java side of the game's Kakao sign-in plugin (com.dorrorix.KakaoManager): signs in the one local user from StandInSettings, posts stories for it, and answers as the device does, by messages to the "Kakao Manager" object one frame later.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -50,6 +50,10 @@ internal sealed class KakaoJavaPlugin : JavaClassStandIn
             case "logout":
                 m_Authenticated = false;
                 Send("onLogout", "");
+                break;
+            case "postStory":
+                // The story (the image at args[0], the body args[1]) is posted.
+                Send("onPostStoryComplete", "");
                 break;
             case "unregister":
                 m_Authenticated = false;

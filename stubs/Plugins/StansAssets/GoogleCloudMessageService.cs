@@ -1,5 +1,8 @@
-// Stand-in for Stan's Assets' GoogleCloudMessageService: there is no device to register for push, so registration reports failure one frame later and no message arrives.
+// Stand-in for Stan's Assets' GoogleCloudMessageService: registration succeeds one frame later with a registration id of this device (its data folder); no message arrives.
 using System;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
 
 public class GoogleCloudMessageService : SA.Common.Pattern.Singleton<GoogleCloudMessageService>
 {
@@ -7,19 +10,24 @@ public class GoogleCloudMessageService : SA.Common.Pattern.Singleton<GoogleCloud
 
     public static event Action<string> ActionCouldMessageLoaded;
 
-    // The push registration id; none here.
+    string m_RegistrationId;
+
+    // The push registration id, once the device has registered.
     public string registrationId
     {
-        get { return null; }
+        get { return m_RegistrationId; }
     }
 
     public void RgisterDevice()
     {
-        Console.WriteLine("[GCM] RgisterDevice(): no device to register");
+        Console.WriteLine("[GCM] RgisterDevice()");
         StandInUpdater.NextFrame(() =>
         {
+            using (SHA256 sha = SHA256.Create())
+                m_RegistrationId = "gcm-" + Convert.ToHexString(sha.ComputeHash(Encoding.UTF8.GetBytes(Application.persistentDataPath))).Substring(0, 24).ToLowerInvariant();
+            Console.WriteLine("[GCM] registered: " + m_RegistrationId);
             if (ActionCMDRegistrationResult != null)
-                ActionCMDRegistrationResult(new GP_GCM_RegistrationResult(false));
+                ActionCMDRegistrationResult(new GP_GCM_RegistrationResult(true));
         });
     }
 }

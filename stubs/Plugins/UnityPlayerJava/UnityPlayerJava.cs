@@ -1,4 +1,4 @@
-// Stand-in for the Java side of the device's Unity player (com.unity3d.player.UnityPlayer and its currentActivity, the game's activity): quitting the activity ends the program.
+// Stand-in for the Java side of the device's Unity player (com.unity3d.player.UnityPlayer and its currentActivity, the game's activity): quitting the activity ends the program; work posted to its UI thread runs at once.
 using UnityEngine;
 
 internal sealed class UnityPlayerJava : JavaClassStandIn
@@ -25,6 +25,8 @@ internal sealed class UnityPlayerActivityJava : JavaClassStandIn
     {
         if (methodName == "quitApplication")
             Application.Quit();
+        else if (methodName == "runOnUiThread")
+            ((AndroidJavaRunnable)args[0])();
         return null;
     }
 }
