@@ -7,14 +7,6 @@ using System.Text.Json.Nodes;
 
 public sealed partial class GameServer
 {
-    JsonNode level;
-
-    // The level's own tables (game_setting, kReviewInfo, cross_shock), as the game reads them.
-    JsonNode Level
-    {
-        get { return level ?? (level = JsonNode.Parse(levelText)["level"]); }
-    }
-
     /// <summary>
     /// The clicks that wait for a timer: the video's free gold bar (free_goldbar) and the free
     /// supply box (free_gift). A click before its time gives nothing.

@@ -29,6 +29,7 @@ public sealed partial class GameServer : IDisposable
     readonly JsonObject settings;
     readonly string levelText;
     readonly string levelVer;
+    JsonNode level;
     readonly byte[] encryptKey;
     readonly byte[] encryptIv;
     readonly string playersFile;
@@ -38,6 +39,12 @@ public sealed partial class GameServer : IDisposable
     /// built-in level.
     /// </summary>
     public bool LevelUnavailable { get; set; }
+
+    // The level's tables (prices, rewards, settings), as the game reads them.
+    JsonNode Level
+    {
+        get { return level ?? (level = JsonNode.Parse(levelText)["level"]); }
+    }
 
     /// <summary>
     /// The live record of a player (sections user, money, inventories, my_team, ...), or null

@@ -14,13 +14,6 @@ using System.Text.Json.Nodes;
 /// </summary>
 public sealed partial class GameServer
 {
-    JsonNode level;
-
-    JsonNode Level
-    {
-        get { return level ?? (level = JsonNode.Parse(levelText)["level"]); }
-    }
-
     /// <summary>
     /// from and to are "QTY_TYPE", e.g. from=10_bills, to=1000_coins or to=5_tickets: one product of
     /// the level's shop_coin or shop_ticket, paid in gold bars.
