@@ -97,7 +97,8 @@ public static class Program
         }
     }
 
-    // The scene's name, then each active label's text and each active clickable object's path, in tree order.
+    // The scene's name, then each active label's text and each active clickable object's path (a toggle's
+    // with its state), in tree order.
     public static List<string> Screen()
     {
         List<string> lines = new List<string> { "scene: " + Application.loadedLevelName };
@@ -116,6 +117,9 @@ public static class Program
             lines.Add("  label: " + label.text.Replace("\n", " / "));
         if (Clickable(go))
             lines.Add("  click: " + path);
+        UIToggle toggle = go.GetComponent<UIToggle>();
+        if (toggle != null)
+            lines.Add("  toggle: " + (toggle.value ? "on" : "off"));
         for (int i = 0; i < t.childCount; i++)
             Print(t.GetChild(i), path + "/" + Named(t.GetChild(i)), lines);
     }

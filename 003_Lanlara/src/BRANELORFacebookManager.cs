@@ -264,6 +264,7 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
     public void refreshLocalUser()
     {
         BRANELORSysUtil.p("refreshLocalUser");
+        if (OnRefreshLocalUser != null) OnRefreshLocalUser();
     }
 
     public void getFriends(Action callbck)
@@ -449,6 +450,7 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
     public void unregister()
     {
         print("unregister");
+        onUnregister(null);
     }
 
     public void clearRegistration()

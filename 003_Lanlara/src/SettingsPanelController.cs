@@ -61,6 +61,9 @@ public class SettingsPanelController : MonoBehaviour
 		if(chkLowop != null) {
 			chkLowop.isChecked = UserPrefsManager.getOptionLowOp();
 		}
+		if(chkEasyControl != null) {
+			chkEasyControl.value = UserPrefsManager.getEasyControlOp();
+		}
 
 		// Guests have no account to receive tickets, so the toggle is hidden; only Facebook logins
 		// update it here.

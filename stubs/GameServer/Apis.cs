@@ -36,6 +36,8 @@ public sealed partial class GameServer
             // inbox, notices and events
 
             // settings
+            ["allow_receiving_tickets.php"] = AllowReceivingTickets,
+            ["delete_account.php"] = DeleteAccount,
 
             // tickets, spin wheel and coupon
 

@@ -15,7 +15,15 @@ public class UIToggle : UIWidgetContainer
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    // The listener of NGUI's older checkbox, still honoured: with no onChange listener, functionName is sent
+    // to eventReceiver with the new value.
+    public GameObject eventReceiver;
+    public string functionName;
+
     [SerializeField] bool mIsActive;
+
+    // Before its Start a toggle only takes its value, as a panel loading its state does: no listener runs.
+    bool mStarted;
 
     public bool value
     {
@@ -40,10 +48,20 @@ public class UIToggle : UIWidgetContainer
         list.Remove(this);
     }
 
+    protected void Start()
+    {
+        mStarted = true;
+    }
+
     // Changes the state; with notify, the onChange listeners run when it really changed.
     public void Set(bool state, bool notify = true)
     {
         if (mIsActive == state) return;
+        if (!mStarted)
+        {
+            mIsActive = state;
+            return;
+        }
 
         // Turning one on first turns the others of its group off.
         if (state && group != 0)
@@ -64,6 +82,8 @@ public class UIToggle : UIWidgetContainer
             try
             {
                 EventDelegate.Execute(onChange);
+                if (onChange.Count == 0 && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+                    eventReceiver.SendMessage(functionName, mIsActive, SendMessageOptions.DontRequireReceiver);
             }
             finally
             {
