@@ -38,6 +38,8 @@ public sealed partial class GameServer
             ["accept_all_mails.php"] = AcceptAllMails,
 
             // settings
+            ["allow_receiving_tickets.php"] = AllowReceivingTickets,
+            ["delete_account.php"] = DeleteAccount,
 
             // tickets, spin wheel and coupon
             ["spin_wheel.php"] = SpinWheel,

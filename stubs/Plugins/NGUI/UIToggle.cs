@@ -21,6 +21,9 @@ public class UIToggle : UIWidgetContainer
 
     [SerializeField] bool mIsActive;
 
+    // Before its Start a toggle only takes its value, as a panel loading its state does: no listener runs.
+    bool mStarted;
+
     public bool value
     {
         get { return mIsActive; }
@@ -44,10 +47,20 @@ public class UIToggle : UIWidgetContainer
         list.Remove(this);
     }
 
+    protected void Start()
+    {
+        mStarted = true;
+    }
+
     // Changes the state; with notify, the onChange listeners run when it really changed.
     public void Set(bool state, bool notify = true)
     {
         if (mIsActive == state) return;
+        if (!mStarted)
+        {
+            mIsActive = state;
+            return;
+        }
 
         // Turning one on first turns the others of its group off.
         if (state && group != 0)
