@@ -22,13 +22,7 @@ namespace Game.Tests
                 Type("wait 5", "click btnFacebook", "wait 3", "click chkAgreed1", "click chkAgreed2", "wait 3");
             else
                 Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
-            CloseBoxes();
-        }
-
-        static void CloseBoxes()
-        {
-            for (int i = 0; i < 6 && Shows("pnlMessageBox/btnNegative"); i++)
-                Type("click btnNegative");
+            CloseHomeBoxes();
         }
 
         static void Settings()
@@ -65,7 +59,7 @@ namespace Game.Tests
             Assert.NotSame(oldData, UnityEngine.Object.FindObjectOfType<OS_GameData>());
             Assert.True(RemoteLevelLoadManager.instance.isLevelSetup);
 
-            CloseBoxes();
+            CloseHomeBoxes();
             Settings();
             Assert.True(Shows("배경 음악"));
             Type("click btnLanguage", "click btnEnglish", "click " + No);
@@ -84,7 +78,7 @@ namespace Game.Tests
 
             Restart();
             Type("wait 5");
-            CloseBoxes();
+            CloseHomeBoxes();
             Assert.Equal(0f, AudioController.GetCategoryVolume("Music"));
             Settings();
             Assert.False(Toggle("chkBGM"));
@@ -103,7 +97,7 @@ namespace Game.Tests
 
             Restart();
             Type("wait 5");
-            CloseBoxes();
+            CloseHomeBoxes();
             Settings();
             Assert.True(Toggle("chkJoystick"));
             Assert.False(Toggle("chkTouch"));
