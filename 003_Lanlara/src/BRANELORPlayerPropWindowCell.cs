@@ -132,7 +132,7 @@ public class BRANELORPlayerPropWindowCell : MonoBehaviour
             return;
         }
         // star_level starts at 0 while the sprites start at 1, e.g. star_level 2 gives "star_03".
-        starLevel.spriteName = string.Format("star_{0:00}", db.star_level + 1);
+        starLevel.spriteName = string.Format("star_{0:00}", (int)db.star_level + 1);
         propName.text = db.CommanderName;
         lblLVval.text = string.Format("LV[FFFF00]{0}[-]", OS_CommanderDB.instance.getCommanderLevel(pd_commander));
         lblHPval.text = string.Format("{0:0}", OS_CommanderDB.instance.getCommanderLife(pd_commander));

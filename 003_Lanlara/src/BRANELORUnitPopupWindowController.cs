@@ -8,6 +8,13 @@ public class BRANELORUnitPopupWindowController : MonoBehaviour
   public GameProgressManager.PLAYER_PROP propType;
   public UIGrid grid;
 
+  void Start()
+  {
+    foreach (OS_PR_Unit unit in OS_Products.instance.units)
+      addCell(unit.unit_id);
+    grid.Reposition();
+  }
+
   public void addCell(string unit_id)
   {
     BRANELORUnitPropWindowCell cell = BRANELORSysUtil.createUI<BRANELORUnitPropWindowCell>("player_prop_window_cell_units");

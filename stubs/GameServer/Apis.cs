@@ -42,6 +42,11 @@ public sealed partial class GameServer
             // shops and the item shop
 
             // upgrades, unlocks and gacha
+            ["buy_upgrade.php"] = BuyUpgrade,
+            ["complete_upgrade.php"] = CompleteUpgrade,
+            ["buy_unlock.php"] = BuyUnlock,
+            ["buy_commander.php"] = BuyCommander,
+            ["get_stage_clear_reward.php"] = GetStageClearReward,
 
             // team setup
 
@@ -252,7 +257,7 @@ public sealed partial class GameServer
             ["world"] = World(now),
             ["items"] = record["items"].DeepClone(),
             ["inventory_items"] = record["inventory_items"].DeepClone(),
-            ["inventories"] = record["inventories"].DeepClone(),
+            ["inventories"] = Inventories(record, now),
             ["my_team"] = record["my_team"].DeepClone(),
             ["stage_clear_log"] = record["stage_clear_log"].DeepClone(),
             ["player_prop_prices"] = settings["player_prop_prices"].DeepClone(),
