@@ -14,20 +14,13 @@ using System.Text.Json.Nodes;
 /// </summary>
 public sealed partial class GameServer
 {
-    JsonObject levelData;
-
-    JsonObject Level()
-    {
-        return levelData ?? (levelData = JsonNode.Parse(levelText)["level"].AsObject());
-    }
-
     /// <summary>
     /// Every price of the level's products by pr_id: commanders' special levels, units' unlock, stock
     /// and stat prices, and the flat price lists.
     /// </summary>
     JsonObject Price(string prId)
     {
-        JsonObject products = Level()["products"].AsObject();
+        JsonObject products = Level["products"].AsObject();
         IEnumerable<JsonNode> lists = products["commanders"].AsObject().Select(c => c.Value)
             .Concat(products["units"].AsObject().SelectMany(u => u.Value.AsObject().Select(p => p.Value)))
             .Concat(products.Where(p => p.Value["prices"] != null).Select(p => p.Value["prices"]));
@@ -222,7 +215,7 @@ public sealed partial class GameServer
         {
             if (!Pay(record, "commander_coupon", 1))
                 return Refused("no commander coupon");
-            dealt = Level()["commander_db"].AsArray().Select(c => (string)c["commander_id"]).OrderBy(c => Random.Shared.Next()).Take(3).ToList();
+            dealt = Level["commander_db"].AsArray().Select(c => (string)c["commander_id"]).OrderBy(c => Random.Shared.Next()).Take(3).ToList();
             state["gacha_commander_left"] = new JsonArray(dealt.Skip(1).Select(c => (JsonNode)c).ToArray());
         }
         else
@@ -266,9 +259,9 @@ public sealed partial class GameServer
         if (gameId.Length == 0 || taken.Any(id => (string)id == gameId))
             return Refused("no reward for game " + gameId);
 
-        JsonNode map = Level()["stage_reward_map"]["$content"].AsArray().FirstOrDefault(m => (string)m["level_id"] == q["level_id"]);
+        JsonNode map = Level["stage_reward_map"]["$content"].AsArray().FirstOrDefault(m => (string)m["level_id"] == q["level_id"]);
         List<JsonNode> items = map == null ? new List<JsonNode>() : map["item_id"].AsArray().ToList();
-        List<JsonObject> pool = Level()["rewards"].AsArray().Select(r => r.AsObject())
+        List<JsonObject> pool = Level["rewards"].AsArray().Select(r => r.AsObject())
             .Where(r => (string)r["reward_type"] != "item" || items.Any(i => (string)i == (string)r["item_code"])).ToList();
         List<JsonObject> dealt = new List<JsonObject>();
         while (dealt.Count < 3 && pool.Count > 0)

@@ -41,11 +41,32 @@ namespace Game.Tests
             return OS_LoginManager.instance.activeSession.uid;
         }
 
-        /// <summary>Closes the boxes that home opens by itself (school, notices, stamp, coach), each with its shown button.</summary>
-        protected static void CloseHomeBoxes()
+        /// <summary>
+        /// The sign-in user uid, through Facebook, at home with the boxes of home's first open closed.
+        /// A seed player has logged in today already, so no daily reward moves its money.
+        /// </summary>
+        protected System.Text.Json.Nodes.JsonObject SignedInAtHome(string uid, string keepOpen = null)
+        {
+            if (server.Player(uid) != null)
+                server.Player(uid)["state"]["last_login_day"] = (GameServer.Clock() / 86400).ToString();
+            PastTheTutorial();
+            StandInSettings.SignInUserId = uid;
+            Program.Launch();
+            Type("wait 5", "click btnFacebook", "click chkAgreed1", "click chkAgreed2", "wait 3");
+            CloseHomeBoxes(keepOpen);
+            return server.Player(uid);
+        }
+
+        /// <summary>
+        /// Closes the boxes that home opens by itself (school, notices, stamp, coach, supply box), each
+        /// with its shown button, up to the one named keepOpen.
+        /// </summary>
+        protected static void CloseHomeBoxes(string keepOpen = null)
         {
             for (UIMCSMessageBox box = Object.FindObjectOfType<UIMCSMessageBox>(); box != null; box = Object.FindObjectOfType<UIMCSMessageBox>())
             {
+                if (keepOpen != null && box.name.StartsWith(keepOpen))
+                    return;
                 UIButton button = box.btnNegative != null && box.btnNegative.gameObject.activeInHierarchy ? box.btnNegative : box.btnPositive;
                 button.gameObject.SendMessage("OnClick");
                 Type("wait 1");

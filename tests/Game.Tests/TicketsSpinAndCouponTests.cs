@@ -34,15 +34,8 @@ namespace Game.Tests
         /// <summary>Signs in with Facebook as uid and closes the boxes of home's first open.</summary>
         void Home(string uid)
         {
-            // A returning player who has logged in today already: no daily reward moves the figures.
-            if (server.Player(uid) != null)
-                server.Player(uid)["state"]["last_login_day"] = (GameServer.Clock() / 86400).ToString();
-            PastTheTutorial();
-            StandInSettings.SignInUserId = uid;
-            Program.Launch();
-            Type("wait 5", "click btnFacebook", "click chkAgreed1", "click chkAgreed2", "wait 3");
+            SignedInAtHome(uid);
             Assert.Equal("home", Application.loadedLevelName);
-            CloseHomeBoxes();
         }
 
         /// <summary>What the game holds of coins, bills (gold bars) or tickets.</summary>

@@ -23,12 +23,7 @@ namespace Game.Tests
         /// <summary>fb400 at home with the boxes of the first open closed; the free supply box, the last, is left open.</summary>
         JsonObject Home()
         {
-            PastTheTutorial();
-            StandInSettings.SignInUserId = "fb400";
-            Program.Launch();
-            Type("wait 5", "click btnFacebook", "click chkAgreed1", "click chkAgreed2", "wait 3");
-            Type("click btnNegative", "click btnNegative", "click btnNegative", "click btnNegative");
-            return server.Player("fb400");
+            return SignedInAtHome("fb400", "panel supply box");
         }
 
         static int Coins() => LanteZoManager.instance.getCoinsInPossesion();
@@ -90,21 +85,22 @@ namespace Game.Tests
         public void TheCommanderPickTakesACouponAndTheSecondPickItsPriceAndBothJoinThePlayer()
         {
             JsonObject record = Home();
+            int owned = record["inventories"]["commanders"].AsArray().Count;
             Type("click btnNegative", "click btnRecruit", "wait 1", "click " + Gacha + "pick3/card2", "wait 4");
             JsonArray commanders = record["inventories"]["commanders"].AsArray();
-            string first = OS_CommanderDB.instance.getDB((string)commanders[1]["commander_id"]).CommanderName;
+            string first = OS_CommanderDB.instance.getDB((string)commanders[owned]["commander_id"]).CommanderName;
             Assert.True(Shows(first + " has joined your team!"));
             Assert.Equal("0", (string)record["money"]["commander_coupon_cnt"]);
 
             Type("click " + SmallBox + "btnNegative", "wait 1", "click " + SmallBox + "btnPositive", "wait 1", "click " + Gacha + "pick2/card1", "wait 4");
             Assert.Equal(20, Bills());
-            Assert.Equal(3, OS_PlayerData.instance.inventoryCommanders.Length);
-            Assert.True(Shows(OS_CommanderDB.instance.getDB((string)commanders[2]["commander_id"]).CommanderName + " has joined your team!"));
+            Assert.Equal(owned + 2, OS_PlayerData.instance.inventoryCommanders.Length);
+            Assert.True(Shows(OS_CommanderDB.instance.getDB((string)commanders[owned + 1]["commander_id"]).CommanderName + " has joined your team!"));
 
             // The coupon is spent: another pick is refused before anything is asked of the server.
             Type("click " + SmallBox + "btnNegative", "wait 1", "click btnRecruit", "wait 1", "click " + Gacha + "pick3/card1");
             Assert.True(Shows("Not enough coupons"));
-            Assert.Equal(3, commanders.Count);
+            Assert.Equal(owned + 2, commanders.Count);
         }
 
         [Fact]
