@@ -46,6 +46,8 @@ public sealed partial class GameServer
             // team setup
 
             // story stage and battle
+            ["start_game.php"] = StartGame,
+            ["end_game.php"] = EndGame,
 
         };
     }
