@@ -40,13 +40,22 @@ public class GameResultPanelController : MCSUIEveryPlayResutBehavior
     public GameResultInfo result { get; set; } // holds the result passed by the caller
 
     /// <summary>
+    /// A stage is cleared with a clear rank from 0 to 3; a failed mission has -1 (IsGameCleared
+    /// only tells that a helper commander joined).
+    /// </summary>
+    bool isCleared
+    {
+        get { return result.ClearRank != -1; }
+    }
+
+    /// <summary>
     /// Start runs after setGameResultInfo in the frame the panel is shown, so result is set here; a
     /// cleared stage gets the reward buttons, a failed one restart.
     /// </summary>
     void Start()
     {
-        pnlBtnsRestart.gameObject.SetActive(!result.IsGameCleared);
-        pnlBtnsReward.gameObject.SetActive(result.IsGameCleared);
+        pnlBtnsRestart.gameObject.SetActive(!isCleared);
+        pnlBtnsReward.gameObject.SetActive(isCleared);
     }
 
     /// <summary>
@@ -73,8 +82,8 @@ public class GameResultPanelController : MCSUIEveryPlayResutBehavior
         scoreBonusTitle.text = string.Empty;
         expBonusTitle.text = string.Empty;
 
-        lblMissionResultTitle.text = result.IsGameCleared ? "MISSION COMPLETE" : "MISSION FAILED";
-        pnlClearedOnly.gameObject.SetActive(result.IsGameCleared);
+        lblMissionResultTitle.text = isCleared ? "MISSION COMPLETE" : "MISSION FAILED";
+        pnlClearedOnly.gameObject.SetActive(isCleared);
 
         StartCoroutine(doAnimation());
     }

@@ -60,6 +60,8 @@ public class OS_Commander : OS_Follower {
 
     protected override void Start() {
         base.Start();
+        // Joins its side's container, where the opponents' state machines look for targets.
+        transform.parent = forceSide == FORCE_SIDE.ally ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
         // Starts with the level's initial cp; OS_Follower.Start has already filled life.
         cp = db.initial_cps[commander_level - 1];
         // Stays where it was placed until the first order.
@@ -123,8 +125,17 @@ public class OS_Commander : OS_Follower {
         }
     }
 
+    /// <summary>
+    /// A commander that cannot fire while moving stands still while it fires, as units do.
+    /// </summary>
     public override void doDrive() {
+        StandStill = false;
         if (updateFire()) {
+            base.doDrive();
+        } else if (weapon.canFire && !canFireWhileMoving) {
+            StandStill = true;
+        } else if (fsm.state == OS_FSM_Commander.STATE.collecting_pickups) {
+            // The state machine has set TargetPosition to the pickup.
             base.doDrive();
         } else if (control_mode == CONTROL_MODE.ai_team_member && leader != null) {
             steering += followLeader();
@@ -138,7 +149,7 @@ public class OS_Commander : OS_Follower {
     }
 
     /// <summary>
-    /// Fires at the FSM's target while it is in weapon range and at a reachable height. Returns
+    /// Fires at the FSM's target, facing it, while it is in weapon range and at a reachable height. Returns
     /// true when the FSM is hunting a target out of range: the commander then walks to it.
     /// </summary>
     private bool updateFire() {
@@ -152,6 +163,8 @@ public class OS_Commander : OS_Follower {
             return false;
         }
         if ((transform.position - target.position).sqrMagnitude < weapon.fireRange * weapon.fireRange) {
+            // Turns to the target, so that the weapons fire at it.
+            transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(target.position.y - transform.position.y, target.position.x - transform.position.x) * Mathf.Rad2Deg);
             Fire();
             return false;
         }

@@ -109,12 +109,16 @@ namespace UnityEngine
                 || t == typeof(Object) || t == typeof(object);
         }
 
-        static void CopyDeclaredFields(Type t, object source, object copy, Dictionary<object, object> map)
+        // A [Serializable] class keeps only the fields Unity saves (public or [SerializeField], not
+        // [NonSerialized]); its other fields stay as its constructor made them.
+        static void CopyDeclaredFields(Type t, object source, object copy, Dictionary<object, object> map, bool savedOnly = false)
         {
             foreach (FieldInfo f in DeclaredFields(t))
             {
                 // Unity never saves delegates: the clone keeps what its constructor gave it.
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    continue;
+                if (savedOnly && (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
                     continue;
                 f.SetValue(copy, CloneValue(f.GetValue(source), map));
             }
@@ -176,7 +180,7 @@ namespace UnityEngine
                 if (!type.IsValueType)
                     map[value] = copy;
                 for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-                    CopyDeclaredFields(t, value, copy, map);
+                    CopyDeclaredFields(t, value, copy, map, !type.IsValueType);
                 return copy;
             }
             return value;

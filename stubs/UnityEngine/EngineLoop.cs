@@ -110,7 +110,7 @@ namespace UnityEngine
             return null;
         }
 
-        // One frame: Time, pending level loads, Start, FixedUpdate, Update, coroutines, Invokes, LateUpdate,
+        // One frame: Time, pending level loads, Start, FixedUpdate, the 2D physics step, Update, coroutines, Invokes, LateUpdate,
         // WaitForEndOfFrame coroutines, then the destroys of the frame.
         public static void Step(float deltaTime = 1f / 30f)
         {
@@ -123,6 +123,7 @@ namespace UnityEngine
                 RunLoads();
                 RunStarts();
                 RunFrameMessage(0);
+                Physics2D.Simulate();
                 RunFrameMessage(1);
                 ResumeCoroutines(false);
                 RunInvokes();
@@ -200,6 +201,7 @@ namespace UnityEngine
             Input.s_Pressed.Clear();
             Input.s_Down.Clear();
             PrefabLoader.Clear();
+            Physics2D.Reset();
             Time.Reset();
             Application.Reset();
             PlayerPrefs.Forget();

@@ -19,6 +19,8 @@ namespace UnityEngine
             names[9] = "WALL";
             names[10] = "ENEMY_FORCES";
             names[11] = "PROP_BREAKABLE";
+            names[12] = "PLAYER_BULLETS";
+            names[13] = "ENEMY_BULLETS";
             return names;
         }
 

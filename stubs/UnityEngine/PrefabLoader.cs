@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    // Object node: {"name", "active", "tag", "layer", "position": [x,y,z], "components": [{"type", "enabled",
+    // Object node: {"name", "active", "tag", "layer", "position": [x,y,z], "rotation": [x,y,z] (Euler angles), "components": [{"type", "enabled",
     // "fields": {...}}], "children": [...]}. A prefab file is one node; a scene file is {"objects": [node, ...]}.
     internal sealed class PrefabLoader
     {
@@ -113,6 +113,8 @@ namespace UnityEngine
                 go.layer = v.GetInt32();
             if (node.TryGetProperty("position", out v))
                 go.transform.localPosition = new Vector3(v[0].GetSingle(), v[1].GetSingle(), v[2].GetSingle());
+            if (node.TryGetProperty("rotation", out v))
+                go.transform.localRotation = Quaternion.Euler(v[0].GetSingle(), v[1].GetSingle(), v[2].GetSingle());
             if (node.TryGetProperty("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
                 {
@@ -210,9 +212,10 @@ namespace UnityEngine
                     return list;
                 case JsonValueKind.Object:
                     JsonElement path;
-                    if (v.TryGetProperty("ref", out path))
+                    // A reference is an object of the one string "ref" or "prefab" (a class may have a field of that name).
+                    if (v.TryGetProperty("ref", out path) && path.ValueKind == JsonValueKind.String)
                         return Resolve(FindRef(path.GetString()), t, path.GetString());
-                    if (v.TryGetProperty("prefab", out path))
+                    if (v.TryGetProperty("prefab", out path) && path.ValueKind == JsonValueKind.String)
                         return Resolve(LoadPrefabPath(path.GetString()), t, path.GetString());
                     object o = t.IsValueType ? Activator.CreateInstance(t) : Cloner.Create(t);
                     foreach (JsonProperty f in v.EnumerateObject())

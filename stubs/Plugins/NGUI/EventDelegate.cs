@@ -8,7 +8,7 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    // A listener saved with a prefab: the script and the name of its method (without parameters).
+    // A listener saved with a prefab: the script and the name of its method.
     public MonoBehaviour target;
     public string methodName;
 
@@ -38,12 +38,16 @@ public class EventDelegate
         if (target == null || string.IsNullOrEmpty(methodName)) return;
         for (System.Type type = target.GetType(); type != null; type = type.BaseType)
         {
-            MethodInfo method = type.GetMethod(methodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                null, System.Type.EmptyTypes, null);
+            // A method with parameters gets the values saved with the listener; none are saved
+            // here, so each parameter has its default value.
+            MethodInfo method = null;
+            foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (m.Name == methodName && System.Array.TrueForAll(m.GetParameters(), p => p.IsOptional) && (method == null || m.GetParameters().Length < method.GetParameters().Length))
+                    method = m;
             if (method != null)
             {
-                object result = method.Invoke(target, null);
+                object[] args = System.Array.ConvertAll(method.GetParameters(), p => p.DefaultValue);
+                object result = method.Invoke(target, args);
                 // A listener written as a coroutine runs as one on its script.
                 System.Collections.IEnumerator routine = result as System.Collections.IEnumerator;
                 if (routine != null) target.StartCoroutine(routine);
