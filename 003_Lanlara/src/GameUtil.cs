@@ -533,9 +533,9 @@ public class GameUtil : MonoBehaviour {
 
 	public static List<OS_LifeMover> getOpponentMechanic(OS_LifeMover mover, float radius)
 	{		
-		// An enemy-side mover searches enemyContainer, any other side searches alliesContainer.
-		// getAllies searches the other container.
-		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		// An enemy-side mover searches alliesContainer, any other side searches enemyContainer.
+		// getAllies searches the mover's own container.
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		// Only active children are found. The distance test is strict and in 3D.
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
@@ -555,7 +555,7 @@ public class GameUtil : MonoBehaviour {
 	
 	public static List<OS_LifeMover> getOpponentBionic(OS_LifeMover mover, float radius)
 	{		
-		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
@@ -574,7 +574,7 @@ public class GameUtil : MonoBehaviour {
 	
 	public static List<OS_LifeMover> getAllies(OS_LifeMover mover, float radius)
 	{		
-		Transform allyContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
+		Transform allyContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in allyContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
@@ -591,7 +591,7 @@ public class GameUtil : MonoBehaviour {
 
 	public static List<OS_LifeMover> getOpponent(OS_LifeMover mover, float radius)
 	{		
-		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.enemyContainer : OS_GameController.instance.alliesContainer;
+		Transform opponentContainer = (mover.forceSide == OS_LifeMover.FORCE_SIDE.enemy) ? OS_GameController.instance.alliesContainer : OS_GameController.instance.enemyContainer;
 		List<OS_LifeMover> lvM = new List<OS_LifeMover>();
 		foreach(OS_LifeMover m in opponentContainer.GetComponentsInChildren<OS_LifeMover>())
 		{
