@@ -69,6 +69,9 @@ namespace Game.Tests
             GameObject.Find("btnStart").SendMessage("OnClick");
             EngineLoop.RunFor(1f);
             Assert.Equal("4", Label("Tickets"));
+            SceneLoadingEffector loading = null;
+            Assert.True(EngineLoop.RunUntil(() => (loading = Object.FindObjectOfType<SceneLoadingEffector>()) != null && loading.lblTextLoadingNotice.text.Length > 0, 3f));
+            Assert.StartsWith("Tip:", loading.lblTextLoadingNotice.text);
 
             Type("wait 3");
             Assert.Equal("level_game", Application.loadedLevelName);
