@@ -28,6 +28,23 @@ public class OS_UnitAbilityManager : MonoBehaviour, IMCSServerData {
         buildData();
     }
 
+    void OnEnable() {
+        OS_GameController.OnLoadLevelFinished += resetCurrentCounts;
+    }
+
+    void OnDisable() {
+        OS_GameController.OnLoadLevelFinished -= resetCurrentCounts;
+    }
+
+    /// <summary>
+    /// A battle starts with no unit on the field: the last battle's units went with its scene.
+    /// </summary>
+    void resetCurrentCounts() {
+        foreach (OS_UA_Unit u in units) {
+            u.currentCount = 0;
+        }
+    }
+
     /// <summary>
     /// Hashtable.Add throws on a duplicate unit_id.
     /// </summary>

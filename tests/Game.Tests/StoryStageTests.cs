@@ -56,9 +56,9 @@ namespace Game.Tests
             return long.Parse((string)value);
         }
 
-        static string Label(string path)
+        static string Label(string name)
         {
-            return GameObject.Find(path).GetComponent<UILabel>().text;
+            return GameObject.Find(name).GetComponent<UILabel>().text;
         }
 
         [Fact]
@@ -101,6 +101,12 @@ namespace Game.Tests
             Assert.True(OS_GameAchievementManager.instance.RoundKillCount > 0);
             Type("wait 5");
             Assert.True(Shows("MISSION COMPLETE"));
+
+            // The next battle starts with every unit in stock again.
+            Type("click btnHome", "wait 5");
+            CloseBoxes();
+            StartStage("stage_00");
+            Assert.Equal("0[FFFF00]/5", Label("btnSpawn_1/lblCnt"));
         }
 
         [Fact]
