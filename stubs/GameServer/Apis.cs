@@ -72,6 +72,8 @@ public sealed partial class GameServer
             ["sync_team.php"] = SyncTeam,
 
             // story stage and battle
+            ["start_game.php"] = StartGame,
+            ["end_game.php"] = EndGame,
 
             // ads, sharing, push, analytics, cross-promotion and review
             ["receive_reward.php"] = ReceiveReward,
