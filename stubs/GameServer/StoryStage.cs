@@ -73,10 +73,4 @@ public sealed partial class GameServer
             log["clear_rank"] = Math.Max(rank, Int(log["clear_rank"])).ToString(CultureInfo.InvariantCulture);
         }
         return Json(Sync(record, Now()));
-    }
-
-    static void Add(JsonObject row, string key, long value)
-    {
-        row[key] = (Int(row[key]) + value).ToString(CultureInfo.InvariantCulture);
-    }
-}
+    }}

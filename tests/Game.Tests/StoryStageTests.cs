@@ -16,28 +16,12 @@ namespace Game.Tests
     /// </summary>
     public class StoryStageTests : Play
     {
-        /// <summary>A guest at home on its second start, with the first-open boxes closed.</summary>
-        string GuestAtHome()
-        {
-            PastTheTutorial();
-            Program.Launch();
-            Type("wait 5", "click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
-            CloseBoxes();
-            return OS_LoginManager.instance.activeSession.uid;
-        }
-
         /// <summary>The game started again, the server's record read anew at home.</summary>
         static void BackHome()
         {
             Restart();
             Type("wait 5");
-            CloseBoxes();
-        }
-
-        static void CloseBoxes()
-        {
-            for (string box; (box = Screen().FirstOrDefault(l => l.EndsWith("/btnNegative"))) != null;)
-                Type("click " + box.Substring("  click: ".Length));
+            CloseHomeBoxes();
         }
 
         /// <summary>From home: the stage select, the stage's cell, its start, the team's start.</summary>
@@ -104,7 +88,7 @@ namespace Game.Tests
 
             // The next battle starts with every unit in stock again.
             Type("click btnHome", "wait 5");
-            CloseBoxes();
+            CloseHomeBoxes();
             StartStage("stage_00");
             Assert.Equal("0[FFFF00]/5", Label("btnSpawn_1/lblCnt"));
         }
@@ -141,6 +125,7 @@ namespace Game.Tests
         {
             string uid = GuestAtHome();
             JsonObject record = server.Player(uid);
+            long coins = Number(record["money"]["coins"]);
             StartStage("stage_00");
             Type("click btnAutoBattle");
             Assert.True(Fought());
@@ -150,7 +135,7 @@ namespace Game.Tests
             Assert.InRange(result.ClearRank, 0, 3);
             Assert.Equal((int)OS_GameAchievementManager.instance.getScore(), result.BaseScore.Hidden());
             Assert.Equal((int)OS_GameAchievementManager.instance.getCoin(), result.BaseCoin.Hidden());
-            Assert.Equal(1000 + result.TotalCoin, Number(record["money"]["coins"]));
+            Assert.Equal(coins + result.TotalCoin, Number(record["money"]["coins"]));
             Assert.Equal(result.TotalLevelScore, Number(record["user"]["reputation_score"]));
             Assert.Equal(result.TotalLevelScore, Number(record["inventories"]["commanders"][0]["exp"]));
             JsonNode log = record["stage_clear_log"].AsArray().Single();
@@ -159,9 +144,9 @@ namespace Game.Tests
             Assert.True(Shows(result.TotalCoin.ToString(AppConfig.kScoreFormat)));
 
             Type("click btnHome", "wait 5");
-            CloseBoxes();
+            CloseHomeBoxes();
             Assert.Equal("home", Application.loadedLevelName);
-            Assert.Equal((1000 + result.TotalCoin).ToString(AppConfig.kScoreFormat), Label("Coins"));
+            Assert.Equal((coins + result.TotalCoin).ToString(AppConfig.kScoreFormat), Label("Coins"));
             Assert.True(Shows("Stage 1-1"));
             Assert.True(OS_LevelResourceManager.instance.getLevelInfo("level_02").unlocked);
             Assert.False(OS_LevelResourceManager.instance.getLevelInfo("level_03").unlocked);
