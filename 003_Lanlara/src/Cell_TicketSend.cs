@@ -215,7 +215,7 @@ public class Cell_TicketSend : UIMCSCell
         else {
             bool canSend = DorroRix.MonoSingletonBase<OSTimeManager>.instance.UTCNow > nextGiftTime;
             if(canSend) {
-                string to_name = KakaoManager.instance.getKKNameById(socialUser.id);
+                string to_name = DorroRix.MonoSingletonBase<BRANELORFacebookManager>.instance.getKKNameById(socialUser.id);
                 UIMCSMessageBox box = LanteZoTools.createMsgBox(TextManager.GetText("SEND_TICKET_CONFIRM_TITLE"), TextManager.GetText("SEND_TICKET_CONFIRM_BODY").Replace("#RECEIVER#", to_name), TextManager.GetText("YES"),TextManager.GetText("NO"));
 
                 yield return StartCoroutine( box.show() );

@@ -1610,8 +1610,10 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 		if(www.wwwStatus == MCSWWW.WWW_STATUS.ok) {
 			Hashtable r = (Hashtable)MiniJSON.jsonDecode(www.www.text);
 			InvitedAlready = new List<string>();
-			if(r["invitations"] != null) {
-				foreach(Hashtable invitation in r["invitations"] as ArrayList) {
+			// The invitation counts, with their list under the same name, as the invite panel reads them.
+			Hashtable invitations = r["invitations"] as Hashtable;
+			if(invitations != null) {
+				foreach(Hashtable invitation in invitations["invitations"] as ArrayList) {
 					InvitedAlready.Add(invitation["uid"].ToString());
 				}
 			}

@@ -83,7 +83,7 @@ public class UIMCSContinueInviteFriends : MonoBehaviour {
 		if(www.wwwStatus == MCSWWW.WWW_STATUS.ok){
 			Hashtable ret = (Hashtable) DorroRix.MiniJSON.jsonDecode(www.www.text);
 			if(ret["invitations"] != null) {
-				ArrayList invitations = ret["invitations"] as ArrayList;
+				ArrayList invitations = (ret["invitations"] as Hashtable)["invitations"] as ArrayList;
 				Hashtable invitation = this.getInvitationByKKID(_kkid, invitations);
 
 				print("invitation: found "+invitation);

@@ -74,6 +74,12 @@ public sealed partial class GameServer
             ["send_push.php"] = SendPush,
             ["gs_log.php"] = PlayLog,
 
+            // friends: tickets, invites and help
+            ["get_app_friends.php"] = AppFriends,
+            ["send_ticket.php"] = SendTicket,
+            ["invite.php"] = Invite,
+            ["get_help_log.php"] = HelpLog,
+
         };
     }
 
@@ -195,12 +201,12 @@ public sealed partial class GameServer
         return Json(new JsonObject { ["mail_box"] = record["mailbox"].DeepClone() });
     }
 
-    // The players this one has invited, each as its uid.
+    // The invitation counts with the players this one has invited (see Invitations).
     string SentInvitations(NameValueCollection q)
     {
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
-        return Json(new JsonObject { ["invitations"] = (record["sent_invitations"] ?? new JsonArray()).DeepClone() });
+        return Json(new JsonObject { ["invitations"] = Invitations(record, Now()) });
     }
 
     string Home(NameValueCollection q)
@@ -279,8 +285,6 @@ public sealed partial class GameServer
     /// </summary>
     JsonObject Sync(JsonObject record, long now)
     {
-        JsonObject invitations = record["invitations"].DeepClone().AsObject();
-        Merge(invitations, settings["invitations"].AsObject());
         return new JsonObject
         {
             ["user"] = User(record, now),
@@ -293,7 +297,7 @@ public sealed partial class GameServer
             ["my_team"] = record["my_team"].DeepClone(),
             ["stage_clear_log"] = record["stage_clear_log"].DeepClone(),
             ["player_prop_prices"] = settings["player_prop_prices"].DeepClone(),
-            ["invitations"] = invitations,
+            ["invitations"] = Invitations(record, now),
             ["is_boss"] = record["is_boss"].DeepClone(),
         };
     }
