@@ -148,8 +148,8 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 
 	private IEnumerator coOnGameStart()
 	{
-		OS_TeamManager.instance.setStartModeSurvival();
-		OS_LevelResourceManager.instance.pickRandomSurvivalStage();
+		OS_TeamManager.instance.setStartModeVS();
+		OS_LevelResourceManager.instance.pickRandomVSStage();
 		// Always false, so only the onGameStart path runs.
 		bool startSkipServerTicket = false;
 		if (startSkipServerTicket)

@@ -882,6 +882,15 @@ public class KakaoLBManager : MonoBehaviour {
         {
             System.Collections.Hashtable data = (System.Collections.Hashtable)DorroRix.MiniJSON.jsonDecode(www.www.text);
             GameProgressManager.GetInstance().syncResult(data);
+            // Last week's board comes with home once a new tournament has started for the player.
+            ArrayList lastweek = data["lastweek_rankings"] as ArrayList;
+            needShowLastWeek = lastweek != null;
+            if (needShowLastWeek)
+            {
+                BRANELORLeaderboard.instance.clear();
+                for (int i = 0; i < lastweek.Count; i++)
+                    BRANELORLeaderboard.instance.AddEntry(BRANELORLeaderboard.instance.getSocialUser(lastweek[i] as Hashtable, i + 1));
+            }
         }
 
         yield return null;

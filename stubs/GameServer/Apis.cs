@@ -74,6 +74,18 @@ public sealed partial class GameServer
             ["send_push.php"] = SendPush,
             ["gs_log.php"] = PlayLog,
 
+            // rankings and schools
+            ["get_level_ranking.php"] = LevelRanking,
+            ["get_survival_ranking.php"] = SurvivalRanking,
+            ["get_run_ranking.php"] = RunRanking,
+            ["get_pvp_ranking.php"] = PvpRanking,
+            ["get_school_sido_info.php"] = SchoolSido,
+            ["get_school_sigungu_info.php"] = SchoolSigungu,
+            ["get_school_info.php"] = SchoolInfo,
+            ["add_school.php"] = AddSchool,
+            ["get_school_local_ranking.php"] = SchoolLocalRanking,
+            ["get_school_local_top_ranking.php"] = SchoolGlobalRanking,
+
         };
     }
 
@@ -207,7 +219,10 @@ public sealed partial class GameServer
     {
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
-        return Json(Sync(record, Now()));
+        long now = Now();
+        JsonObject answer = Sync(record, now);
+        AddLastweekRankings(record, answer, now);
+        return Json(answer);
     }
 
     string SetEulaAgree(NameValueCollection q)

@@ -199,6 +199,10 @@ public sealed partial class GameServer : IDisposable
     {
         JsonObject record = seed["new_player"].DeepClone().AsObject();
         record["state"]["ticket_charged_at"] = now.ToString();
+        // The tournament round its scores are of, and the one it joined in.
+        string round = (string)World(now)["round"];
+        record["state"]["scores_round"] = round;
+        record["state"]["since_round"] = round;
         return record;
     }
 

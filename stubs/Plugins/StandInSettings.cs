@@ -1,4 +1,4 @@
-// Stand-in settings shared by the service stand-ins: the one local sign-in user, and a test's approval of the next purchase.
+// Stand-in settings shared by the service stand-ins: the one local sign-in user and its friends, and a test's approval of the next purchase.
 using System;
 
 public static class StandInSettings
@@ -10,6 +10,9 @@ public static class StandInSettings
 
     // Display name of that user (the id is used when no name is set).
     public static string SignInUserName { get; set; } = Environment.GetEnvironmentVariable("GAME_SIGNIN_USER_NAME");
+
+    // That user's friends who play the game, as "id:name" pairs separated by commas (a bare id is its own name); none set means no friends.
+    public static string SignInUserFriends { get; set; } = Environment.GetEnvironmentVariable("GAME_SIGNIN_USER_FRIENDS");
 
     // Lets the next purchase succeed; one purchase only, then billing answers unpaid again.
     public static void ApproveNextPurchase()

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's FB (pre-7 API): signs in the one local user from StandInSettings (fails when none is set), keeps the session on the device as the SDK does, and answers the Graph calls "me" and "me/friends" (no friends).
+// Stand-in for the Facebook SDK's FB (pre-7 API): signs in the one local user from StandInSettings (fails when none is set), keeps the session on the device as the SDK does, and answers the Graph calls "me" and "me/friends" (the user's friends who play the game, from StandInSettings).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +72,18 @@ public static class FB
         return Path.Combine(Application.persistentDataPath, "facebook-session");
     }
 
+    // As the Graph API answers me/friends: only the friends who use the app, each with its id and name.
+    static List<Dictionary<string, string>> Friends()
+    {
+        List<Dictionary<string, string>> friends = new List<Dictionary<string, string>>();
+        foreach (string pair in (StandInSettings.SignInUserFriends ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        {
+            string[] idAndName = pair.Split(':', 2);
+            friends.Add(new Dictionary<string, string> { { "id", idAndName[0] }, { "name", idAndName[idAndName.Length - 1] } });
+        }
+        return friends;
+    }
+
     public static void API(string query, Facebook.HttpMethod method, Action<FBResult> callback)
     {
         Console.WriteLine("[Facebook] FB.API(" + query + ", " + method + ")");
@@ -97,7 +109,7 @@ public static class FB
             return new FBResult(JsonSerializer.Serialize(me), null);
         }
         if (path == "me/friends")
-            return new FBResult("{\"data\":[]}", null);
+            return new FBResult(JsonSerializer.Serialize(new Dictionary<string, List<Dictionary<string, string>>> { { "data", Friends() } }), null);
         return new FBResult(string.Empty, "Unsupported Graph API query: " + query);
     }
 }

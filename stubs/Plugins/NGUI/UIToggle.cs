@@ -24,6 +24,9 @@ public class UIToggle : UIWidgetContainer
     // Before its Start a toggle only takes its value, as a panel loading its state does: no listener runs.
     bool mStarted;
 
+    // Set on a prefab: the toggle turns on at its Start and tells its listeners, as NGUI's does.
+    public bool startsActive;
+
     public bool value
     {
         get { return mIsActive; }
@@ -50,6 +53,8 @@ public class UIToggle : UIWidgetContainer
     protected void Start()
     {
         mStarted = true;
+        if (startsActive)
+            Set(true);
     }
 
     // Changes the state; with notify, the onChange listeners run when it really changed.
