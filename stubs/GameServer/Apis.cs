@@ -93,6 +93,12 @@ public sealed partial class GameServer
             ["get_school_local_ranking.php"] = SchoolLocalRanking,
             ["get_school_local_top_ranking.php"] = SchoolGlobalRanking,
 
+            // tutorial
+
+            // survival and run
+
+            // versus battles and their log
+
             // friends: tickets, invites and help
             ["get_app_friends.php"] = AppFriends,
             ["send_ticket.php"] = SendTicket,
