@@ -39,17 +39,18 @@ public class OS_TutorialTitleTransition : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the body text for time seconds, then hides it.
+	/// Shows the body text for time seconds, then hides and empties it.
 	/// </summary>
 	public IEnumerator setBody(string body, float time) {
 		lblBody.text = body;
 		lblBody.alpha = 1;
 		yield return new WaitForSeconds(time);
 		lblBody.alpha = 0;
+		lblBody.text = string.Empty;
 	}
 
 	/// <summary>
-	/// Shows the title and its caption for time seconds, then hides them.
+	/// Shows the title and its caption for time seconds, then hides and empties them.
 	/// </summary>
 	public IEnumerator setTitle(string title, string caption, float time) {
 		lblTitle.text = title;
@@ -59,6 +60,8 @@ public class OS_TutorialTitleTransition : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		lblTitle.alpha = 0;
 		lblCaption.alpha = 0;
+		lblTitle.text = string.Empty;
+		lblCaption.text = string.Empty;
 	}
 
 	/// <summary>
