@@ -150,6 +150,12 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 	{
 		OS_TeamManager.instance.setStartModeVS();
 		OS_LevelResourceManager.instance.pickRandomVSStage();
+		// With no opponent found yet, the versus panel finds one first.
+		if (OS_TeamManager.instance.other == null)
+		{
+			KakaoLBManager.instance.openPvp();
+			yield break;
+		}
 		// Always false, so only the onGameStart path runs.
 		bool startSkipServerTicket = false;
 		if (startSkipServerTicket)

@@ -10,9 +10,11 @@ public class OS_EditorEnemyGroup : MonoBehaviour {
     void Update() {
         foreach (Transform child in transform) {
             OS_DummyEnemy dummy = child.GetComponent<OS_DummyEnemy>();
-            if (dummy != null && dummy.enabled && OS_GameCameraController.instance.shoudGen(child.position)) {
+            // A versus battle is fought by the two teams alone: the stage's own enemies are removed unspawned.
+            bool versus = OS_GameController.instance.isVSMode;
+            if (dummy != null && dummy.enabled && (versus || OS_GameCameraController.instance.shoudGen(child.position))) {
                 foreach (OS_LifeMover.ENEMY_UNIT_TYPE soldier in dummy.soldiers) {
-                    OS_SpawnManager.instance.doEnemySpawn(soldier, dummy);
+                    if (!versus) OS_SpawnManager.instance.doEnemySpawn(soldier, dummy);
                 }
                 // Destroy takes effect at the end of the frame; disabling keeps the dummy from
                 // spawning twice before that.

@@ -272,7 +272,7 @@ public class OS_GameController : UIMCSBaseWin
 					if(com2.leader) continue;
 					print("com2:"+com2.commander_id);
 
-					createCommanderVSMember(com2.commander_id, com2.exp, com2.special_level, leader_com);
+					createCommanderVSMember(com2.inventory_id, com2.exp, com2.special_level, leader_com);
 					yield return null;
 
 				}
@@ -331,7 +331,8 @@ public class OS_GameController : UIMCSBaseWin
 				
 				for(int i=0; i<com3.count; i++)
 				{
-					GameObject allie = (GameObject)Instantiate(Resources.Load(unit.path_unit), OS_SpawnLocations.instance.commanderSpawnLocation.position, OS_SpawnLocations.instance.commanderSpawnLocation.rotation) as GameObject;
+					GameObject allie = OS_SpawnManager.instance.doVSUnitSpawn((OS_LifeMover.UNIT_TYPE)Enum.Parse(typeof(OS_LifeMover.UNIT_TYPE), com3.unit_id), OS_LifeMover.FORCE_SIDE.enemy, com3.level);
+					allie.transform.position = OS_SpawnLocations.instance.commanderSpawnLocation.position;
 					OS_Follower energy_unit = (OS_Follower)allie.GetComponent<OS_Follower>();
 					energy_unit.db_comander_defail = leader_com.db;
 					energy_unit.setUnitLevel(com3.level);

@@ -31,6 +31,12 @@ public class OS_UI_HudVSMode : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		// The battle scene's versus HUD has an opponent to show in a versus battle only.
+		if(!OS_GameController.instance.isVSMode)
+		{
+			gameObject.SetActive(false);
+			return;
+		}
         StartCoroutine(coLoad());
         hpbar_1p.value  = 0f;
         hpbar_2p.value  = 0f;

@@ -98,6 +98,12 @@ public sealed partial class GameServer
             // survival and run
 
             // versus battles and their log
+            ["pick_vs_opponent.php"] = PickVsOpponent,
+            ["retrieve_vs_opponent.php"] = RetrieveVsOpponent,
+            ["end_vs_game.php"] = EndVsGame,
+            ["get_vs_battle_log.php"] = VsBattleLog,
+            ["get_reward_vs_battle_log.php"] = GetRewardVsBattleLog,
+            ["vs_battle_log_clear.php"] = VsBattleLogClear,
 
             // friends: tickets, invites and help
             ["get_app_friends.php"] = AppFriends,
