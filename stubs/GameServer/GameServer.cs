@@ -91,14 +91,23 @@ public sealed partial class GameServer : IDisposable
             user["thumb_url"] = Encrypt((string)user["thumb_url"]);
             players[(string)user["uid"]] = record;
         }
-        if (playersFile != null && File.Exists(playersFile))
-            foreach (KeyValuePair<string, JsonNode> kept in JsonNode.Parse(File.ReadAllText(playersFile)).AsObject())
-                players[kept.Key] = kept.Value.DeepClone().AsObject();
+        // Players kept from another seed would not fit this one: the file then starts afresh.
+        JsonNode kept = playersFile != null && File.Exists(playersFile) ? JsonNode.Parse(File.ReadAllText(playersFile)) : null;
+        if (kept != null && (string)kept["seed"] == SeedVersion())
+            foreach (KeyValuePair<string, JsonNode> player in kept["players"].AsObject())
+                players[player.Key] = player.Value.DeepClone().AsObject();
 
         listener.Prefixes.Add("http://" + (string)config["live_server"] + "/");
         listener.Start();
         thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
         thread.Start();
+    }
+
+    // The seed's checksum, with the level's version: what the kept players were made from.
+    string SeedVersion()
+    {
+        using (MD5 md5 = MD5.Create())
+            return levelVer + "-" + Convert.ToHexString(md5.ComputeHash(Encoding.UTF8.GetBytes(seed.ToJsonString())));
     }
 
     public void Stop()
@@ -154,7 +163,7 @@ public sealed partial class GameServer : IDisposable
                 foreach (KeyValuePair<string, JsonObject> p in players)
                     all[p.Key] = p.Value.DeepClone();
                 Directory.CreateDirectory(Path.GetDirectoryName(playersFile));
-                File.WriteAllText(playersFile, all.ToJsonString());
+                File.WriteAllText(playersFile, new JsonObject { ["seed"] = SeedVersion(), ["players"] = all }.ToJsonString());
             }
         }
         byte[] bytes = Encoding.UTF8.GetBytes(body);
