@@ -9,7 +9,8 @@ public sealed partial class GameServer
 {
     /// <summary>
     /// Spends one ticket and opens a game: game_id (sent back by end_game) and help_log ("1" when
-    /// a helper's uid came along), with the whole record. No ticket left: error 301.
+    /// a helper's uid came along, which the help log keeps), with the whole record. No ticket
+    /// left: error 301.
     /// </summary>
     string StartGame(NameValueCollection q)
     {
@@ -24,6 +25,13 @@ public sealed partial class GameServer
         user["tickets"] = (tickets - 1).ToString(CultureInfo.InvariantCulture);
         string gameId = Guid.NewGuid().ToString("N");
         record["state"]["game_id"] = gameId;
+        // A friend's commander that comes along is kept in the help log.
+        if (!string.IsNullOrEmpty(q["help_uid"]))
+        {
+            if (record["help_log"] == null)
+                record["help_log"] = new JsonArray();
+            record["help_log"].AsArray().Add(new JsonObject { ["help_id"] = q["help_uid"] });
+        }
 
         JsonObject answer = Sync(record, now);
         answer["game_id"] = gameId;
