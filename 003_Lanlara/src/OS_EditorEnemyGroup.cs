@@ -3,11 +3,12 @@ using UnityEngine;
 /// <summary>
 /// The stage's enemies as laid out in the editor: each child OS_DummyEnemy spawns its soldiers
 /// once the camera comes near it and is then removed, so the stage is cleared when this group has
-/// no children left and no enemy lives.
+/// no children left and no enemy lives. A survival game fought on the stage brings only its waves.
 /// </summary>
 public class OS_EditorEnemyGroup : MonoBehaviour {
 
     void Update() {
+        if (OS_GameUtil.isSurvival()) return;
         foreach (Transform child in transform) {
             OS_DummyEnemy dummy = child.GetComponent<OS_DummyEnemy>();
             if (dummy != null && dummy.enabled && OS_GameCameraController.instance.shoudGen(child.position)) {

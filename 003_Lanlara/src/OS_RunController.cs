@@ -154,7 +154,7 @@ public class OS_RunController : MonoBehaviour
     IEnumerator coSpawn(OS_DummyEnemyGroupRun group)
     {
         // Spawns one squad member per frame so large groups do not land in a single frame.
-        foreach (OS_SurvivalEnemySquad squad in squads)
+        foreach (OS_SurvivalEnemySquad squad in squadToGen)
         {
             for (int i = 0; i < squad.members.Count; i++)
             {
@@ -271,7 +271,7 @@ public class OS_RunController : MonoBehaviour
         print("genChunk1");
         // Lifts the commander's movement restriction while the map is swapped; the new chunk sets
         // it again once passed.
-        if (OS_ForcesController.instance.commander != null)
+        if (OS_ForcesController.instance.commander != null && OS_ForcesController.instance.commander.navAgent != null)
             OS_ForcesController.instance.commander.navAgent.shouldRestrict = false;
 
         print("genChunk2");

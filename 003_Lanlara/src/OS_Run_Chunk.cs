@@ -28,7 +28,7 @@ public class OS_Run_Chunk : MonoBehaviour
         else
         {
             // Restricts once only, after the commander passes this chunk's base.
-            if (OS_ForcesController.instance.commander != null && navAgentRestrictTriggered == false)
+            if (OS_ForcesController.instance.commander != null && OS_ForcesController.instance.commander.navAgent != null && navAgentRestrictTriggered == false)
             {
                 if (OS_ForcesController.instance.commander.transform.position.y > transform.position.y)
                 {

@@ -96,6 +96,8 @@ public sealed partial class GameServer
             // tutorial
 
             // survival and run
+            ["end_survival_game.php"] = EndSurvivalGame,
+            ["end_run_game.php"] = EndRunGame,
 
             // versus battles and their log
 

@@ -1,0 +1,54 @@
+// Stands in for the game's server: the end of a survival or run game (its reward and the week's best score of the mode).
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+public sealed partial class GameServer
+{
+    string EndSurvivalGame(NameValueCollection q)
+    {
+        return EndModeGame(q, "survival", "kill_cnt");
+    }
+
+    string EndRunGame(NameValueCollection q)
+    {
+        return EndModeGame(q, "run", "kill_cnt", "distance");
+    }
+
+    /// <summary>
+    /// Ends the game that start_game opened (once): the coins go to the money, the exp to the
+    /// player (reputation_score) and to the selected commander, a play is counted; a score above
+    /// the week's score of the mode (WeekScores) replaces it, with the game's own figures
+    /// (survival_kill_cnt; run_kill_cnt and run_distance). Answers the whole record.
+    /// </summary>
+    string EndModeGame(NameValueCollection q, string mode, params string[] figures)
+    {
+        if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
+            return NotLoggedIn(q);
+        JsonObject state = record["state"].AsObject();
+        if (string.IsNullOrEmpty(q["game_id"]) || (string)state["game_id"] != q["game_id"])
+            return Error("302", "unknown game " + q["game_id"]);
+        state.Remove("game_id");
+        long now = Now();
+        int score = int.Parse(q["score"], CultureInfo.InvariantCulture);
+        int exp = int.Parse(q["exp"], CultureInfo.InvariantCulture);
+
+        Add(record["money"].AsObject(), "coins", int.Parse(q["coin"], CultureInfo.InvariantCulture));
+        JsonObject user = record["user"].AsObject();
+        Add(user, "reputation_score", exp);
+        Add(user, "time_played", 1);
+        JsonNode commander = record["inventories"]["commanders"].AsArray().FirstOrDefault(c => (string)c["selected"] == "1");
+        if (commander != null)
+            Add(commander.AsObject(), "exp", exp);
+
+        JsonObject scores = WeekScores(record, now);
+        if (score > Int(scores[mode]))
+        {
+            scores[mode] = score.ToString(CultureInfo.InvariantCulture);
+            foreach (string figure in figures)
+                scores[mode + "_" + figure] = int.Parse(q[figure], CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+        }
+        return Json(Sync(record, now));
+    }
+}
