@@ -147,6 +147,8 @@ public sealed partial class GameServer
             GiveDailyReward(record, now);
 
         JsonObject answer = Sync(record, now);
+        // Only the login of a new day tells the two counters apart: later answers give them equal.
+        user["login_contined_last"] = user["login_continued"].DeepClone();
         answer["server"] = settings["server_hash"].DeepClone();
         answer["migration_info"] = migration;
         answer["new_vs_battle_log_cnt"] = record["new_vs_battle_log_cnt"].DeepClone();
@@ -205,8 +207,8 @@ public sealed partial class GameServer
 
     /// <summary>
     /// login_continued counts the UTC days logged in a row; login_contined_last (the game's
-    /// spelling) is its value before this login, so the two differ on the first login of a day.
-    /// True on the first login of a day.
+    /// spelling) is its value before this login, so the two differ in the answer to the first login
+    /// of a day (and in no other). True on the first login of a day.
     /// </summary>
     static bool CountLoginDays(JsonObject record, long now)
     {

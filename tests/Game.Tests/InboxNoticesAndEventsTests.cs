@@ -110,9 +110,11 @@ namespace Game.Tests
             Assert.Equal(0, Stamped());
             Assert.True(Shows("1,100"));
 
-            // The next day: the server saw the player last yesterday, the device still today.
+            // The next day: the server saw the player last yesterday, and so did the device.
             JsonObject state = Record()["state"].AsObject();
             state["last_login_day"] = (long.Parse((string)state["last_login_day"]) - 1).ToString();
+            PlayerPrefs.SetString("DF_DAILY_STAMP_LAST_OPEN", string.Empty);
+            PlayerPrefs.Save();
             Restart();
             Type("wait 5");
             Assert.Equal(2, Stamped());
