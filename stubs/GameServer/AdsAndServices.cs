@@ -69,14 +69,14 @@ public sealed partial class GameServer
                 string version = q["ver"] ?? string.Empty;
                 if ((string)user["reviewed_version"] != version)
                 {
-                    AddMoney(record, "coins", Int(Level["kReviewInfo"]["android"]["reward_coin"]));
+                    AddGift(record, "coins", Int(Level["kReviewInfo"]["android"]["reward_coin"]), now);
                     user["reviewed_version"] = version;
                 }
                 break;
             case "recordingshare":
                 if (Int(state["recordingshare_at"]) <= now)
                 {
-                    AddMoney(record, "coins", Int(Level["game_setting"]["videoShareDailyRewardCoin"]));
+                    AddGift(record, "coins", Int(Level["game_setting"]["videoShareDailyRewardCoin"]), now);
                     state["recordingshare_at"] = ((now / Day + 1) * Day).ToString(CultureInfo.InvariantCulture);
                 }
                 answer["recordingshare"] = state["recordingshare_at"].DeepClone();
@@ -106,7 +106,7 @@ public sealed partial class GameServer
         if (listed && !rewarded.Any(k => (string)k == appKey))
         {
             rewarded.Add(appKey);
-            AddMoney(record, (string)crossShock["reward_type"], Int(crossShock["reward_cnt"]));
+            AddGift(record, (string)crossShock["reward_type"], Int(crossShock["reward_cnt"]), now);
         }
         return Json(new JsonObject { ["rewarded"] = listed ? "1" : "0", ["user"] = User(record, now), ["money"] = Money(record, now) });
     }
@@ -146,12 +146,5 @@ public sealed partial class GameServer
             record["state"]["play_log"].AsArray().Add(entry);
         }
         return Json(new JsonObject { ["server_status"] = "ok" });
-    }
-
-    static void AddMoney(JsonObject record, string type, long value)
-    {
-        JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
-        if (wallet[type] != null)
-            wallet[type] = (Int(wallet[type]) + value).ToString(CultureInfo.InvariantCulture);
     }
 }

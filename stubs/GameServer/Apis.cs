@@ -286,10 +286,7 @@ public sealed partial class GameServer
         {
             if (clickId != null)
                 clickIds.Add(clickId);
-            ChargeTickets(record, now);
-            JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
-            if (wallet[type] != null)
-                wallet[type] = (Int(wallet[type]) + value).ToString(CultureInfo.InvariantCulture);
+            AddGift(record, type, value, now);
             StartFreeGiftTimer(record, code, now);
         }
 
@@ -400,6 +397,19 @@ public sealed partial class GameServer
             ["round"] = (sinceFirstMonday / Week + 1).ToString(CultureInfo.InvariantCulture),
             ["score_reset_after"] = (Week - sinceFirstMonday % Week).ToString(CultureInfo.InvariantCulture),
         };
+    }
+
+    /// <summary>
+    /// A gift of money: coins and gold bars (bills) go to the money row, tickets to the user row,
+    /// charged up to now first so that a gift is never lost to the recharge clock. A type the
+    /// player has no figure for adds nothing.
+    /// </summary>
+    void AddGift(JsonObject record, string type, long qty, long now)
+    {
+        ChargeTickets(record, now);
+        JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
+        if (wallet[type] != null)
+            wallet[type] = (Int(wallet[type]) + qty).ToString(CultureInfo.InvariantCulture);
     }
 
     static long Int(JsonNode node)

@@ -33,6 +33,7 @@ public sealed partial class GameServer : IDisposable
     readonly byte[] encryptKey;
     readonly byte[] encryptIv;
     readonly string playersFile;
+    readonly string seedVersion;
 
     /// <summary>
     /// While set, get_datafile.php answers an error, so the game falls back to its cached or
@@ -76,6 +77,9 @@ public sealed partial class GameServer : IDisposable
         settings = seed["settings"].AsObject();
         levelText = level;
         levelVer = JsonNode.Parse(level)["level"]["ver"].ToString();
+        // The seed's checksum, with the level's version: what the kept players were made from.
+        using (MD5 md5 = MD5.Create())
+            seedVersion = levelVer + "-" + Convert.ToHexString(md5.ComputeHash(Encoding.UTF8.GetBytes(seed.ToJsonString())));
         encryptKey = Encoding.UTF8.GetBytes((string)config["encrypt_key"]);
         encryptIv = Encoding.UTF8.GetBytes((string)config["encrypt_iv"]);
         apis = Apis();
@@ -93,7 +97,7 @@ public sealed partial class GameServer : IDisposable
         }
         // Players kept from another seed would not fit this one: the file then starts afresh.
         JsonNode kept = playersFile != null && File.Exists(playersFile) ? JsonNode.Parse(File.ReadAllText(playersFile)) : null;
-        if (kept != null && (string)kept["seed"] == SeedVersion())
+        if (kept != null && (string)kept["seed"] == seedVersion)
             foreach (KeyValuePair<string, JsonNode> player in kept["players"].AsObject())
                 players[player.Key] = player.Value.DeepClone().AsObject();
 
@@ -101,13 +105,6 @@ public sealed partial class GameServer : IDisposable
         listener.Start();
         thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
         thread.Start();
-    }
-
-    // The seed's checksum, with the level's version: what the kept players were made from.
-    string SeedVersion()
-    {
-        using (MD5 md5 = MD5.Create())
-            return levelVer + "-" + Convert.ToHexString(md5.ComputeHash(Encoding.UTF8.GetBytes(seed.ToJsonString())));
     }
 
     public void Stop()
@@ -163,7 +160,7 @@ public sealed partial class GameServer : IDisposable
                 foreach (KeyValuePair<string, JsonObject> p in players)
                     all[p.Key] = p.Value.DeepClone();
                 Directory.CreateDirectory(Path.GetDirectoryName(playersFile));
-                File.WriteAllText(playersFile, new JsonObject { ["seed"] = SeedVersion(), ["players"] = all }.ToJsonString());
+                File.WriteAllText(playersFile, new JsonObject { ["seed"] = seedVersion, ["players"] = all }.ToJsonString());
             }
         }
         byte[] bytes = Encoding.UTF8.GetBytes(body);

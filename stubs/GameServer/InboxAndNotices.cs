@@ -55,12 +55,4 @@ public sealed partial class GameServer
         JsonNode reward = rewards[(int)((Int(record["user"]["login_continued"]) - 1) % rewards.Count)];
         AddGift(record, (string)reward["type"], Int(reward["qty"]), now);
     }
-
-    // Coins and gold bars (bills) go to the money row, tickets to the user row.
-    void AddGift(JsonObject record, string type, long qty, long now)
-    {
-        ChargeTickets(record, now);
-        JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
-        wallet[type] = (Int(wallet[type]) + qty).ToString(CultureInfo.InvariantCulture);
-    }
 }

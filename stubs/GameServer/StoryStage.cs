@@ -49,22 +49,11 @@ public sealed partial class GameServer
     {
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
-        JsonObject state = record["state"].AsObject();
-        if (string.IsNullOrEmpty(q["game_id"]) || (string)state["game_id"] != q["game_id"])
+        if (!IsOpenGame(record, q))
             return Error("302", "unknown game " + q["game_id"]);
-        state.Remove("game_id");
+        PayGame(record, q);
         int score = int.Parse(q["score"], CultureInfo.InvariantCulture);
-        int coin = int.Parse(q["coin"], CultureInfo.InvariantCulture);
-        int exp = int.Parse(q["exp"], CultureInfo.InvariantCulture);
         int rank = int.Parse(q["clear_rank"], CultureInfo.InvariantCulture);
-
-        Add(record["money"].AsObject(), "coins", coin);
-        JsonObject user = record["user"].AsObject();
-        Add(user, "reputation_score", exp);
-        Add(user, "time_played", 1);
-        JsonNode commander = record["inventories"]["commanders"].AsArray().FirstOrDefault(c => (string)c["selected"] == "1");
-        if (commander != null)
-            Add(commander.AsObject(), "exp", exp);
         record["user_extra"]["recently_played_level_id"] = q["level_id"];
 
         JsonArray logs = record["stage_clear_log"].AsArray();
@@ -81,4 +70,28 @@ public sealed partial class GameServer
             log["clear_rank"] = Math.Max(rank, Int(log["clear_rank"])).ToString(CultureInfo.InvariantCulture);
         }
         return Json(Sync(record, Now()));
-    }}
+    }
+
+    // True while game_id is the game that start_game opened and no end has closed yet.
+    static bool IsOpenGame(JsonObject record, NameValueCollection q)
+    {
+        return !string.IsNullOrEmpty(q["game_id"]) && (string)record["state"]["game_id"] == q["game_id"];
+    }
+
+    /// <summary>
+    /// Closes the open game and pays it: the coins go to the money, the exp to the player
+    /// (reputation_score) and to the selected commander, and a play is counted.
+    /// </summary>
+    static void PayGame(JsonObject record, NameValueCollection q)
+    {
+        record["state"].AsObject().Remove("game_id");
+        int exp = int.Parse(q["exp"], CultureInfo.InvariantCulture);
+        Add(record["money"].AsObject(), "coins", int.Parse(q["coin"], CultureInfo.InvariantCulture));
+        JsonObject user = record["user"].AsObject();
+        Add(user, "reputation_score", exp);
+        Add(user, "time_played", 1);
+        JsonNode commander = record["inventories"]["commanders"].AsArray().FirstOrDefault(c => (string)c["selected"] == "1");
+        if (commander != null)
+            Add(commander.AsObject(), "exp", exp);
+    }
+}

@@ -1,7 +1,6 @@
 // Stands in for the game's server: the end of a survival or run game (its reward and the week's best score of the mode).
 using System.Collections.Specialized;
 using System.Globalization;
-using System.Linq;
 using System.Text.Json.Nodes;
 
 public sealed partial class GameServer
@@ -26,21 +25,11 @@ public sealed partial class GameServer
     {
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
-        JsonObject state = record["state"].AsObject();
-        if (string.IsNullOrEmpty(q["game_id"]) || (string)state["game_id"] != q["game_id"])
+        if (!IsOpenGame(record, q))
             return Error("302", "unknown game " + q["game_id"]);
-        state.Remove("game_id");
+        PayGame(record, q);
         long now = Now();
         int score = int.Parse(q["score"], CultureInfo.InvariantCulture);
-        int exp = int.Parse(q["exp"], CultureInfo.InvariantCulture);
-
-        Add(record["money"].AsObject(), "coins", int.Parse(q["coin"], CultureInfo.InvariantCulture));
-        JsonObject user = record["user"].AsObject();
-        Add(user, "reputation_score", exp);
-        Add(user, "time_played", 1);
-        JsonNode commander = record["inventories"]["commanders"].AsArray().FirstOrDefault(c => (string)c["selected"] == "1");
-        if (commander != null)
-            Add(commander.AsObject(), "exp", exp);
 
         JsonObject scores = WeekScores(record, now);
         if (score > Int(scores[mode]))

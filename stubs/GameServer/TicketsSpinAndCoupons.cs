@@ -38,7 +38,7 @@ public sealed partial class GameServer
         JsonArray prizes = wheel["prizes"].AsArray();
         long roll = spinRandom.NextInt64(prizes.Sum(p => Int(p["weight"])));
         JsonNode prize = prizes.First(p => (roll -= Int(p["weight"])) < 0);
-        AddReward(record, (string)prize["reward_type"], Int(prize["reward_value"]), now);
+        AddGift(record, (string)prize["reward_type"], Int(prize["reward_value"]), now);
 
         return Json(new JsonObject
         {
@@ -73,7 +73,7 @@ public sealed partial class GameServer
         else
         {
             used.Add(code);
-            AddReward(record, (string)coupon["reward_type"], Int(coupon["reward_value"]), now);
+            AddGift(record, (string)coupon["reward_type"], Int(coupon["reward_value"]), now);
             msg = coupon["msg"];
         }
 
@@ -83,16 +83,5 @@ public sealed partial class GameServer
             ["user"] = User(record, now),
             ["money"] = Money(record, now),
         });
-    }
-
-    /// <summary>
-    /// Coins and bills go to the money row, tickets to the user row (charged up to now first, so
-    /// a reward is never lost to the recharge clock).
-    /// </summary>
-    void AddReward(JsonObject record, string type, long value, long now)
-    {
-        ChargeTickets(record, now);
-        JsonObject wallet = type == "tickets" ? record["user"].AsObject() : record["money"].AsObject();
-        wallet[type] = (Int(wallet[type]) + value).ToString(CultureInfo.InvariantCulture);
     }
 }

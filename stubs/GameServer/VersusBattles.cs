@@ -98,7 +98,7 @@ public sealed partial class GameServer
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
         JsonObject state = record["state"].AsObject();
-        if (string.IsNullOrEmpty(q["game_id"]) || (string)state["game_id"] != q["game_id"])
+        if (!IsOpenGame(record, q))
             return Error("302", "unknown game " + q["game_id"]);
         string target = q["target_uid"] ?? string.Empty;
         if ((string)state["vs_opponent"] != target || !players.TryGetValue(target, out JsonObject other))
