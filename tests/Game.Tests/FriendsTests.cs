@@ -16,19 +16,9 @@ namespace Game.Tests
         const string TicketCells = "UI Root/Anchor/panel ticket send popup(Clone)/pnlMessageBox/list/grid/cell ticket send(Clone)";
         const string HelpCells = "UI Root/Anchor/panel play with friends popup(Clone)/pnlMessageBox/list/grid/cell friend help(Clone)";
 
-        readonly Func<long> wallClock = GameServer.Clock;
-
         public FriendsTests()
         {
-            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            GameServer.Clock = () => start + (long)Time.realtimeSinceStartup;
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            GameServer.Clock = wallClock;
-            StandInSettings.SignInUserFriends = null;
+            ServerClockFollowsFrames();
         }
 
         /// <summary>Signs in with Facebook as uid (named Mina) with these friends, and closes home's first boxes.</summary>

@@ -11,16 +11,33 @@ namespace Game.Tests
     {
         protected readonly GameServer server = GameServer.Start(EngineLoop.ResourcesFolder);
 
+        readonly System.Func<long> wallClock = GameServer.Clock;
+
+        /// <summary>Days the server's clock runs ahead once it follows the frames.</summary>
+        protected long serverDaysAhead;
+
         protected Play()
         {
             StandInSettings.SignInUserId = null;
             StandInSettings.SignInUserName = null;
+            StandInSettings.SignInUserFriends = null;
         }
 
         public override void Dispose()
         {
             base.Dispose();
             server.Dispose();
+            GameServer.Clock = wallClock;
+        }
+
+        /// <summary>
+        /// The server's clock runs with the frames, as in the start program, so `wait` moves it as
+        /// it moves the game's clock.
+        /// </summary>
+        protected void ServerClockFollowsFrames()
+        {
+            long start = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            GameServer.Clock = () => start + serverDaysAhead * 86400 + (long)Time.realtimeSinceStartup;
         }
 
         /// <summary>A player who has picked a language and played the tutorial: the next start opens the title.</summary>

@@ -13,20 +13,9 @@ namespace Game.Tests
     /// </summary>
     public class RankingsAndSchoolsTests : Play
     {
-        readonly Func<long> wallClock = GameServer.Clock;
-        long daysLater;
-
         public RankingsAndSchoolsTests()
         {
-            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            GameServer.Clock = () => start + daysLater * 86400 + (long)Time.realtimeSinceStartup;
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            GameServer.Clock = wallClock;
-            StandInSettings.SignInUserFriends = null;
+            ServerClockFollowsFrames();
         }
 
         /// <summary>Signs in with Facebook as uid, whose friends play the game, up to home with its first boxes closed.</summary>
@@ -157,7 +146,7 @@ namespace Game.Tests
             Home("fb503");
             Scores("fb503")["run"] = "30000";
 
-            daysLater = 7;
+            serverDaysAhead = 7;
             Restart();
             Type("wait 5");
             Assert.True(Shows("Last week's ranking"));
@@ -177,7 +166,7 @@ namespace Game.Tests
         [Fact]
         public void APlayerWhoJoinedThisWeekSeesNoLastWeek()
         {
-            daysLater = 7;
+            serverDaysAhead = 7;
             PastTheTutorial();
             StandInSettings.SignInUserId = "fb504";
             Program.Launch();

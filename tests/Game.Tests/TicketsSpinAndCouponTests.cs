@@ -17,18 +17,9 @@ namespace Game.Tests
         static readonly string[] PrizeType = { "coins", "coins", "coins", "coins", "tickets", "tickets", "bills", "bills" };
         static readonly int[] PrizeQty = { 5, 10, 20, 100, 1, 3, 1, 5 };
 
-        readonly Func<long> wallClock = GameServer.Clock;
-
         public TicketsSpinAndCouponTests()
         {
-            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            GameServer.Clock = () => start + (long)Time.realtimeSinceStartup;
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            GameServer.Clock = wallClock;
+            ServerClockFollowsFrames();
         }
 
         /// <summary>Signs in with Facebook as uid and closes the boxes of home's first open.</summary>
