@@ -60,7 +60,7 @@ public static class Program
             case "click":
                 GameObject target = Find(arg);
                 if (target != null)
-                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    Click(target);
                 break;
             case "type":
                 int space = arg.LastIndexOf(' ');
@@ -149,9 +149,29 @@ public static class Program
         return same.Count > 1 ? t.name + "[" + (same.IndexOf(t) + 1) + "]" : t.name;
     }
 
-    // Anything that takes OnClick: a button, a toggle, a UIButtonMessage or a script of the game.
+    // A tap on the object, as NGUI's camera sends it: a disabled one takes none.
+    public static void Click(GameObject target)
+    {
+        if (Disabled(target))
+            Console.WriteLine("! " + PathOf(target.transform) + " is disabled");
+        else
+            target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    // NGUI's camera sends nothing to a disabled button or an object whose collider is off.
+    static bool Disabled(GameObject go)
+    {
+        UIButton button = go.GetComponent<UIButton>();
+        Collider collider = go.GetComponent<Collider>();
+        Collider2D collider2D = go.GetComponent<Collider2D>();
+        return (button != null && !button.isEnabled) || (collider != null && !collider.enabled) || (collider2D != null && !collider2D.enabled);
+    }
+
+    // Anything that takes OnClick and is not disabled: a button, a toggle, a UIButtonMessage or a script of the game.
     static bool Clickable(GameObject go)
     {
+        if (Disabled(go))
+            return false;
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             for (Type type = mb.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
                 if (type.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)

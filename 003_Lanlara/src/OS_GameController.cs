@@ -184,6 +184,7 @@ public class OS_GameController : UIMCSBaseWin
 		{
 			OnGameStarted();
 		}
+		OSJoystickManager.instance.openBlind();
 
 		// The coaches run one after another after a one-second delay. The first one that matches
 		// stops the rest.

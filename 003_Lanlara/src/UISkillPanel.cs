@@ -86,7 +86,7 @@ public class UISkillPanel : MonoSingletonBase<UISkillPanel> {
 	public void Deactivate(){
 		isRunning = false;
 		
-		foreach(UISkillBtn btn in table.GetComponentsInChildren<UISkillBtn>()){
+		foreach(UISkillBtn btn in panelBtns.GetComponentsInChildren<UISkillBtn>()){
 			btn.GetComponent<UIButton>().isEnabled = false;
 		}
 	}

@@ -50,7 +50,7 @@ namespace Game.Tests
             Assert.Equal("YES", yes.text);
             Assert.Equal(1f, box.pnlMessageBox.alpha);
 
-            box.btnNegative.gameObject.SendMessage("OnClick");
+            Program.Click(box.btnNegative.gameObject);
             EngineLoop.RunFrames(1);
             Assert.Equal(UIMCSMessageBox.UIMCS_MESSAGEBOX_RESULT.negative, box.dialogResult);
             box.close();

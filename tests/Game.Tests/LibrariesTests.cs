@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal(0.2f, popup.box.transform.localPosition.y, 3);
 
-            popup.uiBtnPositive.gameObject.SendMessage("OnClick");
+            Program.Click(popup.uiBtnPositive.gameObject);
             EngineLoop.RunFrames(2);
 
             Assert.Equal(UIMCSpopup.POPUP_RESULT.positive, popup.retVal);

@@ -85,7 +85,7 @@ namespace Game.Tests
                 if (keepOpen != null && box.name.StartsWith(keepOpen))
                     return;
                 UIButton button = box.btnNegative != null && box.btnNegative.gameObject.activeInHierarchy ? box.btnNegative : box.btnPositive;
-                button.gameObject.SendMessage("OnClick");
+                Program.Click(button.gameObject);
                 Type("wait 1");
             }
         }

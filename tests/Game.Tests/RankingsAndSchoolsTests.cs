@@ -115,7 +115,7 @@ namespace Game.Tests
                 UIMCSMessageSchoolSelectBox box = UnityEngine.Object.FindObjectOfType<UIMCSMessageSchoolSelectBox>();
                 foreach (UIButton option in box.grid.GetComponentsInChildren<UIButton>())
                     if (option.GetComponentInChildren<UILabel>().text == pick)
-                        option.gameObject.SendMessage("OnClick");
+                        Program.Click(option.gameObject);
                 Type("wait 1");
             }
             string uid = OS_LoginManager.instance.activeSession.uid;

@@ -50,7 +50,7 @@ namespace Game.Tests
         {
             string uid = GuestAtHome();
             Type("click btnGameReady", "click stage_00", "click btnStageStart");
-            GameObject.Find("btnStart").SendMessage("OnClick");
+            Program.Click(GameObject.Find("btnStart"));
             EngineLoop.RunFor(1f);
             Assert.Equal("4", Label("Tickets"));
             SceneLoadingEffector loading = null;
@@ -76,7 +76,10 @@ namespace Game.Tests
         public void AutoBattleDeploysTheUnitsAndClearsTheStageByBeatingItsEnemies()
         {
             GuestAtHome();
-            StartStage("stage_00");
+            Type("click btnGameReady", "click stage_00", "click btnStageStart", "click btnStart");
+            // The blind shows the stage's name, then opens, and Auto can be used.
+            Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "level_game" && Label("lblLevelName") == "Stage 1-1", 10f));
+            Assert.True(EngineLoop.RunUntil(() => Label("lblLevelName") == "", 10f));
             Type("click btnAutoBattle");
 
             Assert.True(Fought());
@@ -215,7 +218,7 @@ namespace Game.Tests
             emp.setSkill(OSSkillDB.SKILL_TYPE.emp_C1);
             DorroRix.UISkillGroup.instance.tryAddingToChain(null, emp);
             float tankLife = tank.life, bulldogLife = bulldog.life;
-            emp.SendMessage("OnClick");
+            Program.Click(emp.gameObject);
 
             Assert.Equal(tankLife - tank.maxLife * 0.1f, tank.life, 3);
             Assert.Equal(bulldogLife, bulldog.life);

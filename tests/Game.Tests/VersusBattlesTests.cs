@@ -89,11 +89,9 @@ namespace Game.Tests
             Type("click btnReward");
             Assert.True(Shows("Received"));
             Assert.Equal(coins + 50, Number(record["money"]["coins"]));
-            // The same reward asked for again: the server refuses it.
-            Object.FindObjectOfType<Cell_VSBattleLog>().SendMessage("onClickReward");
-            Type("wait 1");
-            Assert.True(Shows("This reward was received already."));
-            Type("click btnPositive");
+            // The taken reward's button is disabled: a second tap asks for nothing.
+            Assert.False(Shows("btnReward"));
+            Type("click btnReward");
             Assert.Equal(coins + 50, Number(record["money"]["coins"]));
 
             Type("click btnRevenge");
@@ -111,7 +109,7 @@ namespace Game.Tests
             Type("click btnHome", "wait 5");
             CloseHomeBoxes();
             Assert.True(Shows("Red Hawk"));
-            Assert.False(GameObject.Find("btnRevenge").GetComponent<UIButton>().isEnabled);
+            Assert.False(Shows("btnRevenge"));
         }
 
         [Fact]
