@@ -236,9 +236,7 @@ public class BRANELOREveryPlayControl : DorroRix.MonoSingletonBase<BRANELOREvery
         else
         {
             Everyplay.SetMetadata("level_name", OS_LevelResourceManager.instance.getActiveLevelName());
-            // The score is turned to text and parsed back, so it must be a plain integer in range
-            // of int.
-            Everyplay.SetMetadata("score", int.Parse(OS_GameAchievementManager.instance.Score.ToString()));
+            Everyplay.SetMetadata("score", (int)OS_GameAchievementManager.instance.getScore());
             Everyplay.SetMetadata("commander", OS_PlayerData.instance.getPrimaryCommanderDB().CommanderName);
         }
 

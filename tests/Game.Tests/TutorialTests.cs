@@ -33,7 +33,7 @@ namespace Game.Tests
             Type("wait 5", "click btnEnglish");
             AssertThePresetTeam();
 
-            Type("wait 12");
+            Type("wait 12", "click btnRecord");
             Assert.True(Shows("Commander, enemies ahead! Tap the field to lead your troops, or turn on Auto Battle to advance on your own. Your troops fire at every enemy in range."));
             Assert.True(OS_ForcesController.instance.alliesCount() > 1); // the intro has sent its units
             Assert.False(OS_SpawnManager.instance.CanSpawn);
@@ -54,6 +54,7 @@ namespace Game.Tests
             Type("wait 8");
             Assert.Equal("title", Application.loadedLevelName);
             Assert.False(OS_GameUtil.shouldStartTutorial());
+            Assert.Equal(1, BRANELORServerRewardRequestManager.instance.totalShareCnt.val); // the outro shared the recording
 
             Type("click btnGuest", "click btnPositive", "click btnPositive", "wait 3");
             CloseHomeBoxes();
