@@ -23,7 +23,7 @@ public sealed partial class GameServer
         {
             ["check_health.php"] = q => Json(new JsonObject { ["server_status"] = "ok" }),
             ["ping.php"] = q => Json(new JsonObject { ["server_status"] = "ok" }),
-            ["notice.php"] = q => Json(seed["notice"]),
+            ["notice.php"] = q => Json(Localized(seed["notice"], q["lang"])),
             ["get_guest_id.php"] = q => Json(new JsonObject { ["guest_id"] = "guest_" + Guid.NewGuid().ToString("N") }),
             ["login.php"] = Login,
             ["get_datafile.php"] = q => LevelUnavailable ? Error("503", "level unavailable") : levelText,
@@ -153,7 +153,7 @@ public sealed partial class GameServer
         answer["migration_info"] = migration;
         answer["new_vs_battle_log_cnt"] = record["new_vs_battle_log_cnt"].DeepClone();
         answer["alarms"] = record["alarms"].DeepClone();
-        answer["mailbox"] = record["mailbox"].DeepClone();
+        answer["mailbox"] = Localized(record["mailbox"], q["lang"]);
         answer["reviewed_version"] = user["reviewed_version"].DeepClone();
         AddFreeGifts(record, answer, now);
         // An alarm is shown once.
@@ -233,7 +233,7 @@ public sealed partial class GameServer
     {
         if (!players.TryGetValue(q["uid"] ?? string.Empty, out JsonObject record))
             return NotLoggedIn(q);
-        return Json(new JsonObject { ["mail_box"] = record["mailbox"].DeepClone() });
+        return Json(new JsonObject { ["mail_box"] = Localized(record["mailbox"], q["lang"]) });
     }
 
     // The invitation counts with the players this one has invited (see Invitations).

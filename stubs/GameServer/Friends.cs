@@ -1,5 +1,6 @@
 // Stands in for the game's own server: friends who play the game, tickets sent to them, invitations and the help log.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
@@ -74,7 +75,10 @@ public sealed partial class GameServer
 
         JsonObject sendTicket = settings["send_ticket"].AsObject();
         long until = now + Int(sendTicket["interval"]);
-        string msg = ((string)sendTicket["msg"]).Replace("#SENDER#", Decrypt((string)record["user"]["nick_name"]));
+        // The mail keeps the text of each language; the inbox answers the one the friend reads.
+        JsonObject msg = new JsonObject();
+        foreach (KeyValuePair<string, JsonNode> text in sendTicket["msg"].AsObject())
+            msg[text.Key] = ((string)text.Value).Replace("#SENDER#", Decrypt((string)record["user"]["nick_name"]));
         sent[to] = until.ToString(CultureInfo.InvariantCulture);
         friend["mailbox"].AsArray().Add(new JsonObject
         {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -224,6 +225,24 @@ public sealed partial class GameServer : IDisposable
             else
                 to[pair.Key] = pair.Value?.DeepClone();
         }
+    }
+
+    /// <summary>
+    /// A copy of node in which each text of several languages (an object of "en", "ko") is the one
+    /// of lang, the English one where lang has none: the texts the game shows as they come.
+    /// </summary>
+    static JsonNode Localized(JsonNode node, string lang)
+    {
+        if (node is JsonArray list)
+            return new JsonArray(list.Select(item => Localized(item, lang)).ToArray());
+        if (!(node is JsonObject texts))
+            return node?.DeepClone();
+        if (texts["en"] is JsonValue)
+            return (texts[lang ?? "en"] ?? texts["en"]).DeepClone();
+        JsonObject copy = new JsonObject();
+        foreach (KeyValuePair<string, JsonNode> pair in texts)
+            copy[pair.Key] = Localized(pair.Value, lang);
+        return copy;
     }
 
     /// <summary>

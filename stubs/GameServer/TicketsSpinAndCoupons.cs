@@ -42,7 +42,7 @@ public sealed partial class GameServer
 
         return Json(new JsonObject
         {
-            ["gacha"] = new JsonObject { ["image"] = prize["image"].DeepClone(), ["msg"] = prize["msg"].DeepClone() },
+            ["gacha"] = new JsonObject { ["image"] = prize["image"].DeepClone(), ["msg"] = Localized(prize["msg"], q["lang"]) },
             ["user"] = User(record, now),
             ["money"] = Money(record, now),
         });
@@ -79,7 +79,7 @@ public sealed partial class GameServer
 
         return Json(new JsonObject
         {
-            ["coupon_ret"] = new JsonObject { ["msg"] = msg.DeepClone() },
+            ["coupon_ret"] = new JsonObject { ["msg"] = Localized(msg, q["lang"]) },
             ["user"] = User(record, now),
             ["money"] = Money(record, now),
         });

@@ -60,7 +60,7 @@ namespace Game.Tests
 
             Assert.Equal(mails + 1, ironBearsMails.Count);
             JsonNode mail = ironBearsMails.Last();
-            Assert.Equal("Mina sent you a ticket", (string)mail["msg"]);
+            Assert.Equal("Mina sent you a ticket", (string)mail["msg"]["en"]);
             Assert.Equal("fb600", (string)mail["sender"]);
             Assert.Equal("tickets", (string)mail["gift_type"]);
             Assert.Equal("1", (string)mail["gift_qty"]);

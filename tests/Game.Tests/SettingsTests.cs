@@ -54,6 +54,7 @@ namespace Game.Tests
             Assert.Equal("home", Application.loadedLevelName);
             Assert.True(Shows("설정"));
             Assert.False(Shows("Settings"));
+            Assert.DoesNotContain(Screen(), line => System.Text.RegularExpressions.Regex.IsMatch(line, "label: [A-Z0-9]+(_[A-Z0-9]+)+$"));
             Assert.NotSame(oldProgress, GameProgressManager.GetInstance());
             Assert.NotNull(GameProgressManager.GetInstance());
             Assert.NotSame(oldData, UnityEngine.Object.FindObjectOfType<OS_GameData>());
