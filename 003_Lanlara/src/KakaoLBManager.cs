@@ -1736,6 +1736,18 @@ public class KakaoLBManager : MonoBehaviour {
         win.close();
     }
 
+    public IEnumerator onMenuStripCrossShock()
+    {
+        CrossshockPanelController win = BRANELORSysUtil.createUI<CrossshockPanelController>("panel crossshock");
+        yield return StartCoroutine(win.show());
+        win.close();
+    }
+
+    public IEnumerator onMenuStripInstructor()
+    {
+        yield return StartCoroutine(LanteZoManager.instance.onClickBuyInstructor());
+    }
+
 
 
     public void onMenuStripSettings()

@@ -82,8 +82,7 @@ namespace Game.Tests
         public void AnInstructorCostsTheLevelsPriceAndATeamSlotWithoutTheGoldBarsOffersTheGoldBarShop()
         {
             string uid = GuestAtHome();
-            LanteZoManager.instance.StartCoroutine(LanteZoManager.instance.onClickBuyInstructor());
-            Type("wait 1", "click UI Root/Anchor/panel shop instructor(Clone)/pnlMessageBox/pnlNoMaxOnly/btnBuy");
+            Type("click btnInstructor", "click UI Root/Anchor/panel shop instructor(Clone)/pnlMessageBox/pnlNoMaxOnly/btnBuy");
             Assert.Equal("1", (string)server.Player(uid)["user"]["instructor_cnt"]);
             Assert.Equal(1f, OS_InstructorManager.instance.maxCount);
             Assert.Equal("0", TopBar("GoldBars"));
