@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Game-wide events by type: Publish hands the data to the listeners of that type in an Event.
-/// Nothing in the game listens yet, so a publish reaches no one and is only logged.
+/// Nothing in the game listens, so a publish reaches no one and is only logged.
 /// </summary>
 public static class EventRouter {
 	public class Event {

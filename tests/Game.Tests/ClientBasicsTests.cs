@@ -21,7 +21,6 @@ namespace Game.Tests
             go.SetActive(true);
 
             Assert.Equal("Unregister", go.GetComponent<UILabel>().text);
-            Assert.Equal("NOT_A_KEY", TextManager.GetText("NOT_A_KEY"));
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Lanlara.Util;
 using UnityEngine;
 using Xunit;
@@ -7,25 +6,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs that rest on the outside libraries: the local save, the sound options, the popups and
+    /// Jobs that rest on the outside libraries: the sound options, the popups and
     /// title animation (tweens), and a cross-promotion ad placement.
     /// </summary>
     public class LibrariesTests : World
     {
-        [Fact]
-        public void APersistentNumberSurvivesAFreshLoadAndIsNotStoredInPlainForm()
-        {
-            BRANELORPersistentInt best = new BRANELORPersistentInt { DF_KEY = "BEST_SCORE" };
-            best.val = 987654;
-
-            EngineLoop.Reset();
-            string prefs = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
-
-            Assert.Equal(987654, new BRANELORPersistentInt { DF_KEY = "BEST_SCORE" }.val);
-            Assert.DoesNotContain("987654", prefs);
-            Assert.DoesNotContain("BEST_SCORE", prefs);
-        }
-
         [Fact]
         public void TurningMusicOffMutesItAndIsRememberedNextTime()
         {

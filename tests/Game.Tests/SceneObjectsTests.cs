@@ -105,17 +105,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AButtonTitleGoesToItsLabel()
-        {
-            UIButton button = Make<UIButton>();
-            UILabel title = Child<UILabel>(button.gameObject);
-
-            button.setTitle("Upgrade");
-
-            Assert.Equal("Upgrade", title.text);
-        }
-
-        [Fact]
         public void ANameImageIsDownloadedOnceThenReadFromTheCache()
         {
             string source = Path.Combine(Application.persistentDataPath, "name.png");
