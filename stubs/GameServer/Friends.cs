@@ -76,9 +76,10 @@ public sealed partial class GameServer
         JsonObject sendTicket = settings["send_ticket"].AsObject();
         long until = now + Int(sendTicket["interval"]);
         // The mail keeps the text of each language; the inbox answers the one the friend reads.
+        string sender = Decrypt((string)record["user"]["nick_name"]);
         JsonObject msg = new JsonObject();
         foreach (KeyValuePair<string, JsonNode> text in sendTicket["msg"].AsObject())
-            msg[text.Key] = ((string)text.Value).Replace("#SENDER#", Decrypt((string)record["user"]["nick_name"]));
+            msg[text.Key] = ((string)text.Value).Replace("#SENDER#", sender);
         sent[to] = until.ToString(CultureInfo.InvariantCulture);
         friend["mailbox"].AsArray().Add(new JsonObject
         {
