@@ -165,7 +165,7 @@ public sealed partial class GameServer
     /// A social login that carries a guest_id moves that guest's record to the account. normal
     /// succeeds only when the account has no record yet; otherwise it fails with the account's
     /// name as old_name, and the game asks again with discard_guest (the guest's record is
-    /// dropped) or preserve_guest (it is kept); both then use the account's record.
+    /// dropped and the account's kept) or preserve_guest (the guest's record replaces the account's).
     /// </summary>
     JsonObject Migrate(string uid, bool isGuest, string guestId, string mode)
     {
@@ -175,30 +175,23 @@ public sealed partial class GameServer
         {
             players.TryGetValue(uid, out JsonObject account);
             players.TryGetValue(guestId, out JsonObject guest);
-            if (mode == "normal")
+            if (mode == "normal" && account != null)
             {
-                if (account == null)
+                oldName = (string)account["user"]["nick_name"];
+            }
+            else if (mode == "normal" || mode == "preserve_guest")
+            {
+                if (guest != null)
                 {
-                    if (guest != null)
-                    {
-                        players.Remove(guestId);
-                        guest["user"]["uid"] = uid;
-                        players[uid] = guest;
-                    }
-                    migrated = "1";
+                    players.Remove(guestId);
+                    guest["user"]["uid"] = uid;
+                    players[uid] = guest;
                 }
-                else
-                {
-                    oldName = (string)account["user"]["nick_name"];
-                }
+                migrated = "1";
             }
             else if (mode == "discard_guest")
             {
                 players.Remove(guestId);
-                migrated = "1";
-            }
-            else if (mode == "preserve_guest")
-            {
                 migrated = "1";
             }
         }

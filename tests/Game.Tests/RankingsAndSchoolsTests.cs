@@ -30,11 +30,11 @@ namespace Game.Tests
             CloseHomeBoxes();
         }
 
-        /// <summary>The rows of the open box's ranking list: "place name score".</summary>
+        /// <summary>The rows of the newest open box's ranking list: "place name score".</summary>
         static List<string> Rows()
         {
             List<string> rows = new List<string>();
-            UIGrid grid = UnityEngine.Object.FindObjectOfType<UIMCSMessageBox>().GetComponentInChildren<UIGrid>();
+            UIGrid grid = System.Linq.Enumerable.Last(UnityEngine.Object.FindObjectsOfType<UIMCSMessageBox>()).GetComponentInChildren<UIGrid>();
             for (int i = 0; i < grid.transform.childCount; i++)
             {
                 Transform row = grid.transform.GetChild(i).Find("panelContents");
@@ -95,9 +95,7 @@ namespace Game.Tests
         public void TheStageRankingRanksTheStagesBestScoresWithTheirStars()
         {
             Home("fb502");
-            OS_LevelResourceManager.instance.activeLevelInfo = OS_LevelResourceManager.instance.getLevelInfo("level_01");
-            BRANELORSysUtil.createUI<RankingPopupPanelController>("panel ranking popup");
-            Type("wait 1");
+            Type("click btnGameReady", "click btnRanking", "wait 1");
             Assert.Equal(new[] { "1 Iron Bear 5,200", "2 Night Owl 4,100", "3 Red Hawk 2,800", "4 fb502 No score" }, Rows());
             OS_UIClearRankIcon stars = UnityEngine.Object.FindObjectOfType<RankingPopupPanelController>().GetComponentInChildren<OS_UIClearRankIcon>();
             Assert.All(stars.stars, star => Assert.True(star.gameObject.activeSelf));

@@ -69,6 +69,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGuestLinkedToAnAccountWithDataChoosesWhichDataToKeep()
+        {
+            StandInSettings.SignInUserName = "Kim";
+            SignedInAtHome("fb100");
+            foreach (string answer in new[] { "btnPositive", "btnNegative" })
+            {
+                server.Player("fb100")["money"]["coins"] = "700";
+                Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+                EngineLoop.Reset();
+                StandInSettings.SignInUserId = null;
+                string guest = GuestAtHome();
+                server.Player(guest)["money"]["coins"] = "1600";
+                Type("click btnSettings", "click btnLinkFacebook", "click UI Root/Anchor/panel message box(Clone)/pnlMessageBox/btnPositive", "wait 3");
+                StandInSettings.SignInUserId = "fb100";
+                Type("click btnFacebook", "click chkAgreed1", "click chkAgreed2", "wait 5");
+                Assert.True(Shows("Keep Kim's data (the guest's is deleted)"));
+                Assert.True(Shows("Keep the guest's data (it replaces Kim's)"));
+
+                Type("click UI Root/Anchor/panel message choose migration mode(Clone)/pnlMessageBox/" + answer, "wait 5");
+                Assert.Equal("home", Application.loadedLevelName);
+                Assert.Equal("fb100", OS_LoginManager.instance.activeSession.uid);
+                Assert.False(OS_LoginManager.instance.IsMigrationInProgress);
+                Assert.True(Shows(answer == "btnPositive" ? "700" : "1,600"));
+                Assert.Null(server.Player(guest));
+            }
+        }
+
+        [Fact]
         public void GoogleSignsInTheSetUserAndAgreesToTheEulaOfTheVersionOnce()
         {
             PastTheTutorial();
