@@ -76,7 +76,7 @@ namespace Game.Tests
             foreach (string answer in new[] { "btnPositive", "btnNegative" })
             {
                 server.Player("fb100")["money"]["coins"] = "700";
-                Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+                Application.persistentDataPath = System.IO.Path.Combine(Application.persistentDataPath, answer); // another device
                 EngineLoop.Reset();
                 StandInSettings.SignInUserId = null;
                 string guest = GuestAtHome();
