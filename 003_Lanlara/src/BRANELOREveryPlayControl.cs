@@ -174,6 +174,7 @@ public class BRANELOREveryPlayControl : DorroRix.MonoSingletonBase<BRANELOREvery
         {
             toggleCommentaryToggle(true);
             updateCommentaryToggle();
+            Everyplay.FaceCamSetAudioOnly(commentaryMode.val == (int)COMMENTARY_MODE.audio_only);
             Everyplay.FaceCamStartSession();
             // The pending flag is cleared only once the session really runs, so a later permission
             // callback can try again.
