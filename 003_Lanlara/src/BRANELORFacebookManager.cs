@@ -201,6 +201,7 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
                 if (!string.IsNullOrEmpty(result.Error))
                 {
                     BRANELORSysUtil.p("Error Response:\n" + result.Error);
+                    onLocalUserFailed(null);
                 }
                 else if (!string.IsNullOrEmpty(result.Text))
                 {
@@ -235,6 +236,7 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
                 else
                 {
                     BRANELORSysUtil.p("Empty Response\n");
+                    onLocalUserFailed(null);
                 }
             });
         }
@@ -335,6 +337,12 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
                 // Waits for the next page to download before parsing it. The page's "next" URL is
                 // requested as given, so the access token it already carries is reused.
                 yield return next;
+                if (!string.IsNullOrEmpty(next.error))
+                {
+                    BRANELORSysUtil.p("Error Response:\n" + next.error);
+                    callback();
+                    yield break;
+                }
                 FacebookFriendsResult nextPaing = Json.decodeObject<FacebookFriendsResult>(Json.decode(next.text));
                 // Recurses into the next page and waits for it. The callback fires exactly once,
                 // from the last page, so callers only see the friend list after every page has
@@ -635,6 +643,7 @@ public partial class BRANELORFacebookManager : MonoSingletonBase<BRANELORFaceboo
         all_friends.Clear();
         all_firends_uids.Clear();
         app_friends.Clear();
+        random_invitation_candidates.Clear();
     }
 
     public void deleteProfileImag(string uid)
