@@ -11,6 +11,10 @@ public class BRANELORForceDestroySuriken : MonoBehaviour {
         this.lifeTime = GetComponent<ParticleSystem>().duration;
         this.elapsed = 0; 
     }
+    void OnEnable()
+    {
+        this.elapsed = 0;
+    }
 	// Use this for initialization
 	void Start () {
 	
