@@ -57,7 +57,7 @@ public class BRANELOROpenClickManager : MonoSingletonBase<BRANELOROpenClickManag
 	public void ShowIfAvailable()
 	{
 		print ("BRANELOROpenClickManager try show");
-		if (opendOnce == 0 && OpenClikManager.instance.IsAdReady) {
+		if (opendOnce == 0 && OpenClikManager.instance != null && OpenClikManager.instance.IsAdReady) {
 			print ("ready -show");
 			opendOnce = 1;
 			OpenClikManager.instance.Show(OpenClikManager.AdType.Interstitial);
