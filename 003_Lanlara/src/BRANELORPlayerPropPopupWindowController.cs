@@ -31,9 +31,13 @@ public class BRANELORPlayerPropPopupWindowController : MonoBehaviour
         onUpdateData();
     }
 
+    private Coroutine fillGridRoutine;
+
     private void onUpdateData()
     {
-        StartCoroutine(coFillGrid());
+        if (fillGridRoutine != null)
+            StopCoroutine(fillGridRoutine);
+        fillGridRoutine = StartCoroutine(coFillGrid());
     }
 
     /// <summary>
