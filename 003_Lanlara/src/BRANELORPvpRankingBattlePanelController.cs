@@ -18,6 +18,7 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 	/// </summary>
 	public static BRANELORPvpRankingBattlePanelController instance;
 	private UI_RankingCategoryTab.RANKING_CATEGORY ranking_category;
+	private int rankingRequestSeq;
 
 	public ArrayList My_Extra
 	{
@@ -59,12 +60,17 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 	/// </summary>
 	private IEnumerator retrieveRanking(float delay)
 	{
+		int seq = ++this.rankingRequestSeq;
 		yield return new WaitForSeconds(delay);
+		if (seq != this.rankingRequestSeq)
+		{
+			yield break;
+		}
 		this.toggleNoRankingInfo(false);
 		this.scrollPanel.GetComponent<UIPanel>().alpha = 0f;
 		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_pvp_ranking(this.ranking_category));
 		yield return base.StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
-		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok)
+		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok && seq == this.rankingRequestSeq)
 		{
 			Hashtable responseJson = (Hashtable)MiniJSON.jsonDecode(www.www.text);
 			// Cleared before parsing, so even an empty result drops entries from the previous
@@ -98,6 +104,10 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 			// Runs even when rankings are empty, so the grid is refilled from the cleared
 			// leaderboard.
 			yield return base.StartCoroutine(this.scrollPanel.coFillGrids(this.ranking_category));
+			if (seq != this.rankingRequestSeq)
+			{
+				yield break;
+			}
 			// The notice follows the leaderboard count after filling, not the raw response.
 			this.toggleNoRankingInfo(BRANELORLeaderboard.instance.rankings.Count == 0);
 			this.scrollPanel.GetComponent<UIPanel>().alpha = 1f;
