@@ -54,8 +54,11 @@ public class CommanderCouponShopControl : MonoBehaviour {
             yield return null;
 
             //구매 결과 토스트.
-            LanteZoManager.instance.toast(TextManager.GetText("COMMANDER_COUPON_BUY_OK_TITLE"), TextManager.GetText("COMMANDER_COUPON_BUY_OK_BODY"));
-            GetComponent<UIMCSMessageBox>().cancelDialog();
+            if (www.wwwStatus == MCSWWW.WWW_STATUS.ok)
+            {
+                LanteZoManager.instance.toast(TextManager.GetText("COMMANDER_COUPON_BUY_OK_TITLE"), TextManager.GetText("COMMANDER_COUPON_BUY_OK_BODY"));
+                GetComponent<UIMCSMessageBox>().cancelDialog();
+            }
         }
         else
         {
