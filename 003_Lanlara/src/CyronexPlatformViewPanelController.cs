@@ -35,6 +35,7 @@ public class CyronexPlatformViewPanelController : UIMCSMessageBox
 		
 		yield return null;
 		if(BRANELORHomeController.instance) LanteZoTools.setLoading(false);
+		if(EulaSceneController.instance) EulaSceneController.instance.setLoading(false);
 		yield return null;
 		
 		AudioController.Play("loading_panel");
