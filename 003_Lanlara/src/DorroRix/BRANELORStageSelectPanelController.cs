@@ -98,6 +98,7 @@ public class BRANELORStageSelectPanelController : MonoBehaviour
 	public GameObject pnlLockedOnly;
 	int battleArea;
 	int stageArea;
+	Coroutine loadingRoutine;
 
 	/// <summary>
 	/// Subscribes on enable and unsubscribes in OnDisable, so a disabled panel never reacts to cell
@@ -167,7 +168,7 @@ public class BRANELORStageSelectPanelController : MonoBehaviour
 	private System.Collections.IEnumerator Start()
 	{
 		OS_RequestCommander.instance.reset();
-		StartCoroutine(loadingStages());
+		loadingRoutine = StartCoroutine(loadingStages());
 		yield return null;
 	}
 
@@ -176,7 +177,11 @@ public class BRANELORStageSelectPanelController : MonoBehaviour
 		if (UIToggle.current.value)
 		{
 			battleArea = UIToggle.current.GetComponent<UI_BattelAreaTab>().battleAreaIndex;
-			StartCoroutine(loadingStages());
+			if (loadingRoutine != null)
+			{
+				StopCoroutine(loadingRoutine);
+			}
+			loadingRoutine = StartCoroutine(loadingStages());
 		}
 	}
 
