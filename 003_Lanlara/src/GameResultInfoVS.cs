@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a versus result. The constructor creates ExtraCoinPercent but gives it no value.
+/// Holds a versus result. The constructor creates ExtraCoinPercent and sets it from extraCoinPer.
 /// </summary>
 public class GameResultInfoVS {
 	public GameResultInfoVS(string game_id, float coin, float extraCoinPer, int clear_rank, int vs_battle_point, bool is_victory, OS_VSPlayer challenger, OS_VSPlayer challengee, float challengee_coin_base)
@@ -14,6 +14,7 @@ public class GameResultInfoVS {
 		IsVictory = is_victory;
 		
 		BaseCoin.setValue( (int) coin );
+		ExtraCoinPercent.setValue( (int) extraCoinPer );
 		this.challenger = challenger;
 		this.challengee = challengee;
 		this.challengee_coin_base = challengee_coin_base;
