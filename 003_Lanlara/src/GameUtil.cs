@@ -460,7 +460,7 @@ public class GameUtil : MonoBehaviour {
 				string temppath = System.IO.Path.Combine(destDirName, subdir.Name);
 				
 				// Copy the subdirectories.
-				DirectoryCopy(subdir.FullName, temppath, copySubDirs);
+				DirectoryCopy(subdir.FullName, temppath, copySubDirs, overwrite);
 			}
 		}
 	}
