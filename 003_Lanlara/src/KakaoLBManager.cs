@@ -761,14 +761,19 @@ public class KakaoLBManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// On a cache miss, the whole in-memory table is replaced with the table saved in PlayerPrefs.
+    /// On a cache miss, the whole in-memory table is replaced with the table saved in PlayerPrefs,
+    /// if one was saved.
     /// An id missing from both returns null.
     /// </summary>
     public string chachedFBName(string fbid)
     {
         if (!FBFriendsNamesArrayList.ContainsKey(fbid))
         {
-            FBFriendsNamesArrayList = (Hashtable)DorroRix.MiniJSON.jsonDecode(PlayerPrefs.GetString(kFBListNamesCacheKey));
+            Hashtable savedNames = (Hashtable)DorroRix.MiniJSON.jsonDecode(PlayerPrefs.GetString(kFBListNamesCacheKey));
+            if (savedNames != null)
+            {
+                FBFriendsNamesArrayList = savedNames;
+            }
         }
 
         string ku = FBFriendsNamesArrayList[fbid] as string;
