@@ -401,6 +401,7 @@ public class KakaoManager : MonoBehaviour
 		all_friends.Clear();
 		all_firends_uids.Clear();
 		app_friends.Clear();
+		random_invitation_candidates.Clear();
 	}
 
 	public void deleteProfileImag(string uid){
@@ -492,7 +493,7 @@ public class KakaoManager : MonoBehaviour
 		
 		// Dictionary.Add throws on a repeated user_id. getFriends clears both all_friends and the
 		// uid list before asking the plugin, which keeps one load from colliding with the last.
-		// random_invitation_candidates is cleared by neither getFriends nor clearFriendsCache.
+		// random_invitation_candidates is cleared by clearFriendsCache but not by getFriends.
 		all_friends.Add(u["user_id"].ToString(),u);
 		all_firends_uids.Add(u["user_id"].ToString());
 		// supported_device has to be present and parse as a bool. Only friends whose value is true
