@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads' BannerView: a banner that loads one frame after LoadAd; showing and hiding it only logs.
+// Stand-in for Google Mobile Ads' BannerView: a banner that loads one frame after LoadAd; showing, hiding and destroying it only log.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -35,6 +35,11 @@ namespace GoogleMobileAds.Api
         public void Hide()
         {
             Console.WriteLine("[GoogleMobileAds] BannerView.Hide(" + m_AdUnitId + ")");
+        }
+
+        public void Destroy()
+        {
+            Console.WriteLine("[GoogleMobileAds] BannerView.Destroy(" + m_AdUnitId + ")");
         }
     }
 }

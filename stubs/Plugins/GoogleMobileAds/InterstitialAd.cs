@@ -40,5 +40,10 @@ namespace GoogleMobileAds.Api
                     AdClosed(this, EventArgs.Empty);
             });
         }
+
+        public void Destroy()
+        {
+            Console.WriteLine("[GoogleMobileAds] InterstitialAd.Destroy(" + m_AdUnitId + ")");
+        }
     }
 }

@@ -83,6 +83,15 @@ namespace Lanlara.Util {
 			base.OnDisable();
 		}
 
+        void OnDestroy() {
+            if (interstitial != null) {
+                interstitial.Destroy();
+            }
+            if (bannerView != null) {
+                bannerView.Destroy();
+            }
+        }
+
         void loadAd() {
             MonoBehaviour.print("BRANELOR_Ads : BRANELORAdmobPlacementObject load Ad " + admob_placement_id);
 
