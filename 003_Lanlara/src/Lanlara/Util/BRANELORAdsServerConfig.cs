@@ -44,10 +44,10 @@ namespace Lanlara.Util
 				if (info != null) {
                     
 					// The base weight is applied first. The live version then overwrites it with
-					// weight_android, on every platform, and weight_ios is never used.
+					// weight_ios on iOS and weight_android elsewhere.
 					p.setWeight (info.weight);
 					if (GameProgressManager.GetInstance ().isLivedVersion ()) {
-						p.setWeight (info.weight_android);
+						p.setWeight (Application.platform == RuntimePlatform.IPhonePlayer ? info.weight_ios : info.weight_android);
 					} else {
 						print(" --------------- skip weight: n l");
 					}
