@@ -34,7 +34,8 @@ using Lanlara.Util;
             void Tapjoy_OnVideoComplete ()
             {
                 // Tapjoy raises video completion globally, so only the placement that last showed
-                // content passes it on; isShowed is cleared when show finds nothing ready.
+                // content passes it on; isShowed is cleared when show finds nothing ready or the
+                // content is dismissed.
                 if(!isShowed){
                     return;
                 }
@@ -65,6 +66,7 @@ using Lanlara.Util;
 					}
                     // Requests the next piece of content as soon as the current one is dismissed;
                     // request does nothing if content is already ready.
+                    isShowed = false;
                     request ();
                 }
             }
