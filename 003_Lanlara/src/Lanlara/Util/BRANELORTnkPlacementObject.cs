@@ -161,6 +161,9 @@ namespace Lanlara.Util
 		
         public override bool show ()
         {
+            if (!isReady ()) {
+                return false;
+            }
             if (adsType == ADS_TYPE.offewall) {
                 print("BRANELOR_Ads : tnk : offewall");
                 TnkAd.Plugin.Instance.showAdList(TextManager.GetText("OFFERWALL_TITLE"));
@@ -201,7 +204,7 @@ namespace Lanlara.Util
                
             }
 
-            // Always returns true, even when the handler was not ready and nothing was shown.
+            // Returns true once the ad was handed over to be shown.
             return true;
         }
 		
