@@ -15,7 +15,7 @@ namespace UnityEngine.Advertisements
             Console.WriteLine("[UnityAds] Initialize(" + appId + ", " + testMode + ")");
         }
 
-        public static bool IsReady()
+        public static bool IsReady(string placementId)
         {
             return true;
         }

@@ -37,9 +37,9 @@ namespace Lanlara.Util
 
 				public override bool isReady ()
 				{
-						// Readiness is checked without the placement id, so this reports whether
-						// any Unity Ads content is ready, not this placement.
-						bool b = Advertisement.IsReady ();
+						// Readiness is checked with the placement id, so this reports whether
+						// this placement's content is ready.
+						bool b = Advertisement.IsReady (unityads_placement_id);
 						Debug.Log ("BRANELOR_Ads : BRANELORUnityAdsPlacementObject:" + b + " : " + unityads_placement_id);       
 						return b;
 				}
@@ -53,7 +53,7 @@ namespace Lanlara.Util
 
 				public override bool show ()
 				{
-						if (UnityEngine.Advertisements.Advertisement.IsReady ()) {
+						if (UnityEngine.Advertisements.Advertisement.IsReady (unityads_placement_id)) {
 								// The result callback runs after the ad closes, while show() has
 								// already returned true.
 								Advertisement.Show (unityads_placement_id, new ShowOptions {
