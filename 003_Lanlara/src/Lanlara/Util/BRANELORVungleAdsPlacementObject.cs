@@ -51,6 +51,10 @@ namespace Lanlara.Util
 				void onAdFinishedEvent (AdFinishedEventArgs arg)
 				{
 						Debug.Log ("onAdFinishedEvent. watched: " + arg.TimeWatched + ", length: " + arg.TotalDuration + ", isCompletedView: " + arg.IsCompletedView);
+						if (!isShowed) {
+								return;
+						}
+						isShowed = false;
 						// Only a completed view gives a reward. A partly watched ad leaves the
 						// server and OnVideoComplete untouched.
 						if (arg.IsCompletedView) {
