@@ -1557,7 +1557,7 @@ public partial class LanteZoManager : MonoBehaviour {//packs local user data
 			for(int i =newPosition;i<=beforePosition-1; ++i) {	
 			
 				youPosition = Mathf.Clamp (i,1,BRANELORLeaderboard.instance.rankings.Count);
-				BRANELORSocialUser ku = BRANELORLeaderboard.instance.getUser (youPosition);
+				BRANELORSocialUser ku = BRANELORLeaderboard.instance.getUser (youPosition - 1);
 				string msg = pickedMessage.Replace("##SENDER##",KakaoManager.instance.localuser["nickname"].ToString())
 						.Replace("##RECEIVER##",KakaoManager.instance.getKKNameById(ku.id))
 						.Replace("##SCORE##",GameProgressManager.GetInstance().getScore().ToString(AppConfig.kScoreFormat))
