@@ -38,7 +38,7 @@ public class LanteZoTools : MonoBehaviour
             BRANELORServerUtil.instance.uid
             , DorroRixSettings.config.app_id
             , OS_ClientVersion.instance.ClientVersion + BRANELORServerUtil.instance.get_api_tail()
-            , (BRANELORFacebookManager.instance.app_friends.Count + 1).ToString()
+            , (appFriends.Count + (includeMe ? 1 : 0)).ToString()
         );
 
         int i = 1;
