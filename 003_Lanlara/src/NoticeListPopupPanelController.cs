@@ -73,11 +73,14 @@ public class NoticeListPopupPanelController : UIMCSMessageBox {
 
 		yield return StartCoroutine(loadNotice());
 
-		// Throws if remoteNotice or its notice list is missing, for example when loadNotice failed
-		// and no earlier value exists.
-		ArrayList notices = GameProgressManager.GetInstance().remoteNotice["notice"] as ArrayList;
-		yield return StartCoroutine(scrollPanel.coFillGrids(notices));
-		toggleNoRankingInfo(notices.Count == 0);
+		// remoteNotice or its notice list may be missing, for example when loadNotice failed
+		// and no earlier value exists; the list is then treated as empty.
+		var remoteNotice = GameProgressManager.GetInstance().remoteNotice;
+		ArrayList notices = remoteNotice != null ? remoteNotice["notice"] as ArrayList : null;
+		if(notices != null) {
+			yield return StartCoroutine(scrollPanel.coFillGrids(notices));
+		}
+		toggleNoRankingInfo(notices == null || notices.Count == 0);
 		scrollPanel.GetComponent<UIPanel>().alpha = 1;
 
 		LanteZoTools.setLoading(false);
