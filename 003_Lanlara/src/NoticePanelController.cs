@@ -53,7 +53,7 @@ public class NoticePanelController : UIMCSMessageBox {
 					btnPositive.gameObject.SetActive(false);
 					// With the positive button hidden, the body moves down 20 units to fill its
 					// space.
-					lblBody.transform.position += Vector3.down * 20;
+					lblBody.transform.localPosition += Vector3.down * 20;
 				}
 			}
 		} else {
@@ -68,7 +68,7 @@ public class NoticePanelController : UIMCSMessageBox {
 			
 			if(positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null) {
 				btnPositive.gameObject.SetActive(false);
-				lblBody.transform.position += Vector3.down * 20;
+				lblBody.transform.localPosition += Vector3.down * 20;
 			}
 		}
 	}
