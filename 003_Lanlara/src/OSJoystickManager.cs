@@ -50,7 +50,7 @@ public class OSJoystickManager : MonoSingletonBase<OSJoystickManager>
 
     void updateInputControl()
     {
-        // When not running, the layer is left as it is rather than hidden.
+        // When not running, the layer is hidden and deactivated.
         if (isRunning)
         {
             if (OS_ControlInput.instance.inputMode == OS_ControlInput.INPUT_MODE.joystick)
@@ -63,6 +63,11 @@ public class OSJoystickManager : MonoSingletonBase<OSJoystickManager>
                 PigeonCoopToolkit.TIM.TouchInput.SetAllInactive();
                 PigeonCoopToolkit.TIM.TouchInput.SetAllInvisible();
             }
+        }
+        else
+        {
+            PigeonCoopToolkit.TIM.TouchInput.SetAllInactive();
+            PigeonCoopToolkit.TIM.TouchInput.SetAllInvisible();
         }
     }
 
