@@ -376,7 +376,7 @@ public class OSSkillManager : DorroRix.MonoSingletonBase<OSSkillManager>, IMCSSe
 
                     foreach (OS_LifeMover target in opponentMechanics)
                     {
-                        target.doDamageMaxPercent(28f);
+                        target.doDamageMaxPercent(48f);
                     }
                 }
                 break;
