@@ -163,9 +163,13 @@ public class OSUI_TeamMemberChangeUnitsCell : MonoBehaviour
 	}
 	public void OnCellSelected()
 	{
-		// Siblings are cleared by searching the parent for BRANELORUnitPropWindowCell, not this
+		// Siblings are cleared by searching the parent for BRANELORUnitPropWindowCell and for this
 		// class.
 		foreach(BRANELORUnitPropWindowCell o in this.transform.parent.GetComponentsInChildren<BRANELORUnitPropWindowCell>())
+		{
+			o.doDeselectCell();
+		}
+		foreach(OSUI_TeamMemberChangeUnitsCell o in this.transform.parent.GetComponentsInChildren<OSUI_TeamMemberChangeUnitsCell>())
 		{
 			o.doDeselectCell();
 		}
