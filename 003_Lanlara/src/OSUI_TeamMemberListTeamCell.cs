@@ -138,8 +138,8 @@ public class OSUI_TeamMemberListTeamCell : MonoBehaviour
 
 	public void OnCellSelected()
 	{
-		// Siblings are cleared by searching for commander cells, not team cells.
-		foreach(OSUI_TeamMemberListCommanderCell o in this.transform.parent.GetComponentsInChildren<OSUI_TeamMemberListCommanderCell>())
+		// Siblings are cleared by searching for team cells.
+		foreach(OSUI_TeamMemberListTeamCell o in this.transform.parent.GetComponentsInChildren<OSUI_TeamMemberListTeamCell>())
 		{
 			o.doDeselectCell();
 		}
