@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using DorroRix;
 using Owl;
 
@@ -245,40 +246,40 @@ public class OS_CommanderDB : MonoBehaviour, IMCSServerData {
 				odc = db[commander_id] as OS_DB_Commander;
 			}
 
-			odc.attackDamage = float.Parse(t["attackDamage"] as string);
-			odc.attackDamage_full = float.Parse(t["attackDamage_full"] as string);
-			odc.attackInterval = float.Parse(t["attackInterval"] as string);
-			odc.attackInterval_full = float.Parse(t["attackInterval_full"] as string);
-			odc.attackIntervalrandom = float.Parse(t["attackIntervalrandom"] as string);
-			odc.attackRange = float.Parse(t["attackRange"] as string);
+			odc.attackDamage = float.Parse(t["attackDamage"] as string, CultureInfo.InvariantCulture);
+			odc.attackDamage_full = float.Parse(t["attackDamage_full"] as string, CultureInfo.InvariantCulture);
+			odc.attackInterval = float.Parse(t["attackInterval"] as string, CultureInfo.InvariantCulture);
+			odc.attackInterval_full = float.Parse(t["attackInterval_full"] as string, CultureInfo.InvariantCulture);
+			odc.attackIntervalrandom = float.Parse(t["attackIntervalrandom"] as string, CultureInfo.InvariantCulture);
+			odc.attackRange = float.Parse(t["attackRange"] as string, CultureInfo.InvariantCulture);
 			odc.attack_ID = t["attack_ID"] as string;
 			// Assigning commander_id again keeps the row's key; it equals the lookup key because
 			// that row was found under it.
 			odc.commander_id = t["commander_id"] as string;
 			odc.commander_name = t["commander_name"] as string;
-			odc.cp_charge_speed = float.Parse(t["cp_charge_speed"] as string);
-			odc.cp_charge_speed_full = float.Parse(t["cp_charge_speed_full"] as string);
-			odc.cp_max = float.Parse(t["cp_max"] as string);
-			odc.cp_max_full = float.Parse(t["cp_max_full"] as string);
-			odc.exp = float.Parse(t["exp"] as string);
-			odc.exp_final = float.Parse(t["exp_final"] as string);
+			odc.cp_charge_speed = float.Parse(t["cp_charge_speed"] as string, CultureInfo.InvariantCulture);
+			odc.cp_charge_speed_full = float.Parse(t["cp_charge_speed_full"] as string, CultureInfo.InvariantCulture);
+			odc.cp_max = float.Parse(t["cp_max"] as string, CultureInfo.InvariantCulture);
+			odc.cp_max_full = float.Parse(t["cp_max_full"] as string, CultureInfo.InvariantCulture);
+			odc.exp = float.Parse(t["exp"] as string, CultureInfo.InvariantCulture);
+			odc.exp_final = float.Parse(t["exp_final"] as string, CultureInfo.InvariantCulture);
 			odc.faceSprite = t["faceSprite"] as string;
-			odc.initial_cp = float.Parse(t["initial_cp"] as string);
-			odc.initial_cp_full = float.Parse(t["initial_cp_full"] as string);
+			odc.initial_cp = float.Parse(t["initial_cp"] as string, CultureInfo.InvariantCulture);
+			odc.initial_cp_full = float.Parse(t["initial_cp_full"] as string, CultureInfo.InvariantCulture);
 
 			odc.level_count = int.Parse(t["level_count"] as string);
-			odc.life_max = float.Parse(t["life_max"] as string);
-			odc.life_max_full = float.Parse(t["life_max_full"] as string);
+			odc.life_max = float.Parse(t["life_max"] as string, CultureInfo.InvariantCulture);
+			odc.life_max_full = float.Parse(t["life_max_full"] as string, CultureInfo.InvariantCulture);
 			odc.prefab_path = t["prefab_path"] as string;
 			odc.prefab_path_vs2p = t["prefab_path_vs2p"] as string;
-			odc.sightDistance = float.Parse(t["sightDistance"] as string);
+			odc.sightDistance = float.Parse(t["sightDistance"] as string, CultureInfo.InvariantCulture);
 			odc.special_level_max = int.Parse(t["special_level_max"] as string);
 
-			odc.speed_max = float.Parse(t["speed_max"] as string);
-			odc.splashDamage = float.Parse(t["splashDamage"] as string);
-			odc.splashDamage_full = float.Parse(t["splashDamage_full"] as string);
-			odc.splashRadius = float.Parse(t["splashRadius"] as string);
-			odc.steering_max = float.Parse(t["steering_max"] as string);
+			odc.speed_max = float.Parse(t["speed_max"] as string, CultureInfo.InvariantCulture);
+			odc.splashDamage = float.Parse(t["splashDamage"] as string, CultureInfo.InvariantCulture);
+			odc.splashDamage_full = float.Parse(t["splashDamage_full"] as string, CultureInfo.InvariantCulture);
+			odc.splashRadius = float.Parse(t["splashRadius"] as string, CultureInfo.InvariantCulture);
+			odc.steering_max = float.Parse(t["steering_max"] as string, CultureInfo.InvariantCulture);
 			odc.unitCount = int.Parse(t["unitCount"] as string);
 			odc.unitcount_final = int.Parse(t["unitcount_final"] as string);
 
@@ -289,15 +290,15 @@ public class OS_CommanderDB : MonoBehaviour, IMCSServerData {
 			for(int j = 0; j < au.Count; j++) {
 				Hashtable au_t = au[j] as Hashtable;
 				odc.abilityUpgrade[j] = new OS_UA_UnitAbilityUpgradeRate();
-				odc.abilityUpgrade[j].attackDamage = float.Parse(au_t["attackDamage"] as string);
-				odc.abilityUpgrade[j].attackIntervalRandom = float.Parse(au_t["attackIntervalRandom"] as string);
-				odc.abilityUpgrade[j].attackInverval = float.Parse(au_t["attackInverval"] as string);
-				odc.abilityUpgrade[j].lifeMax = float.Parse(au_t["lifeMax"] as string);
-				odc.abilityUpgrade[j].sightDistance = float.Parse(au_t["sightDistance"] as string);
-				odc.abilityUpgrade[j].speedMax = float.Parse(au_t["speedMax"] as string);
-				odc.abilityUpgrade[j].splashDamage = float.Parse(au_t["splashDamage"] as string);
-				odc.abilityUpgrade[j].steeringMax = float.Parse(au_t["steeringMax"] as string);
-				odc.abilityUpgrade[j].weaponRange = float.Parse(au_t["weaponRange"] as string);
+				odc.abilityUpgrade[j].attackDamage = float.Parse(au_t["attackDamage"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].attackIntervalRandom = float.Parse(au_t["attackIntervalRandom"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].attackInverval = float.Parse(au_t["attackInverval"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].lifeMax = float.Parse(au_t["lifeMax"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].sightDistance = float.Parse(au_t["sightDistance"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].speedMax = float.Parse(au_t["speedMax"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].splashDamage = float.Parse(au_t["splashDamage"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].steeringMax = float.Parse(au_t["steeringMax"] as string, CultureInfo.InvariantCulture);
+				odc.abilityUpgrade[j].weaponRange = float.Parse(au_t["weaponRange"] as string, CultureInfo.InvariantCulture);
 			}
 			
 
@@ -310,13 +311,13 @@ public class OS_CommanderDB : MonoBehaviour, IMCSServerData {
 			atai = t["cp_charge_speeds"] as ArrayList;
 			odc.cp_charge_speeds = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.cp_charge_speeds[j] = float.Parse(atai[j] as string);
+				odc.cp_charge_speeds[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 			
 			atai = t["cp_maxs"] as ArrayList;
 			odc.cp_maxs = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.cp_maxs[j] = float.Parse(atai[j] as string);
+				odc.cp_maxs[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 			
 			atai = t["defensePower_level_val"] as ArrayList;
@@ -328,7 +329,7 @@ public class OS_CommanderDB : MonoBehaviour, IMCSServerData {
 			atai = t["exps"] as ArrayList;
 			odc.exps = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.exps[j] = float.Parse(atai[j] as string);
+				odc.exps[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 			
 			atai = t["firespeed_level_val"] as ArrayList;
@@ -340,25 +341,25 @@ public class OS_CommanderDB : MonoBehaviour, IMCSServerData {
 			atai = t["initial_cps"] as ArrayList;
 			odc.initial_cps = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.initial_cps[j] = float.Parse(atai[j] as string);
+				odc.initial_cps[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 			
 			atai = t["life_maxs"] as ArrayList;
 			odc.life_maxs = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.life_maxs[j] = float.Parse(atai[j] as string);
+				odc.life_maxs[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 			
 			atai = t["specialSkill_val"] as ArrayList;
 			odc.specialSkill_val = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.specialSkill_val[j] = float.Parse(atai[j] as string);
+				odc.specialSkill_val[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 
 			atai = t["unitCount_val"] as ArrayList;
 			odc.unitCount_val = new float[atai.Count];
 			for(int j = 0; j < atai.Count; j++) {
-				odc.unitCount_val[j] = float.Parse(atai[j] as string);
+				odc.unitCount_val[j] = float.Parse(atai[j] as string, CultureInfo.InvariantCulture);
 			}
 
 			// The enums come either as a serialized object holding the numeric "value__" or as the
