@@ -65,6 +65,10 @@ public class OS_CommanderStatPanel : MonoBehaviour {
 		commanderNameLabel.text = db.CommanderName;
 		specialLevelLabel.text = OS_CommanderDB.instance.getCommanderSpecialLevelReadable(commander.special_level);
 
+		life = float.NegativeInfinity;
+		cp = float.NegativeInfinity;
+		alliesCount = float.NegativeInfinity;
+		exp = float.NegativeInfinity;
 		fulledUp = false;
 	}
 
