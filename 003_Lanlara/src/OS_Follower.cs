@@ -263,16 +263,19 @@ public class OS_Follower : OS_LifeMover {
 		}
 	}
     public override void postKill() {
-        OS_ForcesController.instance.onAlliesUnitDestroyed(this);
+        if( follower_mode == FOLLOWER_MODE.unit && forceSide == FORCE_SIDE.ally ) {
+            OS_ForcesController.instance.onAlliesUnitDestroyed(this);
+        }
 	}
 	#endregion
 	
 	public
 	void faceToTarget(Transform target) {
-		float dot = Vector3.Angle(target.position,transform.position);
+		Vector3 dir = target.position - transform.position;
+		float dot = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 		print("faceToTarget" + dot);
 	
-		transform.rotation = Quaternion.Euler(new Vector3(Mathf.Cos(dot), Mathf.Sin(dot), 0f));
+		transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, dot));
 	}
 	
 	
