@@ -225,26 +225,26 @@ void HandleOnEnemyCreated (GameObject enemy)
             units[i] = new OS_SE_UNIT();
             var prop = serverData[i] as Hashtable;
             units[i].unit_id =prop["unit_id"] as string;
-			units[i].score = float.Parse(prop["score"] as string);
-			units[i].exp = float.Parse(prop["exp"] as string);
-			units[i].coin = float.Parse(prop["coin"] as string);
+			units[i].score = float.Parse(prop["score"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			units[i].exp = float.Parse(prop["exp"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			units[i].coin = float.Parse(prop["coin"] as string, System.Globalization.CultureInfo.InvariantCulture);
             ArrayList arr = prop["coins"] as ArrayList;
 			units[i].coins = new float[arr.Count];
             for (int j = 0; j < arr.Count; j++)
             {
-                units[i].coins[j] = float.Parse(arr[j] as string);
+                units[i].coins[j] = float.Parse(arr[j] as string, System.Globalization.CultureInfo.InvariantCulture);
             }
 			arr = prop["exps"] as ArrayList;
 			units[i].exps = new float[arr.Count];
 			for (int j = 0; j < arr.Count; j++)
 			{
-				units[i].exps[j] = float.Parse(arr[j] as string);
+				units[i].exps[j] = float.Parse(arr[j] as string, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			arr = prop["scores"] as ArrayList;
 			units[i].scores = new float[arr.Count];
 			for (int j = 0; j < arr.Count; j++)
 			{
-				units[i].scores[j] = float.Parse(arr[j] as string);
+				units[i].scores[j] = float.Parse(arr[j] as string, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
         // The lookup is rebuilt last so getUnit sees the new units.
