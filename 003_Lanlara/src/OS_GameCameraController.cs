@@ -90,6 +90,7 @@ public class OS_GameCameraController : MonoBehaviour {
     void HandleOnLoadLevelFinished()
     {
         transform.position = OS_SpawnLocations.instance.commanderSpawnLocation.position;
+        targetPosition = transform.position;
         cameraReady = true;
     }
     // Use this for initialization
