@@ -36,6 +36,7 @@ public class OS_Missile : OS_Bullet {
 
     IEnumerator OnPoolableObjectActivated()
     {
+        StartCoroutine(coEnableTrail());
         if (trail_renderer) {
             // A negative time clears the old trail for one frame, so a reused missile does not
             // draw a line from where it last was.
