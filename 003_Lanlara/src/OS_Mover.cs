@@ -234,7 +234,7 @@ public class OS_Mover : MonoBehaviour {
             c = TouchInput.JoystickValue(LayerID.MainLayer, DeviceID.MainJoyStick, true);
             // The joystick y axis is inverted on both speed and facing; top speed is capped at 80%
             // of max times speed_mod.
-            this.Velocity = truncate(new Vector3(c.x , -c.y, 0) * steeringInfo.max_speed, steeringInfo.max_speed * 0.8f * steeringInfo.speed_mod);
+            this.Velocity = truncate(new Vector3(c.x , -c.y, 0) * (steeringInfo.max_speed * steeringInfo.speed_mod), steeringInfo.max_speed * 0.8f * steeringInfo.speed_mod);
             this.transform.Translate(Velocity * Time.deltaTime, Space.World);
             this.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-c.y, c.x) * Mathf.Rad2Deg);
         } else {
