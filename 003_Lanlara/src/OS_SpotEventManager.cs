@@ -95,10 +95,10 @@ public class OS_SpotEventManager : MonoBehaviour {
 			item.key = b_item["key"] as string;
 			// Every field must be present as a string; a missing one makes float.Parse throw
 			// partway through the sync.
-			item.extra_percent_value = float.Parse(b_item["extra_percent"] as string);
+			item.extra_percent_value = float.Parse(b_item["extra_percent"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			item.title = b_item["title"] as string;
-			item.start_hour = float.Parse(b_item["start_hour"] as string);
-			item.end_hour = float.Parse(b_item["end_hour"] as string);
+			item.start_hour = float.Parse(b_item["start_hour"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			item.end_hour = float.Parse(b_item["end_hour"] as string, System.Globalization.CultureInfo.InvariantCulture);
 
 			item._extra_percent_value = new BRANELORFloatNumber ();
 			item._extra_percent_value.setValue (item.extra_percent_value);
