@@ -75,6 +75,9 @@ public class OS_UI_HomeStage : MonoBehaviour {
     	if (hasRecord) {
             OS_LevelInfo li = OS_LevelResourceManager.instance.getLevelInfo(OS_PlayerData.instance.playerExtra.recently_played_level_id);
             
+            if (li == null) {
+                return;
+            }
             OS_LevelResourceManager.instance.activeLevelInfo = li;
 
             OS_TeamManager.instance.setStartModeStory();
