@@ -56,9 +56,8 @@ public class OS_UI_MissionTeamInventoryCommander : MonoBehaviour {
 			string commanderId = OS_PlayerData.instance.getCommander(commanderInventoryId).commander_id;
             OS_DB_Commander dbCommander = OS_CommanderDB.instance.getDB(commanderId);
             
-            // Level, special level and tags come from the primary commander, while the name, face
-            // and stars come from the active team's commander.
-            OS_PD_CommanderInfo ci	= OS_PlayerData.instance.getCommander(OS_PlayerData.instance.primaryCommanderInventoryId);
+            // Level, special level, tags, name, face and stars all come from the active team's commander.
+            OS_PD_CommanderInfo ci	= OS_PlayerData.instance.getCommander(commanderInventoryId);
             
             lblCommanderName.text	= dbCommander.CommanderName;
             imgCommander.spriteName	= dbCommander.faceSprite;
