@@ -21,9 +21,9 @@ public class StartSceneController : MonoBehaviour {
 		// When a reset is requested, persistent managers from the previous session are destroyed
 		// before fresh copies are created below.
 		if(GameProgressManager.GetInstance() != null && GameProgressManager.GetInstance().NeedResetGame) {
-			Destroy(GameProgressManager.GetInstance().gameObject);
-			Destroy(RemoteLevelLoadManager.instance.gameObject);
-			Destroy(FindObjectOfType<OS_GameData>().gameObject);
+			destroyManager(GameProgressManager.GetInstance().gameObject);
+			destroyManager(RemoteLevelLoadManager.instance.gameObject);
+			destroyManager(FindObjectOfType<OS_GameData>().gameObject);
 			BRANELORServerUtil.instance.clear();
 			
 			GameUtil.onNeedResetLevel();
@@ -37,6 +37,12 @@ public class StartSceneController : MonoBehaviour {
 
 		// Runs after the reset so destroyed managers are recreated.
 		doFirstLoadPrefabs();
+	}
+
+	// Deactivated first so GameObject.Find no longer sees it before the deferred Destroy completes.
+	private void destroyManager(GameObject go) {
+		go.SetActive(false);
+		Destroy(go);
 	}
 
 	void doFirstLoadPrefabs() {
