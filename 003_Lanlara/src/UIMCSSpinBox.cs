@@ -140,6 +140,8 @@ public class UIMCSSpinBox : UIMCSMessageBox
 		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_spin_wheel("points"));
 		yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
 		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok) {
+			if(!isFreeSpin)
+				LanteZoManager.instance.consumeBudget(spin_price, GameProgressManager.PRICE_TYPE.coins, true);
 			gachaResult = (Hashtable)DorroRix.MiniJSON.jsonDecode(www.www.text);
 
 			Hashtable gacha = gachaResult["gacha"] as Hashtable;
@@ -304,11 +306,10 @@ public class UIMCSSpinBox : UIMCSMessageBox
 
 		AudioController.Play("slot_btn");
 
-		// Coins are deducted before the request is sent. isSpinning is set at once, so neither
+		// Coins are deducted once the spin request succeeds. isSpinning is set at once, so neither
 		// Update nor a second click can start another spin meanwhile.
 		if(LanteZoManager.instance.hasEnoughBudget(spin_price, GameProgressManager.PRICE_TYPE.coins))
 		{
-			LanteZoManager.instance.consumeBudget(spin_price, GameProgressManager.PRICE_TYPE.coins, true);
 			canSpin = true;
 			isSpinning = true;
 			StartCoroutine(doChargedSpin());
