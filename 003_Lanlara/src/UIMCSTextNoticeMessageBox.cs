@@ -17,13 +17,13 @@ public class UIMCSTextNoticeMessageBox : UIMCSMessageBox {
 
 		// When both button titles are empty, the positive button gets an OK title so the box still
 		// has one button.
-		if (positiveBtnTitle.Equals(string.Empty) && negativeBtnTitle.Equals(string.Empty))
+		if (string.IsNullOrEmpty(positiveBtnTitle) && string.IsNullOrEmpty(negativeBtnTitle))
 			positiveBtnTitle = TextManager.GetText("DIALOG_OK");
 
 		if (btnPositive) {
 			btnPositive.setTitle(positiveBtnTitle);
 			// Hiding one button moves the other to x 0 and keeps its y and z, so it sits centred.
-			if (positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null){
+			if (string.IsNullOrEmpty(positiveBtnTitle)){
 				btnPositive.gameObject.SetActive(false);
 				btnNegative.gameObject.transform.localPosition = new Vector3(0, 
 				                                                             btnNegative.gameObject.transform.localPosition.y,
@@ -32,7 +32,7 @@ public class UIMCSTextNoticeMessageBox : UIMCSMessageBox {
 		}
 		if (btnNegative){
 			btnNegative.setTitle(negativeBtnTitle);
-			if (negativeBtnTitle.Equals(string.Empty) || negativeBtnTitle == null){
+			if (string.IsNullOrEmpty(negativeBtnTitle)){
 				btnNegative.gameObject.SetActive(false);
 				btnPositive.gameObject.transform.localPosition = new Vector3(0, 
 				                                                             btnPositive.gameObject.transform.localPosition.y,
