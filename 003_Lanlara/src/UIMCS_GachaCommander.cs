@@ -185,9 +185,12 @@ public class UIMCS_GachaCommander : MonoBehaviour
         else if (state == STATE.ready_pick2)
         {
             yield return StartCoroutine(coGetGacha_2());
-            // This is set after the request even if it failed, so an error from coGetGacha_2 is
-            // overwritten and the flip below still runs.
-            state = STATE.finish;
+            // This is set only after a successful request, so an error from coGetGacha_2 is
+            // kept and the dialog is cancelled below.
+            if (state != STATE.error)
+            {
+                state = STATE.finish;
+            }
         }
         
         timer = Time.time - timer;
