@@ -53,14 +53,14 @@ public class UIMCS_GameStartLoadingPanel : MonoBehaviour
     /// </summary>
     IEnumerator onTicketDidMove()
     {
-        yield return new WaitForSeconds(0.2f);
+        yield return new WaitForSecondsRealtime(0.2f);
         AudioController.Play("fx_game_item_appear_01");
 
         pnlTicketAnimation.GetComponent<PanelEffect>().pop();
         
         GameProgressManager.GetInstance().consumeTicket();
         
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSecondsRealtime(0.5f);
 
         LanteZoManager.instance.onNeedStartGame();
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's YieldInstruction family: what a coroutine may yield (WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction).
+// Stand-in for Unity's YieldInstruction family: what a coroutine may yield (WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, WaitForSecondsRealtime).
 using System.Collections;
 
 namespace UnityEngine
@@ -38,6 +38,22 @@ namespace UnityEngine
 
         public virtual void Reset()
         {
+        }
+    }
+
+    // Waits the given seconds of real time, whatever the time scale.
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_End;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            m_End = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return Time.realtimeSinceStartup < m_End; }
         }
     }
 }
