@@ -84,8 +84,8 @@ public class BRANELORLeaderboard : MonoBehaviour
 		int highscore = int.Parse(leaderboard["best_score"].ToString());
 		int bestScore = int.Parse(leaderboard["best_score"].ToString());
 		string commanderId = leaderboard["commander_id"].ToString();
-		float exp = float.Parse(leaderboard["exp"] as string);
-		float specialLevel = float.Parse(leaderboard["special_level"] as string);
+		float exp = float.Parse(leaderboard["exp"] as string, System.Globalization.CultureInfo.InvariantCulture);
+		float specialLevel = float.Parse(leaderboard["special_level"] as string, System.Globalization.CultureInfo.InvariantCulture);
 		int clearRank = leaderboard["clear_rank"] != null ? int.Parse(leaderboard["clear_rank"] as string) : -1;
 		int killCnt = leaderboard["kill_cnt"] != null ? int.Parse(leaderboard["kill_cnt"] as string) : 0;
 		int distance = leaderboard["distance"] != null ? int.Parse(leaderboard["distance"] as string) : 0;

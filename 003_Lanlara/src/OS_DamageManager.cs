@@ -109,7 +109,7 @@ public class OS_DamageManager : MonoBehaviour, IMCSServerData {
     static float[] toFloats(ArrayList list) {
         float[] values = new float[list.Count];
         for (int i = 0; i < list.Count; i++) {
-            values[i] = float.Parse(list[i] as string);
+            values[i] = float.Parse(list[i] as string, System.Globalization.CultureInfo.InvariantCulture);
         }
         return values;
     }

@@ -42,7 +42,7 @@ public class OS_PickupDropChanceManager : MonoBehaviour {
         // Every key must already exist in items and every value must parse as a float, or this
         // throws partway through and leaves some rates changed.
         foreach (string k in t.Keys) {
-            (_items[k] as OS_ItemDrop).drop_rate = float.Parse(t[k] as string);
+            (_items[k] as OS_ItemDrop).drop_rate = float.Parse(t[k] as string, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -309,8 +309,8 @@ public void buildData()
 				
 			inventoryCommanders[i].inventory_id = commander["inventory_id"] as string;
 			inventoryCommanders[i].commander_id = commander["commander_id"] as string;
-			inventoryCommanders[i].exp = float.Parse(commander["exp"] as string);
-			inventoryCommanders[i].special_level = float.Parse(commander["special_level"] as string);
+			inventoryCommanders[i].exp = float.Parse(commander["exp"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			inventoryCommanders[i].special_level = float.Parse(commander["special_level"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			// valid_after is seconds from now, clamped to at least -1, and stored as a binary UTC
 			// DateTime. Example: 60 gives now plus one minute.
 			inventoryCommanders[i].valid_after = DorroRix.MonoSingletonBase<OSTimeManager>.instance.UTCNow.AddSeconds((int)Mathf.Max(-1 ,float.Parse(commander["valid_after"].ToString()))).ToBinary();
@@ -343,7 +343,7 @@ public void buildData()
 			
 			inventoryUnits[k].unit_id = item["unit_id"] as string;
 			inventoryUnits[k].forceUnlocked = int.Parse(item["force_unlocked"] as string) > 0;
-			inventoryUnits[k].unit_count = float.Parse(item["unit_count"] as string);
+			inventoryUnits[k].unit_count = float.Parse(item["unit_count"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			inventoryUnits[k].unit_level = new OS_UnitLevel();
 			
 			inventoryUnits[k].unit_level.aAttackPowerLevel =int.Parse(item["level_attack_power"] as string); 

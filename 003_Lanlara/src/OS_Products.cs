@@ -190,7 +190,7 @@ public class OS_Products : MonoBehaviour {
 		target.category = src["category"] as string;
 		target.complete_money_type = src["complete_money_type"] as string;
 		target.complete_price = int.Parse(src["complete_price"] as string);
-		target.complete_time = float.Parse(src["complete_time"] as string);
+		target.complete_time = float.Parse(src["complete_time"] as string, System.Globalization.CultureInfo.InvariantCulture);
 		target.level = int.Parse(src["level"] as string);
 		target.unit_id = src["unit_id"] as string;
 	}

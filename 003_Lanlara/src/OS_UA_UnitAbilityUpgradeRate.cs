@@ -21,15 +21,15 @@ public class OS_UA_UnitAbilityUpgradeRate {
     /// </summary>
     public static OS_UA_UnitAbilityUpgradeRate fromServerData(Hashtable t) {
         OS_UA_UnitAbilityUpgradeRate r = new OS_UA_UnitAbilityUpgradeRate();
-        r.attackDamage = float.Parse(t["attackDamage"] as string);
-        r.attackIntervalRandom = float.Parse(t["attackIntervalRandom"] as string);
-        r.attackInverval = float.Parse(t["attackInverval"] as string);
-        r.lifeMax = float.Parse(t["lifeMax"] as string);
-        r.sightDistance = float.Parse(t["sightDistance"] as string);
-        r.speedMax = float.Parse(t["speedMax"] as string);
-        r.splashDamage = float.Parse(t["splashDamage"] as string);
-        r.steeringMax = float.Parse(t["steeringMax"] as string);
-        r.weaponRange = float.Parse(t["weaponRange"] as string);
+        r.attackDamage = float.Parse(t["attackDamage"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.attackIntervalRandom = float.Parse(t["attackIntervalRandom"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.attackInverval = float.Parse(t["attackInverval"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.lifeMax = float.Parse(t["lifeMax"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.sightDistance = float.Parse(t["sightDistance"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.speedMax = float.Parse(t["speedMax"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.splashDamage = float.Parse(t["splashDamage"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.steeringMax = float.Parse(t["steeringMax"] as string, System.Globalization.CultureInfo.InvariantCulture);
+        r.weaponRange = float.Parse(t["weaponRange"] as string, System.Globalization.CultureInfo.InvariantCulture);
         return r;
     }
 }

@@ -138,7 +138,7 @@ public class OS_UnitAbilityManager : MonoBehaviour, IMCSServerData {
             u.force_type = (OS_LifeMover.FORCE_TYPE)System.Enum.Parse(typeof(OS_LifeMover.FORCE_TYPE), t["force_type"] as string);
             u.path_unit = t["path_unit"] as string;
             u.sfx_spawn = t["sfx_spawn"] as string;
-            u.cpPrice = float.Parse(t["cpPrice"] as string);
+            u.cpPrice = float.Parse(t["cpPrice"] as string, System.Globalization.CultureInfo.InvariantCulture);
             u.unlock_condition = int.Parse(t["unlock_condition"] as string);
             u.unlock_coindition_val = int.Parse(t["unlock_coindition_val"] as string);
             u.levelMax = int.Parse(t["levelMax"] as string);

@@ -190,7 +190,7 @@ public class OS_VSOpponentPanel : MonoBehaviour {
 			Hashtable data = commanders [i] as Hashtable;
 			// special_level must arrive as a string; the as cast yields null for any other JSON
 			// type.
-			averageOverall += float.Parse (data["special_level"] as string);
+			averageOverall += float.Parse (data["special_level"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			unitCount++;
 		}
 		for (int j = 0; j < units.Count; j++) {

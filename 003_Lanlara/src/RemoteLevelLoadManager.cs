@@ -548,7 +548,7 @@ public class RemoteLevelLoadManager : MonoBehaviour {
 		
 		// Optional key; when it is missing the existing multiplier stays.
 		if(_level["Survival_Coin_Div_Mod"]!=null)
-			OS_GameAchievementManager.instance.survivalCoinDivMod = float.Parse (_level ["Survival_Coin_Div_Mod"] as string);
+			OS_GameAchievementManager.instance.survivalCoinDivMod = float.Parse (_level ["Survival_Coin_Div_Mod"] as string, System.Globalization.CultureInfo.InvariantCulture);
 		
 		OS_LevelConfigManager.instance.syncData(_level["level_config"] as Hashtable);
 		
@@ -572,7 +572,7 @@ public class RemoteLevelLoadManager : MonoBehaviour {
 		ArrayList exps = _level["player_level_db"] as ArrayList;
 		OS_PlayerLevelDB.instance.exps = new float[exps.Count];
 		for (int i=0; i< exps.Count;i++) {
-			OS_PlayerLevelDB.instance.exps[i] = float.Parse (exps[i] as string);
+			OS_PlayerLevelDB.instance.exps[i] = float.Parse (exps[i] as string, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		OS_DamageManager.instance.syncData(_level["damage_manager"] as ArrayList);
