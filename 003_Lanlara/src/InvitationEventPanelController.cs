@@ -68,7 +68,7 @@ public class InvitationEventPanelController : UIMCSMessageBox
 			if (positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null)
 			{
 				btnPositive.gameObject.SetActive(false);
-				lblBody.transform.position += Vector3.down * 20f;
+				lblBody.transform.localPosition += Vector3.down * 20f;
 			}
 			
 		} else {
@@ -92,7 +92,7 @@ public class InvitationEventPanelController : UIMCSMessageBox
 			if (positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null)
 			{
 				btnPositive.gameObject.SetActive(false);
-				lblBody.transform.position += Vector3.down * 20f;
+				lblBody.transform.localPosition += Vector3.down * 20f;
 			}
 		}
 	}

@@ -61,7 +61,7 @@ public class ServerOfflinePanelController : UIMCSMessageBox
 			if(positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null) {
 				btnPositive.gameObject.SetActive(false);
 				// When both buttons are hidden the body moves down 20 units to fill the space.
-				lblBody.transform.position += Vector3.down*20f;
+				lblBody.transform.localPosition += Vector3.down*20f;
 			}
 
 		}else {
@@ -78,7 +78,7 @@ public class ServerOfflinePanelController : UIMCSMessageBox
 			}
 			if(positiveBtnTitle.Equals(string.Empty) || positiveBtnTitle == null) {
 				btnPositive.gameObject.SetActive(false);
-				lblBody.transform.position += Vector3.down*20f;
+				lblBody.transform.localPosition += Vector3.down*20f;
 			}
 		}
 	}
