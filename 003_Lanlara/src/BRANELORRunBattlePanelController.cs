@@ -14,6 +14,7 @@ public class BRANELORRunBattlePanelController : UIMCSMessageBox
 	public UIPanel pnlRankingNotAvailableForGuest;
 	public static BRANELORRunBattlePanelController instance;
 	private UI_RankingCategoryTab.RANKING_CATEGORY ranking_category;
+	private int rankingRequestSeq;
 
 	public ArrayList My_Extra
 	{
@@ -56,12 +57,17 @@ public class BRANELORRunBattlePanelController : UIMCSMessageBox
 	/// </summary>
 	private IEnumerator retrieveRanking(float delay)
 	{
+		int seq = ++this.rankingRequestSeq;
 		yield return new WaitForSeconds(delay);
+		if (seq != this.rankingRequestSeq)
+		{
+			yield break;
+		}
 		this.toggleNoRankingInfo(false);
 		this.scrollPanel.GetComponent<UIPanel>().alpha = 0f;
 		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_run_ranking(this.ranking_category));
 		yield return base.StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
-		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok)
+		if (www.wwwStatus == MCSWWW.WWW_STATUS.ok && seq == this.rankingRequestSeq)
 		{
 			Hashtable responseJson = (Hashtable)MiniJSON.jsonDecode(www.www.text);
 			// Cleared first, so a new category never mixes with old entries.
@@ -93,6 +99,10 @@ public class BRANELORRunBattlePanelController : UIMCSMessageBox
 			}
 			// Filled even for an empty list, so the previous category's rows are replaced.
 			yield return base.StartCoroutine(this.scrollPanel.coFillGrids(this.ranking_category));
+			if (seq != this.rankingRequestSeq)
+			{
+				yield break;
+			}
 			this.toggleNoRankingInfo(BRANELORLeaderboard.instance.rankings.Count == 0);
 			this.scrollPanel.GetComponent<UIPanel>().alpha = 1f;
 		}

@@ -12,6 +12,7 @@ public class BRANELORSurvivalBattlePanelController : UIMCSMessageBox {
   public UIPanel pnlRankingNotAvailableForGuest;
   public static BRANELORSurvivalBattlePanelController instance;
   UI_RankingCategoryTab.RANKING_CATEGORY ranking_category;
+  int rankingRequestSeq;
   void Awake() {
     instance = this;
     base.Awake();
@@ -38,14 +39,18 @@ public class BRANELORSurvivalBattlePanelController : UIMCSMessageBox {
   public System.Collections.ArrayList My_Extra { get; set; }
 
   private IEnumerator retrieveRanking(float delay) {
+    int seq = ++rankingRequestSeq;
     yield return new WaitForSeconds(delay);
+    if (seq != rankingRequestSeq) {
+      yield break;
+    }
     toggleNoRankingInfo(false);
     // The list is hidden while loading and shown again after the grid is filled; on a failed
     // request it stays hidden.
     scrollPanel.GetComponent<UIPanel>().alpha = 0;
     MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_survival_ranking(ranking_category));
     yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
-    if (www.wwwStatus == MCSWWW.WWW_STATUS.ok) {
+    if (www.wwwStatus == MCSWWW.WWW_STATUS.ok && seq == rankingRequestSeq) {
 			
       Hashtable result = (Hashtable)DorroRix.MiniJSON.jsonDecode(www.www.text);
       BRANELORLeaderboard.instance.clear();
@@ -72,6 +77,9 @@ public class BRANELORSurvivalBattlePanelController : UIMCSMessageBox {
         print("got ranking:" + BRANELORLeaderboard.instance.rankings.Count);
       }
       yield return StartCoroutine(scrollPanel.coFillGrids(ranking_category));
+      if (seq != rankingRequestSeq) {
+        yield break;
+      }
       toggleNoRankingInfo(BRANELORLeaderboard.instance.rankings.Count == 0);
       scrollPanel.GetComponent<UIPanel>().alpha = 1;
     }

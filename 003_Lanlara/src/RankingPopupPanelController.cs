@@ -31,6 +31,7 @@ public class RankingPopupPanelController : UIMCSMessageBox
 	public static RankingPopupPanelController instance;
 
 	UI_RankingCategoryTab.RANKING_CATEGORY ranking_category;
+	int rankingRequestSeq;
 
 	void Awake()
 	{
@@ -62,7 +63,12 @@ public class RankingPopupPanelController : UIMCSMessageBox
 	/// </summary>
 	IEnumerator retrieveRanking(float delay)
 	{
+		int seq = ++rankingRequestSeq;
 		yield return new WaitForSeconds(delay);
+		if (seq != rankingRequestSeq)
+		{
+			yield break;
+		}
 		toggleNoRankingInfo(false);
 		// Hidden now and shown again only after coFillGrids, so a half-filled list is never
 		// visible; on a failed request it stays hidden.
@@ -71,7 +77,7 @@ public class RankingPopupPanelController : UIMCSMessageBox
 		MCSWWW www = new MCSWWW(BRANELORServerUtil.instance.getURL_level_ranking(OS_LevelResourceManager.instance.activeLevelInfo.Level_id,this.ranking_category));
 		yield return StartCoroutine(BRANELORServerUtil.instance.coRequestWWW(www));
 		
-		if(www.wwwStatus == MCSWWW.WWW_STATUS.ok) {
+		if(www.wwwStatus == MCSWWW.WWW_STATUS.ok && seq == rankingRequestSeq) {
 			Hashtable result = (Hashtable)DorroRix.MiniJSON.jsonDecode(www.www.text);
 			// Cleared before filling, so entries from an earlier category never mix with the new
 			// ones.
@@ -104,6 +110,10 @@ public class RankingPopupPanelController : UIMCSMessageBox
 			}
 			// reload.
 			yield return StartCoroutine(scrollPanel.coFillGrids(ranking_category));
+			if (seq != rankingRequestSeq)
+			{
+				yield break;
+			}
 			// The empty-state panel shows only when no entries were added.
 			toggleNoRankingInfo(BRANELORLeaderboard.instance.rankings.Count == 0);
 			scrollPanel.GetComponent<UIPanel>().alpha = 1;
