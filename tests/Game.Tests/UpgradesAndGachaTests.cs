@@ -104,6 +104,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASecondPickThatTheServerRefusesShowsNoCommanderJoining()
+        {
+            JsonObject record = Home();
+            int owned = record["inventories"]["commanders"].AsArray().Count;
+            Type("click btnNegative", "click btnRecruit", "wait 1", "click " + Gacha + "pick3/card2", "wait 4");
+            // The gold bars are spent elsewhere: the device still counts 30, the server none.
+            record["money"]["bills"] = "0";
+            Type("click " + SmallBox + "btnNegative", "wait 1", "click " + SmallBox + "btnPositive", "wait 1", "click " + Gacha + "pick2/card1", "wait 1");
+            Assert.True(Shows("not enough bills"));
+            Type("click UI Root/Anchor/panel message box(Clone)/pnlMessageBox/btnPositive", "wait 4");
+
+            Assert.Equal(owned + 1, record["inventories"]["commanders"].AsArray().Count);
+            Assert.DoesNotContain(Screen(), line => line.EndsWith(" has joined your team!"));
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UIMCS_GachaCommander>());
+        }
+
+        [Fact]
         public void TheFreeSupplyBoxAtHomeGivesTheBoxPicked()
         {
             JsonObject record = Home();
