@@ -91,6 +91,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APaidSpinThatTheServerRefusesTakesNoCoins()
+        {
+            Home("fb301");
+            Type("click btnSpin", "click btnPickFree", "wait 10", "click btnPositive");
+            int coins = Money("coins");
+            // The coins are spent elsewhere: the device still counts them, the server has 5.
+            server.Player("fb301")["money"]["coins"] = "5";
+
+            Type("click btnPickCharge", "wait 10");
+            Assert.True(Shows("Not enough coins for a spin."));
+            Assert.Equal(coins, Money("coins"));
+        }
+
+        [Fact]
         public void WithoutTheCoinsForASpinTheBudgetBoxOffersTheCoinShop()
         {
             // fb300 has 5 coins and its free spin is far off: the login's clock reaches the wheel.
