@@ -121,6 +121,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACouponBuyThatTheServerRefusesSaysNothingWasBought()
+        {
+            JsonObject record = Home();
+            record["money"]["bills"] = "0";
+            Type("click btnNegative", "click btnRecruit", "wait 1", "click " + Gacha + "btnBuyCoupon", "wait 1", "click btnBuy", "wait 1");
+            Assert.True(Shows("not enough bills"));
+            Type("click UI Root/Anchor/panel message box(Clone)/pnlMessageBox/btnPositive");
+            Assert.False(Shows("Coupons bought"));
+            Assert.Equal("1", (string)record["money"]["commander_coupon_cnt"]);
+        }
+
+        [Fact]
         public void TheFreeSupplyBoxAtHomeGivesTheBoxPicked()
         {
             JsonObject record = Home();
