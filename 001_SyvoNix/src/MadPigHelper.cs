@@ -2,7 +2,7 @@ using UnityEngine;
 using SyvoNix;
 
 /// <summary>
-/// The game's side of the Mad ad SDK (Zalravik_SDK): sets it up once with the app id and the
+/// The game's side of the Mad ad SDK (Mad101_SDK): sets it up once with the app id and the
 /// screen orientation, then shows and removes its banners, full banners and video ads.
 /// </summary>
 public static class MadPigHelper
@@ -41,9 +41,9 @@ public static class MadPigHelper
 	/// </summary>
 	public static void initMAD(string appId, bool isPortrait)
 	{
-		Zalravik_SDK.init(appId);
-		Zalravik_SDK.initFullBanner(isPortrait);
-		Zalravik_SDK.initVideoAd(isPortrait);
+		Mad101_SDK.init(appId);
+		Mad101_SDK.initFullBanner(isPortrait);
+		Mad101_SDK.initVideoAd(isPortrait);
 	}
 
 	public static void showMadBanner(AdType adType, AlignOption align)
@@ -51,13 +51,13 @@ public static class MadPigHelper
 		switch (adType)
 		{
 			case AdType.TopBanner:
-				Zalravik_SDK.addMadBanner(SyvoNix.AdType.SMART_BANNER, SyvoNix.AlignOption.TOP);
+				Mad101_SDK.addMadBanner(SyvoNix.AdType.SMART_BANNER, SyvoNix.AlignOption.TOP);
 				break;
 			case AdType.BottomBanner:
-				Zalravik_SDK.addMadBanner(SyvoNix.AdType.SMART_BANNER, SyvoNix.AlignOption.BOTTOM);
+				Mad101_SDK.addMadBanner(SyvoNix.AdType.SMART_BANNER, SyvoNix.AlignOption.BOTTOM);
 				break;
 			case AdType.CenterBanner:
-				Zalravik_SDK.addMadBanner(SyvoNix.AdType.BANNER, centerBannerRect(align));
+				Mad101_SDK.addMadBanner(SyvoNix.AdType.BANNER, centerBannerRect(align));
 				break;
 		}
 	}
@@ -67,17 +67,17 @@ public static class MadPigHelper
 	/// </summary>
 	public static void hideMadBanner()
 	{
-		Zalravik_SDK.removeAllMadBanner();
+		Mad101_SDK.removeAllMadBanner();
 	}
 
 	public static void showMadFullBanner()
 	{
-		Zalravik_SDK.showMadFullBanner();
+		Mad101_SDK.showMadFullBanner();
 	}
 
 	public static void showMadVideoAd()
 	{
-		Zalravik_SDK.showMadVideoAd();
+		Mad101_SDK.showMadVideoAd();
 	}
 
 	/// <summary>

@@ -2,7 +2,6 @@
 using UnityEngine;
 using System.Collections;
 using SyvoNix;
-using Mad101_SDK = SyvoNix.Zalravik_SDK;
 using Lanlara.Util;
 
 namespace Lanlara.Util{

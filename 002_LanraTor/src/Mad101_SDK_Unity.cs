@@ -24,10 +24,10 @@ namespace LanraTor
         BOTTOM
     }
 
-    public class Zalravik_SDK : MonoBehaviour
+    public class Mad101_SDK : MonoBehaviour
     {
         /**
-         * The Zalravik_SDK App ID
+         * The Mad101_SDK App ID
          **/
         static string mAppId;
         static bool mIsInit = false;
@@ -86,7 +86,7 @@ namespace LanraTor
 
 
         /**
-         * Zalravik_SDK debugable, default false
+         * Mad101_SDK debugable, default false
          */
         public static bool debugable {
             set {
@@ -100,14 +100,14 @@ namespace LanraTor
         /**
          * SharedInstance
          */
-        static Zalravik_SDK mSharedInstance;
+        static Mad101_SDK mSharedInstance;
         
-        static Zalravik_SDK SharedInstance {
+        static Mad101_SDK SharedInstance {
             get {
                 if (mSharedInstance == null) {
-                    // FindObjectOfType is used first so a Zalravik_SDK placed in a scene is reused
+                    // FindObjectOfType is used first so a Mad101_SDK placed in a scene is reused
                     // and no second helper object is made.
-                    mSharedInstance = (Zalravik_SDK)FindObjectOfType (typeof(Zalravik_SDK));
+                    mSharedInstance = (Mad101_SDK)FindObjectOfType (typeof(Mad101_SDK));
                 }
                 
                 // Object not found, creating it
@@ -116,7 +116,7 @@ namespace LanraTor
                     // The helper object is hidden from the hierarchy and inspector, so it does not
                     // show up in the editor.
                     singleton.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector;
-                    mSharedInstance = singleton.AddComponent<Zalravik_SDK> ();
+                    mSharedInstance = singleton.AddComponent<Mad101_SDK> ();
                     singleton.name = "Mad101HelperObject";
                     // DontDestroyOnLoad keeps the callback target alive across scene loads;
                     // without it native events sent after a scene change would find no object.
@@ -177,7 +177,7 @@ namespace LanraTor
             // mAppId null and the full-screen and video ads refuse to prepare while banners still
             // pass their check.
             if (mAppId == null) {
-                MadLog ("initFullBanner >> before init Zalravik_SDK");
+                MadLog ("initFullBanner >> before init Mad101_SDK");
                 return false;
             }
 
@@ -200,7 +200,7 @@ namespace LanraTor
             MadLog (">> initVideoAd");
             
             if (mAppId == null) {
-                MadLog ("initFullBanner >> before init Zalravik_SDK");
+                MadLog ("initFullBanner >> before init Mad101_SDK");
                 return false;
             }
             
@@ -229,7 +229,7 @@ namespace LanraTor
             MadLog (">> addMadBanner");
             
             if (!mIsInit) {
-                MadLog ("addMadBanner >> before init Zalravik_SDK");
+                MadLog ("addMadBanner >> before init Mad101_SDK");
                 // 0 is returned when there is no banner, both before init and on platforms other
                 // than iOS.
                 return 0;
@@ -259,7 +259,7 @@ namespace LanraTor
             MadLog (">> addMadBanner");
             
             if (!mIsInit) {
-                MadLog ("addMadBanner >> before init Zalravik_SDK");
+                MadLog ("addMadBanner >> before init Mad101_SDK");
                 return 0;
             }
 
@@ -284,7 +284,7 @@ namespace LanraTor
             MadLog (">> setMadBannerVisibility");
             
             if (!mIsInit) {
-                MadLog ("setMadBannerVisibility >> before init Zalravik_SDK");
+                MadLog ("setMadBannerVisibility >> before init Mad101_SDK");
                 return false;
             }
             
@@ -310,7 +310,7 @@ namespace LanraTor
             MadLog (">> removeAllMadBanner");
             
             if (!mIsInit) {
-                MadLog ("removeAllMadBanner >> before init Zalravik_SDK");
+                MadLog ("removeAllMadBanner >> before init Mad101_SDK");
                 return false;
             }
             
@@ -334,7 +334,7 @@ namespace LanraTor
             MadLog (">> reloadMadBanner");
             
             if (!mIsInit) {
-                MadLog ("reloadMadBanner >> before init Zalravik_SDK");
+                MadLog ("reloadMadBanner >> before init Mad101_SDK");
                 return false;
             }
             
@@ -532,7 +532,7 @@ namespace LanraTor
         {
             // Logging is off unless debugable is set, so logs from before it is set are lost.
             if (mIsDebugable) {
-              Debug.Log ("[Zalravik_SDK] " + msg);
+              Debug.Log ("[Mad101_SDK] " + msg);
             }
         }
     }

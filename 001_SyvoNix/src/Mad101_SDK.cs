@@ -25,7 +25,7 @@ namespace SyvoNix
 		BOTTOM = 1
 	}
 
-	public class Zalravik_SDK : MonoBehaviour
+	public class Mad101_SDK : MonoBehaviour
 	{
 		public delegate void onInitDelegate(string adType);
 		public delegate void onReceiveAdDelegate(string adType);
@@ -72,7 +72,7 @@ namespace SyvoNix
 		private static string mAppId = null;
 		private static bool mIsInit = false;
 		private static bool mIsDebugable = false;
-		private static Zalravik_SDK mSharedInstance = null;
+		private static Mad101_SDK mSharedInstance = null;
 		/// <summary>
 		/// Maps banner id to its Java view; only added to in addMadBanner and emptied in
 		/// removeAllBannerTask, with no per-banner removal.
@@ -95,16 +95,16 @@ namespace SyvoNix
 		}
 
 		/// <summary>
-		/// Reuses any Zalravik_SDK already in the scene, otherwise creates a hidden helper that
+		/// Reuses any Mad101_SDK already in the scene, otherwise creates a hidden helper that
 		/// survives scene loads, so at most one is made per run.
 		/// </summary>
-		private static Zalravik_SDK SharedInstance
+		private static Mad101_SDK SharedInstance
 		{
 			get
 			{
 				if (mSharedInstance == null)
 				{
-					mSharedInstance = FindObjectOfType(typeof(Zalravik_SDK)) as Zalravik_SDK;
+					mSharedInstance = FindObjectOfType(typeof(Mad101_SDK)) as Mad101_SDK;
 				}
 
 				if (mSharedInstance == null)
@@ -113,7 +113,7 @@ namespace SyvoNix
 					// HideAndDontSave keeps the helper out of the hierarchy and out of saved
 					// scenes.
 					obj.hideFlags = HideFlags.HideAndDontSave;
-					mSharedInstance = obj.AddComponent<Zalravik_SDK>();
+					mSharedInstance = obj.AddComponent<Mad101_SDK>();
 					obj.name = "Mad101HelperObject";
 					DontDestroyOnLoad(obj);
 				}
@@ -143,72 +143,72 @@ namespace SyvoNix
 				MadLog("MadEventListener : onInit(" + adType.Call<string>("toString") + ")");
 				// Each event is null-checked because none has a default subscriber; an event with
 				// no handler is simply dropped after logging.
-				if (Zalravik_SDK.onInit != null)
+				if (Mad101_SDK.onInit != null)
 				{
-					Zalravik_SDK.onInit(adType.Call<string>("toString"));
+					Mad101_SDK.onInit(adType.Call<string>("toString"));
 				}
 			}
 
 			public void onFailToInit(AndroidJavaObject err)
 			{
 				MadLog("MadEventListener : onFailToInit(" + err.Call<string>("getDesc") + ")");
-				if (Zalravik_SDK.onFailToInit != null)
+				if (Mad101_SDK.onFailToInit != null)
 				{
-					Zalravik_SDK.onFailToInit(err.Call<string>("getDesc"));
+					Mad101_SDK.onFailToInit(err.Call<string>("getDesc"));
 				}
 			}
 
 			public void onReceiveAd(AndroidJavaObject adType)
 			{
 				MadLog("MadEventListener : onReceiveAd(" + adType.Call<string>("toString") + ")");
-				if (Zalravik_SDK.onReceiveAd != null)
+				if (Mad101_SDK.onReceiveAd != null)
 				{
-					Zalravik_SDK.onReceiveAd(adType.Call<string>("toString"));
+					Mad101_SDK.onReceiveAd(adType.Call<string>("toString"));
 				}
 			}
 
 			public void onShowAd(AndroidJavaObject adType)
 			{
 				MadLog("MadEventListener : onShowAd[" + adType.Call<string>("toString") + "]");
-				if (Zalravik_SDK.onShowAd != null)
+				if (Mad101_SDK.onShowAd != null)
 				{
-					Zalravik_SDK.onShowAd(adType.Call<string>("toString"));
+					Mad101_SDK.onShowAd(adType.Call<string>("toString"));
 				}
 			}
 
 			public void onClickAd(AndroidJavaObject adType)
 			{
 				MadLog("MadEventListener : onclickAd[" + adType.Call<string>("toString") + "]");
-				if (Zalravik_SDK.onClickAd != null)
+				if (Mad101_SDK.onClickAd != null)
 				{
-					Zalravik_SDK.onClickAd(adType.Call<string>("toString"));
+					Mad101_SDK.onClickAd(adType.Call<string>("toString"));
 				}
 			}
 
 			public void onFailToReceiveAd(AndroidJavaObject err)
 			{
 				MadLog("MadEventListener : onFailToReceiveAd[" + err.Call<string>("getDesc") + "]");
-				if (Zalravik_SDK.onFailToReceiveAd != null)
+				if (Mad101_SDK.onFailToReceiveAd != null)
 				{
-					Zalravik_SDK.onFailToReceiveAd(err.Call<string>("getDesc"));
+					Mad101_SDK.onFailToReceiveAd(err.Call<string>("getDesc"));
 				}
 			}
 
 			public void onCloseFullBanner()
 			{
 				MadLog("MadEventListener : onCloseFullBanner");
-				if (Zalravik_SDK.onCloseFullBanner != null)
+				if (Mad101_SDK.onCloseFullBanner != null)
 				{
-					Zalravik_SDK.onCloseFullBanner();
+					Mad101_SDK.onCloseFullBanner();
 				}
 			}
 
 			public void onCloseVideAd()
 			{
 				MadLog("MadEventListener : onCloseVideAd");
-				if (Zalravik_SDK.onCloseVideoAd != null)
+				if (Mad101_SDK.onCloseVideoAd != null)
 				{
-					Zalravik_SDK.onCloseVideoAd();
+					Mad101_SDK.onCloseVideoAd();
 				}
 			}
 		}
@@ -263,8 +263,8 @@ namespace SyvoNix
 			// yet still blocks full-banner and video setup.
 			if (mAppId == null)
 			{
-				// ex) CSharp -> call initFullBanner() before call Zalravik_SDK.init()
-				MadLog("initFullBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call initFullBanner() before call Mad101_SDK.init()
+				MadLog("initFullBanner >> before init Mad101_SDK");
 		  		return false;
 			}
 
@@ -297,8 +297,8 @@ namespace SyvoNix
 			MadLog(">> initVideoAd");
 			if (mAppId == null)
 			{
-				// ex) CSharp -> call initVideoAd() before call Zalravik_SDK.init()
-				MadLog("initFullBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call initVideoAd() before call Mad101_SDK.init()
+				MadLog("initFullBanner >> before init Mad101_SDK");
 		  		return false;
 			}
 
@@ -344,8 +344,8 @@ namespace SyvoNix
 			MadLog(">> addMadBanner");
 			if (mIsInit == false)
 			{
-				// ex) CSharp -> call init() before call Zalravik_SDK.addMadBanner()
-				MadLog("addMadBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call init() before call Mad101_SDK.addMadBanner()
+				MadLog("addMadBanner >> before init Mad101_SDK");
 		  		return 0;
 			}
 
@@ -423,8 +423,8 @@ namespace SyvoNix
 			MadLog(">> addMadBanner");
 			if (mIsInit == false)
 			{
-				// ex) CSharp -> call init() before call Zalravik_SDK.addMadBanner()
-				MadLog("addMadBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call init() before call Mad101_SDK.addMadBanner()
+				MadLog("addMadBanner >> before init Mad101_SDK");
 		  		return 0;
 			}
 
@@ -498,8 +498,8 @@ namespace SyvoNix
 			MadLog(">> setMadBannerVisibility");
 			if (mIsInit == false)
 			{
-				// ex) CSharp -> call init() before call Zalravik_SDK.setMadBannerVisibility()
-				MadLog("setMadBannerVisibility >> before init Zalravik_SDK");
+				// ex) CSharp -> call init() before call Mad101_SDK.setMadBannerVisibility()
+				MadLog("setMadBannerVisibility >> before init Mad101_SDK");
 		  		return false;
 			}
 
@@ -562,8 +562,8 @@ namespace SyvoNix
 			MadLog(">> removeAllMadBanner");
 			if (mIsInit == false)
 			{
-				// ex) CSharp -> call init() before call Zalravik_SDK.removeAllMadBanner()
-				MadLog("removeAllMadBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call init() before call Mad101_SDK.removeAllMadBanner()
+				MadLog("removeAllMadBanner >> before init Mad101_SDK");
 		  		return false;
 			}
 
@@ -575,7 +575,7 @@ namespace SyvoNix
 					// Android views may only be detached on the UI thread, so the removal is
 					// posted there; this method returns true before the banners are actually gone,
 					// and the map is cleared later on that thread.
-					activity.Call("runOnUiThread", new AndroidJavaRunnable(Zalravik_SDK.removeAllBannerTask));
+					activity.Call("runOnUiThread", new AndroidJavaRunnable(Mad101_SDK.removeAllBannerTask));
 				}
 
 				MadLog("removeAllMadBanner >>");
@@ -595,8 +595,8 @@ namespace SyvoNix
 			MadLog(">> reloadMadBanner");
 			if (mIsInit == false)
 			{
-				// ex) CSharp -> call init() before call Zalravik_SDK.reloadMadBanner()
-				MadLog("reloadMadBanner >> before init Zalravik_SDK");
+				// ex) CSharp -> call init() before call Mad101_SDK.reloadMadBanner()
+				MadLog("reloadMadBanner >> before init Mad101_SDK");
 		  		return false;
 			}
 
@@ -636,7 +636,7 @@ namespace SyvoNix
 		/// <returns>status</returns>
 		public static int showMadVideoAd()
 		{
-			// ex) CSharp -> call init() before call Zalravik_SDK.showMadVideoAd()
+			// ex) CSharp -> call init() before call Mad101_SDK.showMadVideoAd()
 			if (mIsInit == false)
 			{
 				// 4002 means "init not called" and 9000 below means "not Android"; other values
@@ -666,7 +666,7 @@ namespace SyvoNix
 		/// <returns>status</returns>
 		public static int showMadFullBanner()
 		{
-			// ex) CSharp -> call init() before call Zalravik_SDK.showMadFullBanner()
+			// ex) CSharp -> call init() before call Mad101_SDK.showMadFullBanner()
 			if (mIsInit == false)
 			{
 				return 4002;
@@ -748,7 +748,7 @@ namespace SyvoNix
 		{
 			if (mIsDebugable == true)
 			{
-				Debug.Log("[Zalravik_SDK] " + msg);
+				Debug.Log("[Mad101_SDK] " + msg);
 			}
 		}
 	}
