@@ -272,10 +272,10 @@ public class OS_Follower : OS_LifeMover {
 	public
 	void faceToTarget(Transform target) {
 		Vector3 dir = target.position - transform.position;
-		float dot = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-		print("faceToTarget" + dot);
+		float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+		print("faceToTarget" + angle);
 	
-		transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, dot));
+		transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 	}
 	
 	
