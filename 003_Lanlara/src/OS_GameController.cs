@@ -1045,7 +1045,7 @@ public class OS_GameController : UIMCSBaseWin
 		StartCoroutine( LanteZoManager.instance.showGameResult(result_info) );
 
 
-		// The opponent is notified with the rank flipped to a positive suffix from 1 to 3.
+		// The opponent is notified with the rank's sign flipped, the defeated side's suffix from -1 to -3.
 		KakaoManager.instance.sendPushMsg(result_info.challengee.uid,
 		                                  TextManager.GetText("VS_BATTLE_RESULT_TITLE_DEFEATED"),
 		                                  TextManager.GetText("VS_BATTLE_RESULT_BODY_"+(clearResult*-1).ToString("0")).Replace("#CHALLENGER_NAME#", OS_LoginManager.instance.activeSession.name),
