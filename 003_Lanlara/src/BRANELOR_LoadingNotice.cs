@@ -41,12 +41,12 @@ public class BRANELOR_LoadingNotice : MonoBehaviour
 		{
 			return null;
 		}
-		int num2 = UnityEngine.Random.Range(0, count);
-		while (num2 == this.last_picked && count > 1)
+		int picked = UnityEngine.Random.Range(0, count);
+		while (picked == this.last_picked && count > 1)
 		{
-			num2 = UnityEngine.Random.Range(0, count);
+			picked = UnityEngine.Random.Range(0, count);
 		}
-		this.last_picked = num2;
-		return this.loading_notices[num2];
+		this.last_picked = picked;
+		return this.loading_notices[picked];
 	}
 }

@@ -297,15 +297,15 @@ public class OS_FSM_Commander : OS_StackFSM
 		{
 			return null;
 		}
-		float num = float.NegativeInfinity;
+		float highestThreat = float.NegativeInfinity;
 		Transform result = null;
 		// The highest-threat live aggro in sight wins; only if none qualifies does the nearest
 		// opponent get chosen.
 		foreach (OS_Aggro aggro in mover.aggros.aggros)
 		{
-			if (aggro.target != null && aggro.target.gameObject.activeInHierarchy && Vector3.Distance(aggro.target.transform.position, base.transform.position) < mover.sightDistance && num < aggro.threat)
+			if (aggro.target != null && aggro.target.gameObject.activeInHierarchy && Vector3.Distance(aggro.target.transform.position, base.transform.position) < mover.sightDistance && highestThreat < aggro.threat)
 			{
-				num = aggro.threat;
+				highestThreat = aggro.threat;
 				result = aggro.target.transform;
 			}
 		}
@@ -315,7 +315,7 @@ public class OS_FSM_Commander : OS_StackFSM
 		}
 		currentDist = 0f;
 		smallestDistance = float.PositiveInfinity;
-		Transform result2 = null;
+		Transform nearest = null;
 		foreach (Transform item in opponentContainer)
 		{
 			currentDist = (item.position - base.transform.position).sqrMagnitude;
@@ -323,10 +323,10 @@ public class OS_FSM_Commander : OS_StackFSM
 			if (currentDist < mover.sightDistance * mover.sightDistance && currentDist < smallestDistance)
 			{
 				smallestDistance = currentDist;
-				result2 = item;
+				nearest = item;
 			}
 		}
-		return result2;
+		return nearest;
 	}
 
 	/// <summary>

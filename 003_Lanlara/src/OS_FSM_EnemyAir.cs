@@ -115,13 +115,13 @@ public class OS_FSM_EnemyAir : OS_StackFSM
 
 	protected virtual Transform chooseAttackTarget()
 	{
-		float num = float.NegativeInfinity;
+		float highestThreat = float.NegativeInfinity;
 		Transform result = null;
 		foreach (OS_Aggro aggro in follower.aggros.aggros)
 		{
-			if (aggro.target != null && aggro.target.gameObject.activeInHierarchy && Vector3.Distance(aggro.target.transform.position, base.transform.position) < follower.sightDistance && num < aggro.threat)
+			if (aggro.target != null && aggro.target.gameObject.activeInHierarchy && Vector3.Distance(aggro.target.transform.position, base.transform.position) < follower.sightDistance && highestThreat < aggro.threat)
 			{
-				num = aggro.threat;
+				highestThreat = aggro.threat;
 				result = aggro.target.transform;
 			}
 		}
@@ -131,7 +131,7 @@ public class OS_FSM_EnemyAir : OS_StackFSM
 		}
 		currentDist = 0f;
 		smallestDistance = float.PositiveInfinity;
-		Transform result2 = null;
+		Transform nearest = null;
 		foreach (Transform item in opponentContainer)
 		{
 			// Unlike the commander, real distances are compared here, so sightDistance is used
@@ -150,10 +150,10 @@ public class OS_FSM_EnemyAir : OS_StackFSM
 					}
 				}
 				smallestDistance = currentDist;
-				result2 = item;
+				nearest = item;
 			}
 		}
-		return result2;
+		return nearest;
 	}
 
 	public void OnAggroUpdated(OS_LifeMover newAttacker)
