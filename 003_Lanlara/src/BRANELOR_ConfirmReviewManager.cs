@@ -64,8 +64,7 @@ public class BRANELOR_ConfirmReviewManager : MonoBehaviour
 
 	private bool canShowConfirmReview()
 	{
-		bool flag = this.isReviewEnabled && GameProgressManager.GetInstance().isLivedVersion();
-		return flag;
+		return this.isReviewEnabled && GameProgressManager.GetInstance().isLivedVersion();
 	}
 
 	public bool shouldConfirmReview()
