@@ -168,9 +168,9 @@ public class BRANELORPlayerPropWindowCell : MonoBehaviour
 
         // Clears every sibling cell, this one included, before selecting this one, so only one
         // cell stays toggled.
-        foreach (BRANELORPlayerPropWindowCell component in transform.parent.GetComponentsInChildren<BRANELORPlayerPropWindowCell>())
+        foreach (BRANELORPlayerPropWindowCell cell in transform.parent.GetComponentsInChildren<BRANELORPlayerPropWindowCell>())
         {
-            component.doDeselectCell();
+            cell.doDeselectCell();
         }
         uiSelected.SetToggle(true);
 

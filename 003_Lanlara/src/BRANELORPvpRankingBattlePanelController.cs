@@ -128,8 +128,8 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 	{
 		if (UIToggle.current.value)
 		{
-			UI_RankingCategoryTab component = UIToggle.current.GetComponent<UI_RankingCategoryTab>();
-			this.ranking_category = component.category;
+			UI_RankingCategoryTab tab = UIToggle.current.GetComponent<UI_RankingCategoryTab>();
+			this.ranking_category = tab.category;
 			MonoBehaviour.print("category:" + this.ranking_category);
 			base.StartCoroutine(this.retrieveRanking(0f));
 		}

@@ -123,8 +123,8 @@ public class BRANELORRunBattlePanelController : UIMCSMessageBox
 		// Guests never trigger a request, so their list stays empty behind the guest notice.
 		if (UIToggle.current.value && !MonoSingletonBase<OS_LoginManager>.instance.IsGuestLogin)
 		{
-			UI_RankingCategoryTab component = UIToggle.current.GetComponent<UI_RankingCategoryTab>();
-			this.ranking_category = component.category;
+			UI_RankingCategoryTab tab = UIToggle.current.GetComponent<UI_RankingCategoryTab>();
+			this.ranking_category = tab.category;
 			MonoBehaviour.print("category:" + this.ranking_category);
 			base.StartCoroutine(this.retrieveRanking(0f));
 		}
