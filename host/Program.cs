@@ -16,7 +16,7 @@ public static class Program
         Application.persistentDataPath = args.Length > 0 ? Path.GetFullPath(args[0])
             : Path.Combine(Path.GetTempPath(), "game-data");
         // The game's own Resources and Scenes, beside this program's build (host/bin/<config>/<framework>).
-        EngineLoop.ResourcesFolder = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../003_Lanlara/Resources"));
+        EngineLoop.ResourcesFolder = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../Lanlara/Resources"));
         // The server's clock runs with the frames, as the game's clock does, so `wait` moves both.
         long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         GameServer.Clock = () => start + (long)Time.realtimeSinceStartup;

@@ -60,7 +60,7 @@ namespace UnityEngine
         // Set by Application.Quit; RunFor and RunUntil stop when it is set.
         public static bool quitRequested { get; internal set; }
 
-        // The folder Resources.Load reads: by default the first 003_Lanlara/Resources found above the
+        // The folder Resources.Load reads: by default the first Lanlara/Resources found above the
         // current directory or the program's directory.
         public static string ResourcesFolder
         {
@@ -103,7 +103,7 @@ namespace UnityEngine
         {
             for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
             {
-                string candidate = Path.Combine(d.FullName, "003_Lanlara", "Resources");
+                string candidate = Path.Combine(d.FullName, "Lanlara", "Resources");
                 if (Directory.Exists(candidate))
                     return candidate;
             }
