@@ -90,7 +90,7 @@ public class BRANELORPvpRankingBattlePanelController : UIMCSMessageBox
 				int score_reset_after = BRANELORSysUtil.toInt(world["score_reset_after"].ToString());
 				// Tournament end is now plus the remaining seconds, e.g. 3600 gives one hour from
 				// the time manager's UTC now.
-				DateTime end_date = MonoSingletonBase<OSTimeManager>.instance.UTCNow.AddSeconds((double)score_reset_after);
+				DateTime end_date = MonoSingletonBase<OSTimeManager>.instance.UTCNow.AddSeconds(score_reset_after);
 				int tournament_seq = BRANELORSysUtil.toInt(world["round"].ToString());
 				GameStatManager.instance.setTournamentEnd(end_date, tournament_seq);
 				GameProgressManager.GetInstance().Round = tournament_seq.ToString();

@@ -86,7 +86,7 @@ public class BRANELORRunBattlePanelController : UIMCSMessageBox
 				int score_reset_after = BRANELORSysUtil.toInt(world["score_reset_after"].ToString());
 				// End time is now plus score_reset_after seconds; 86400 means one day from the
 				// current UTC time.
-				DateTime end_date = MonoSingletonBase<OSTimeManager>.instance.UTCNow.AddSeconds((double)score_reset_after);
+				DateTime end_date = MonoSingletonBase<OSTimeManager>.instance.UTCNow.AddSeconds(score_reset_after);
 				int tournament_seq = BRANELORSysUtil.toInt(world["round"].ToString());
 				GameStatManager.instance.setTournamentEnd(end_date, tournament_seq);
 				GameProgressManager.GetInstance().Round = tournament_seq.ToString();

@@ -282,7 +282,7 @@ public class OS_GameController : UIMCSBaseWin
 					
 					for(int i=0; i<com3.count; i++)
 					{
-						GameObject allie = (GameObject)Instantiate(Resources.Load(unit.path_unit), OS_SpawnLocations.instance.commanderSpawnLocation.position, OS_SpawnLocations.instance.commanderSpawnLocation.rotation) as GameObject;
+						GameObject allie = (GameObject)Instantiate(Resources.Load(unit.path_unit), OS_SpawnLocations.instance.commanderSpawnLocation.position, OS_SpawnLocations.instance.commanderSpawnLocation.rotation);
 						OS_Follower energy_unit = (OS_Follower)allie.GetComponent<OS_Follower>();
 						energy_unit.db_comander_defail = leader_com.db;
 						energy_unit.setUnitLevel(com3.level);

@@ -50,7 +50,7 @@ public class UserPrefsManager : MonoBehaviour {
 
     public static bool getOptionBGM() {
         // BGM and SFX default to on when they were never saved.
-        int i = PlayerPrefs.GetInt("OPTION_BGM", (int)1);
+        int i = PlayerPrefs.GetInt("OPTION_BGM", 1);
 
         return i == 1;
     }
@@ -61,7 +61,7 @@ public class UserPrefsManager : MonoBehaviour {
     }
 
     public static bool getOptionSFX() {
-        int i = PlayerPrefs.GetInt("OPTION_SFX", (int)1);
+        int i = PlayerPrefs.GetInt("OPTION_SFX", 1);
 
         return i == 1;
     }
