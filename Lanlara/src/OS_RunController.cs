@@ -144,8 +144,8 @@ public class OS_RunController : MonoBehaviour
         if (waveIndex >= wavesInfo.Count)
         {
             // Past the last wave the index falls back ten places, e.g. 25 waves gives index 15;
-            // fewer than ten waves gives a negative index.
-            waveIndex = wavesInfo.Count - 10;
+            // fewer than ten waves go back to the first.
+            waveIndex = Mathf.Max(0, wavesInfo.Count - 10);
         }
 
         StartCoroutine(coSpawn(group));

@@ -114,6 +114,12 @@ namespace Game.Tests
             int spawned = OS_ForcesController.instance.Enemies.Count(e => (e.transform.position - group.transform.position).sqrMagnitude < 9f);
             Assert.Equal(picked, spawned);
             Assert.True(spawned < run.squads.Sum(s => s.members.Count));
+
+            // With fewer than ten waves, spawns past the last wave go back to the first.
+            run.wavesInfo.RemoveRange(3, run.wavesInfo.Count - 3);
+            for (int i = 0; i < 16; i++)
+                run.spawn(group);
+            Assert.InRange(run.waveIndex, 0, 2);
         }
     }
 }
