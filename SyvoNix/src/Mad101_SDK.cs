@@ -395,7 +395,7 @@ namespace SyvoNix
 						// ArgumentException instead of overwriting. A zero here would also look
 						// like the failure value callers test for.
 						ulong id = (ulong)newMadBanner.GetHashCode();
-						mAndroidMadBannerMap.Add(id, newMadBanner);
+						lock (mAndroidMadBannerMap) mAndroidMadBannerMap.Add(id, newMadBanner);
 
 						MadLog("  |- banner id : " + id);
 						MadLog("addMadBanner >>");
@@ -474,7 +474,7 @@ namespace SyvoNix
 																							   mAppId, 
 																							   viewType);
 							ulong id = (ulong)newMadBanner.GetHashCode();
-							mAndroidMadBannerMap.Add(id, newMadBanner);
+							lock (mAndroidMadBannerMap) mAndroidMadBannerMap.Add(id, newMadBanner);
 							MadLog("  |- banner id : " + id);
 							MadLog("addMadBanner >>");
 							return id;
@@ -510,7 +510,7 @@ namespace SyvoNix
 				{
 					// An unknown id, including 0 from a failed addMadBanner, lands in the catch
 					// and returns false instead of throwing to the caller.
-					targetBannerView = mAndroidMadBannerMap[id];
+					lock (mAndroidMadBannerMap) targetBannerView = mAndroidMadBannerMap[id];
 				}
 				catch (KeyNotFoundException e)
 				{
@@ -539,18 +539,23 @@ namespace SyvoNix
 
 		private static void removeAllBannerTask()
 		{
-			foreach (var item in mAndroidMadBannerMap)
+			// Runs on the UI thread while Unity's thread may add or look up banners, so the map is
+			// locked throughout.
+			lock (mAndroidMadBannerMap)
 			{
-				MadLog("  |- remove banner id : " + item.Key);
+				foreach (var item in mAndroidMadBannerMap)
+				{
+					MadLog("  |- remove banner id : " + item.Key);
 
-				// Assumes every banner is still attached; a banner already removed from its parent
-				// yields a null getParent and the call on it fails, leaving the map uncleared.
-				item.Value.Call<AndroidJavaObject>("getParent").Call("removeView", item.Value);
+					// Assumes every banner is still attached; a banner already removed from its parent
+					// yields a null getParent and the call on it fails, leaving the map uncleared.
+					item.Value.Call<AndroidJavaObject>("getParent").Call("removeView", item.Value);
+				}
+
+				// Cleared only after every view is detached, so ids stay valid for
+				// setMadBannerVisibility until removal has run.
+				mAndroidMadBannerMap.Clear();
 			}
-
-			// Cleared only after every view is detached, so ids stay valid for
-			// setMadBannerVisibility until removal has run.
-			mAndroidMadBannerMap.Clear();
 		}
 
 		/// <summary>
@@ -602,11 +607,10 @@ namespace SyvoNix
 
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				// The lookup only checks that the id is known; the banner object itself is not
-				// used, and loadAd is invoked on the manager class rather than on that banner.
+				AndroidJavaObject targetBannerView = null;
 				try
 				{
-					var targetBannerView = mAndroidMadBannerMap[id];
+					lock (mAndroidMadBannerMap) targetBannerView = mAndroidMadBannerMap[id];
 				}
 				catch (KeyNotFoundException e)
 				{
@@ -620,7 +624,7 @@ namespace SyvoNix
 				using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 				{
 					MadLog("reloadMadBanner >> banner id : " + id);
-					mad.Call("loadAd");
+					targetBannerView.Call("loadAd");
 				}
 
 				return true;
