@@ -28,6 +28,14 @@ public class OS_PickupAlliesSpawnBox : OS_Pickup {
         collider_box.enabled = true;
         taken = false;
     }
+
+    /// <summary>
+    /// A box reused from the pool gets no second Start, so it is made takeable again here.
+    /// </summary>
+    void OnPoolableObjectActivated()
+    {
+        Start();
+    }
     
     void Update()
     {
