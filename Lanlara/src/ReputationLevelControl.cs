@@ -22,7 +22,13 @@ public class ReputationLevelControl : MonoBehaviour {
 
 	//initialize
 	public void onReputationLevelChanged(){
-
+		// The range is the score's level in the player level table, as OS_Player keeps it; at the
+		// top level it stays as it was.
+		int level = OS_Player.instance.getPlayerLevelByExp(GameProgressManager.GetInstance().ReputationLevelScore);
+		if (!OS_Player.instance.isFullLevelUp(level)) {
+			repucationLevelStartVal = (int)OS_PlayerLevelDB.instance.exps[level - 1];
+			repucationLevelEndVal = (int)OS_PlayerLevelDB.instance.exps[level];
+		}
 		updateBar();
 	}
 	
