@@ -169,7 +169,7 @@ namespace UnityEngine
             return false;
         }
 
-        // An empty world: every object destroyed (OnDisable and OnDestroy sent), Time and the quit flag reset.
+        // An empty world: every object destroyed (OnDisable and OnDestroy sent), Time, Random and the quit flag reset.
         public static void Reset()
         {
             // Coroutines end without resuming whoever waits on them.
@@ -203,6 +203,7 @@ namespace UnityEngine
             PrefabLoader.Clear();
             Physics2D.Reset();
             Time.Reset();
+            Random.Reset();
             Application.Reset();
             PlayerPrefs.Forget();
         }

@@ -3,7 +3,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random s_Rng = new System.Random();
+        static System.Random s_Rng = new System.Random();
+
+        // An emptied world (EngineLoop.Reset) draws the same numbers each time.
+        internal static void Reset()
+        {
+            s_Rng = new System.Random(1);
+        }
 
         // 0..1, both ends included.
         public static float value
